@@ -1,0 +1,9 @@
+namespace Planet.Enums {
+    /// <summary>
+    /// Transport choices, TCP or UDT.
+    /// </summary>
+    public enum ConnectionType {
+        Tcp,
+        Udt,
+    }
+}

@@ -1,0 +1,10 @@
+namespace Planet.Enums {
+	/// <summary>
+	/// Particle kinds.
+	/// </summary>
+	public enum ParticleType {
+		Torch,
+		Furnace,
+		Lava
+	}
+}

@@ -1,0 +1,9 @@
+namespace Planet.Enums.View {
+    /// <summary>
+    /// Account choices.
+    /// </summary>
+    public enum AccountButtonType {
+        Guest,
+        Facebook
+    }
+}

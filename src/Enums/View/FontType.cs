@@ -1,0 +1,9 @@
+namespace Planet.Enums.View {
+    /// <summary>
+    /// Font sources.
+    /// </summary>
+    public enum FontType {
+        Unity,
+        NGUI
+    }
+}

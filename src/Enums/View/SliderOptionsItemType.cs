@@ -1,0 +1,9 @@
+namespace Planet.Enums.View {
+    /// <summary>
+    /// Options set by sliders.
+    /// </summary>
+    public enum SliderOptionsItemType {
+        ViewDistance,
+        DarkAreaBrightness
+    }
+}

@@ -1,0 +1,11 @@
+namespace NativeDialogModes
+{
+	/// <summary>
+	/// Explicit values keep the numbers fixed if members are reordered.
+	/// </summary>
+	public enum eModes
+	{
+		WEBVIEW_DIALOG_MODE = 0,
+		FAST_APP_SWITCH_SHARE_DIALOG = 1,
+	}
+}

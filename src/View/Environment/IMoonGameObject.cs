@@ -1,0 +1,17 @@
+using UnityEngine;
+using UnityEngine.Rendering;
+
+namespace Planet.View.Environment
+{
+    /// <summary>
+    /// Contract for the moon object in the sky.
+    /// </summary>
+    public interface IMoonGameObject
+    {
+        MeshRenderer MeshRenderer { get; }
+
+        Vector3 LocalScale { get; set; }
+
+        void SetActive(bool state);
+    }
+}

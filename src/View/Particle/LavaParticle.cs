@@ -1,0 +1,19 @@
+using Planet.Enums;
+using Uniject;
+using Uniject.Impl;
+
+namespace Planet.View.Particle {
+    /// <summary>
+    /// Pooled lava particle, spawned under the Lava pool container.
+    /// </summary>
+    public class LavaParticle : Particle, ILavaParticle {
+        public LavaParticle([Resource("Prefabs/Particles/LavaParticle", ScenePath = "ParticlePoolContainer/Lava")]
+                            TestableGameObject obj)
+            : base(obj) {
+        }
+
+        public override ParticleType ParticleType {
+            get { return ParticleType.Lava; }
+        }
+    }
+}

@@ -87,6 +87,10 @@ namespace Planet.Enums
 			public const string LeftHandedMode             = "LeftHandedMode";
 			public const string MusicValuePref             = "MusicValue";
 			public const string PlayerNamePref             = "PlayerName";
+			/// <summary>
+			/// Debug builds only: where problem reports go instead of ProblemReportServerUrl.
+			/// </summary>
+			public const string ProblemReportServerUrl     = "ProblemReportServerUrl";
 			public const string RateUsPeriod               = "RateUsPeriod";
 			public const string Rated                      = "Rated";
 			public const string SkinPref                   = "Skin";

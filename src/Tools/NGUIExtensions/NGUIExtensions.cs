@@ -130,6 +130,11 @@ namespace Planet.Tools.NGUIExtensions
             widget.ResetAndUpdateAnchors();
         }
 
+        public static void SetUnifiedAnchor(this UIWidget widget, Transform target, int left, int right, int bottom, int top)
+        {
+            SetUnifiedAnchor(widget, target, new[] { left, right, bottom, top });
+        }
+
         public static void SetUnifiedAnchor(this UIWidget widget, AnchorAbsolute anchor)
         {
             widget.SetUnifiedAnchor(anchor.Target, anchor.Absolute, anchor.Relative);

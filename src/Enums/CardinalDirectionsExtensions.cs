@@ -24,7 +24,7 @@ namespace Planet.Enums
 		/// rotY is in radians. The bands are centred on multiples of pi/2: for example 1.57 gives
 		/// East and 3.14 gives South. Negative values and values of 5.495 or more give North.
 		/// </summary>
-		public static CardinalDirections GetCardinalDirectionByRotation(float rotY)
+		public static CardinalDirections GetCardinalDirectionByRotation(this float rotY)
 		{
 			if (rotY < 0.785f) return CardinalDirections.North;
 			if (rotY < 2.355f) return CardinalDirections.East;

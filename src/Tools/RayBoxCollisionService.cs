@@ -3,6 +3,7 @@ using Planet.Enums;
 using Planet.Model.Map;
 using Planet.Model.Map.Block;
 using Planet.Model.Options;
+using Planet.Service.Map;
 using UnityEngine;
 using Vector3i = Planet.Tools.Map.Vector3i;
 

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using Planet.Controller;
-using Planet.View.Window;
 
 namespace Planet.View {
     /// <summary>

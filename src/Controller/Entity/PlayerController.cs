@@ -11,7 +11,6 @@ using Planet.Model.Options;
 using Planet.Tools;
 using Planet.Tools.Map;
 using Planet.View.Entity;
-using Planet.View.Entity.Impl;
 using Uniject;
 using UnityEngine;
 

@@ -13,7 +13,6 @@ using Planet.Service.Map;
 using Planet.Service.Network;
 using Planet.Tools;
 using Planet.Tools.Map;
-using Planet.Tools.Thread;
 using Planet.View.Game;
 using Tools;
 using UnityEngine;

@@ -14,7 +14,7 @@ using Planet.Controller.Network;
 using Planet.Controller.ProgressBar;
 using Planet.Controller.Shared.Spinner;
 using Planet.Enums;
-using Planet.Enums.LangResources;
+using static Planet.Enums.LangResources;
 using Planet.Enums.View;
 using Planet.Model;
 using Planet.Model.Atlas;

@@ -2,7 +2,7 @@ namespace Planet.View.AccountView
 {
     using System;
 
-    using Planet.Enums.LangResources;
+    using static Planet.Enums.LangResources;
 
     using Planet.Enums.View;
     using Planet.Tools.NGUIExtensions;

@@ -12,19 +12,19 @@ namespace Planet.View.GameMenu
 	{
 		public GameMenuView([Resource("Prefabs/View/Game/GameMenu", ScenePath = "UI Root/Game/Windows")] TestableGameObject obj, IUIRootInheritor uiRoot) : base(obj)
 		{
-			_backGameButton.Clicked += () => OnButtonClicked(View.GameMenuButtonType.Back);
-			_mapButton.Clicked += () => OnButtonClicked(View.GameMenuButtonType.Map);
-			_playerListButton.Clicked += () => OnButtonClicked(View.GameMenuButtonType.PlayerList);
-			_optionsButton.Clicked += () => OnButtonClicked(View.GameMenuButtonType.Options);
-			_clearChatButton.Clicked += () => OnButtonClicked(View.GameMenuButtonType.ClearChat);
-			_quitButton.Clicked += () => OnButtonClicked(View.GameMenuButtonType.Quit);
+			_backGameButton.Clicked += () => OnButtonClicked(Enums.View.GameMenuButtonType.Back);
+			_mapButton.Clicked += () => OnButtonClicked(Enums.View.GameMenuButtonType.Map);
+			_playerListButton.Clicked += () => OnButtonClicked(Enums.View.GameMenuButtonType.PlayerList);
+			_optionsButton.Clicked += () => OnButtonClicked(Enums.View.GameMenuButtonType.Options);
+			_clearChatButton.Clicked += () => OnButtonClicked(Enums.View.GameMenuButtonType.ClearChat);
+			_quitButton.Clicked += () => OnButtonClicked(Enums.View.GameMenuButtonType.Quit);
 
 			_blockingCollider.SetUnifiedAnchor(uiRoot.Transform);
 			// A tap outside the menu content acts as Back.
-			UIEventListener.Get(_blockingCollider.gameObject).onClick += go => OnButtonClicked(View.GameMenuButtonType.Back);
+			UIEventListener.Get(_blockingCollider.gameObject).onClick += go => OnButtonClicked(Enums.View.GameMenuButtonType.Back);
 		}
 
-		public event Action<View.GameMenuButtonType> ButtonClicked;
+		public event Action<Enums.View.GameMenuButtonType> ButtonClicked;
 
 		protected override void UpdateLocalization()
 		{
@@ -40,7 +40,7 @@ namespace Planet.View.GameMenu
 		/// Every button, and the blocking collider, funnels into this single event keyed by button
 		/// type.
 		/// </summary>
-		private void OnButtonClicked(View.GameMenuButtonType buttonType)
+		private void OnButtonClicked(Enums.View.GameMenuButtonType buttonType)
 		{
 			if (ButtonClicked != null)
 			{

@@ -1,4 +1,4 @@
-using Planet.Enums.LangResources;
+using static Planet.Enums.LangResources;
 using Planet.Enums.View.Store;
 using Planet.Tools.NGUIExtensions;
 using Planet.View.UIRootInheritor;

@@ -21,7 +21,7 @@ using Planet.Controller.Shared.CloseAdsButton;
 using Planet.Controller.Shared.Windows.ChatInputWindow;
 using Planet.Controller.Store;
 using Planet.Enums;
-using Planet.Enums.LangResources;
+using static Planet.Enums.LangResources;
 using Planet.Enums.View;
 using Planet.Enums.View.Store;
 using Planet.Model.Options;

@@ -3,7 +3,6 @@ using Planet.Controller.Shared.Spinner;
 using Planet.Controller.Store;
 using Planet.Controller.Store.SkinList;
 using Planet.Enums;
-using Planet.Enums.Audio;
 using Planet.Enums.View;
 using Planet.Enums.View.Store;
 using Planet.Service.ModalWindowsService;

@@ -2,16 +2,9 @@ using Planet.Controller.Shared.Spinner;
 using Planet.Controller.Shared.Windows.DialogWindow;
 using Planet.Enums;
 using Planet.Enums.View;
-using Planet.Model.Settings.PurchaseUnity;
 using Planet.Model.Store;
-using Planet.Service.Sound.SoundManager;
-using Planet.Service.SubscriptionInvitation;
 using Planet.View;
 using Planet.View.Store.BuyStoreItemWindow;
-using Planet.View.Store.PurchaseUnity;
-using Planet.View.Store.PurchaseUnity.ChartboostUnity;
-using Planet.View.Store.PurchaseUnity.MmediaUnity;
-using Planet.View.Store.SubscriptionInvitationWindow;
 using protocol;
 using UnityEngine;
 

@@ -1,4 +1,3 @@
-using Planet.Interfaces.Factory;
 using Planet.Model.Map.Item;
 using Planet.View;
 using Planet.View.Factory;

@@ -58,7 +58,7 @@ namespace Planet.Model.Map.Block
         /// One shared System.Random for all blocks; it is not thread-safe, so it should only be
         /// used from one thread.
         /// </summary>
-        protected static readonly Random Rnd = new Random();
+        protected static readonly System.Random Rnd = new System.Random();
 
         protected virtual Vector3 DefaultSize
         {

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using Planet.Enums;
 using Planet.Enums.View;
-using Planet.Extensions;
 using Planet.Model.Options;
 using Planet.Service.Skin;
 using Planet.Tools;

@@ -7,7 +7,6 @@ using Planet.Tools;
 using Planet.Tools.Map;
 using Planet.View;
 using Planet.View.Game.Windows.PlayersListWindowView;
-using Planet.View.Shared.Multiplayer;
 using UnityEngine;
 
 namespace Planet.Controller.Game.Windows.PlayersList

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Planet.Controller.StateManagement;
 using Planet.Tools;
 using Planet.View.Shared.OnScreenMessage;
 using Uniject;

@@ -4,6 +4,7 @@ using Planet.Tools.Map;
 using Planet.Tools.NGUIExtensions;
 using Planet.View.UIRootInheritor;
 using Uniject;
+using Uniject.Impl;
 
 namespace Planet.View.Game.HUD.Position
 {
@@ -56,7 +57,7 @@ namespace Planet.View.Game.HUD.Position
 		{
 			get
 			{
-				return MathU.CeilToInt(_background.height / Tools.NGUIScreenRatio);
+				return MathU.CeilToInt(_background.height / Tools.Tools.NGUIScreenRatio);
 			}
 		}
 

@@ -1,12 +1,11 @@
 using System;
 using System.Collections.Generic;
 using Planet.Enums;
-using Planet.Enums.LangResources;
+using static Planet.Enums.LangResources;
 using Planet.Enums.View;
 using Planet.Model.Network.Multiplayer;
 using Planet.Model.View.Game.Windows.PlayersListWindow;
 using Planet.Tools;
-using Planet.Tools.LogHelpers;
 using Planet.Tools.Map;
 using Planet.Tools.NGUIExtensions;
 using Planet.View.Factory;

@@ -6,7 +6,7 @@ using Planet.View.UIRootInheritor;
 using UnityEngine;
 using Uniject;
 using Uniject.Impl;
-using Planet.Enums.LangResources;
+using static Planet.Enums.LangResources;
 using Planet.Enums;
 using Planet.Model.Network.Multiplayer;
 

@@ -1,5 +1,4 @@
 using System;
-using Planet.Controller.StateManagement;
 using Planet.Tools;
 using Planet.View.Factory;
 using Planet.Tools.NGUIExtensions;
@@ -265,7 +264,7 @@ namespace Planet.View.Game.HUD.OnScreenMessagesWindow.ChatMessagesWindow
 			}
 			DeadArea = _initialDeadArea;
 			Widget.SetVector2Scale(_initialWidgetScale);
-			Vector2 newColliderSize = _initialDeadArea.size * Tools.NGUIScreenRatio;
+			Vector2 newColliderSize = _initialDeadArea.size * Tools.Tools.NGUIScreenRatio;
 			_boxCollider.SetSize(newColliderSize);
 			foreach(var message in MessageInUse)
 			{
@@ -308,7 +307,7 @@ namespace Planet.View.Game.HUD.OnScreenMessagesWindow.ChatMessagesWindow
 			bool isResized = false;
 			if (!state)
 			{
-				DeadArea = new Rect(_collidersScreenPos.x, _collidersScreenPos.y, _background.width / Tools.NGUIScreenRatio, -_background.height / Tools.NGUIScreenRatio);
+				DeadArea = new Rect(_collidersScreenPos.x, _collidersScreenPos.y, _background.width / Tools.Tools.NGUIScreenRatio, -_background.height / Tools.Tools.NGUIScreenRatio);
 				var newDeadAreaSize = new Vector2(MathU.Abs(DeadArea.width), MathU.Abs(DeadArea.height));
 				var initialDeadAreaSize = new Vector2(MathU.Abs(_initialDeadArea.width), MathU.Abs(_initialDeadArea.height));
 				// Counts as resized only if the new height fits within the visible limit.
@@ -320,8 +319,8 @@ namespace Planet.View.Game.HUD.OnScreenMessagesWindow.ChatMessagesWindow
 				}
 				// Shrinking below the initial size on either axis snaps back to it; shrinking
 				// below 20% of the initial area also raises ViewAreaShrunk.
-				if (newDeadAreaSize.x <= _initialWidgetScale.x / Tools.NGUIScreenRatio ||
-					newDeadAreaSize.y <= _initialWidgetScale.y / Tools.NGUIScreenRatio)
+				if (newDeadAreaSize.x <= _initialWidgetScale.x / Tools.Tools.NGUIScreenRatio ||
+					newDeadAreaSize.y <= _initialWidgetScale.y / Tools.Tools.NGUIScreenRatio)
 				{
 					if (newDeadAreaSize.x <= initialDeadAreaSize.x * 0.2f ||
 						newDeadAreaSize.y <= initialDeadAreaSize.y * 0.2f)
@@ -381,8 +380,8 @@ namespace Planet.View.Game.HUD.OnScreenMessagesWindow.ChatMessagesWindow
 			base.WidgetOnChange();
 			// Captures the baseline area, screen position and scale that ResetSize and
 			// CornerOnPress compare against.
-			_initialDeadArea = DeadArea = new Rect(DeadArea.x, DeadArea.y, _boxCollider.size.x/Tools.NGUIScreenRatio,
-				_boxCollider.size.y/Tools.NGUIScreenRatio);
+			_initialDeadArea = DeadArea = new Rect(DeadArea.x, DeadArea.y, _boxCollider.size.x/Tools.Tools.NGUIScreenRatio,
+				_boxCollider.size.y/Tools.Tools.NGUIScreenRatio);
 			_collidersScreenPos = _background.anchorCamera.WorldToScreenPoint(_background.transform.position);
 			_initialWidgetScale = Widget.GetVector2Scale();
 		}

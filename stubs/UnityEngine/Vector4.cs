@@ -1,0 +1,20 @@
+// Stand-in for the Unity engine (UnityEngine): Vector4. See README.md.
+namespace UnityEngine
+{
+    /// <summary>A 4-component vector (NGUI clip regions: centre x, y, width, height).</summary>
+    public struct Vector4
+    {
+        public float x;
+        public float y;
+        public float z;
+        public float w;
+
+        public Vector4(float x, float y, float z, float w)
+        {
+            this.x = x;
+            this.y = y;
+            this.z = z;
+            this.w = w;
+        }
+    }
+}

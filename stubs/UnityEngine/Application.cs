@@ -1,4 +1,5 @@
 // Stand-in for the Unity engine (UnityEngine): Application. See README.md.
+using System.Collections.Generic;
 using System.IO;
 
 namespace UnityEngine
@@ -23,5 +24,21 @@ namespace UnityEngine
         public static SystemLanguage systemLanguage { get; set; } = SystemLanguage.English;
 
         public static int targetFrameRate { get; set; } = -1;
+
+        /// <summary>Set by <see cref="Quit"/>; a host ends its run when it sees it.</summary>
+        public static bool quitRequested { get; private set; }
+
+        /// <summary>Every address <see cref="OpenURL"/> was given, in order (no browser is opened).</summary>
+        public static List<string> openedUrls { get; } = new List<string>();
+
+        public static void Quit()
+        {
+            quitRequested = true;
+        }
+
+        public static void OpenURL(string url)
+        {
+            openedUrls.Add(url);
+        }
     }
 }

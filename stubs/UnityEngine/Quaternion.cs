@@ -49,7 +49,7 @@ namespace UnityEngine
             {
                 var m12 = 2f * (y * z - w * x);
                 float ex, ey, ez;
-                if (Math.Abs(m12) < 0.99999f)
+                if (Math.Abs(m12) < 0.999999f)
                 {
                     ex = (float)Math.Asin(-m12);
                     ey = (float)Math.Atan2(2f * (x * z + w * y), 1f - 2f * (x * x + y * y));
@@ -68,8 +68,12 @@ namespace UnityEngine
 
         private static float Wrap(float degrees)
         {
-            degrees %= 360f;
-            return degrees < 0f ? degrees + 360f : degrees;
+            degrees = degrees % 360f + 0f;
+            if (degrees < 0f)
+            {
+                degrees += 360f;
+            }
+            return degrees >= 360f ? 0f : degrees;
         }
 
         public static Quaternion Inverse(Quaternion q)
@@ -94,7 +98,8 @@ namespace UnityEngine
             var r = Vector3.Cross(upwards, f).normalized;
             if (r == Vector3.zero)
             {
-                r = Vector3.Cross(Math.Abs(f.x) < 0.9f ? Vector3.right : Vector3.forward, f).normalized;
+                var axis = Math.Abs(f.x) < 0.9f ? Vector3.right : Vector3.forward;
+                r = (axis - f * Vector3.Dot(axis, f)).normalized;
             }
             var u = Vector3.Cross(f, r);
             return FromAxes(r, u, f);

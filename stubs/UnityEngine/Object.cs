@@ -156,6 +156,8 @@ namespace UnityEngine
                 if (pair.Key is Component && !(pair.Key is Transform))
                     CopyFields(pair.Key, pair.Value, map);
             copy._name = original._name + "(Clone)";
+            copy.transform._localPosition = original.transform.position;
+            copy.transform._localRotation = original.transform.rotation;
             copy.EnterScene();
             return copy;
         }

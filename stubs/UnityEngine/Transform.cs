@@ -122,11 +122,13 @@ namespace UnityEngine
         }
 
         /// <summary>
-        /// Finds a descendant by path ("a/b"). Under a placeholder object a missing part is made blank.
+        /// Finds a descendant by path ("a/b"; "" is this one). Under a placeholder object a missing part is made blank.
         /// </summary>
         public Transform Find(string path)
         {
             Transform current = this;
+            if (path.Length == 0)
+                return this;
             foreach (string part in path.Split('/'))
             {
                 Transform next = null;

@@ -35,16 +35,6 @@ namespace UnityEngine
         }
     }
 
-    /// <summary>What a clip does at its end.</summary>
-    public enum WrapMode
-    {
-        Default = 0,
-        Once = 1,
-        Loop = 2,
-        PingPong = 4,
-        ClampForever = 8
-    }
-
     /// <summary>The settings of one clip of an <see cref="Animation"/>.</summary>
     public class AnimationState
     {

@@ -4,13 +4,13 @@ using System;
 namespace Uniject.Impl
 {
     /// <summary>
-    /// On a TestableComponent field: filled, before the constructor body runs, from the child of the owning
-    /// object at <see cref="Child"/> ("" or none: the object itself), or from the scene object at
-    /// <see cref="Path"/>. The field may be a GameObject, a Unity component, an array of components (the
+    /// On a TestableComponent field or property: filled, before the constructor body runs, from the child
+    /// of the owning object at <see cref="Child"/> ("" or none: the object itself), or from the scene object
+    /// at <see cref="Path"/>. It may be a GameObject, a Unity component, an array of components (the
     /// object's and its children's) or a TestableComponent. On a TestableGameObject constructor parameter:
     /// the scene object at Path (or Child).
     /// </summary>
-    [AttributeUsage(AttributeTargets.Field | AttributeTargets.Parameter)]
+    [AttributeUsage(AttributeTargets.Field | AttributeTargets.Property | AttributeTargets.Parameter)]
     public class SpecifyAttribute : Attribute
     {
         public SpecifyAttribute()

@@ -67,15 +67,23 @@ namespace Uniject.Impl
                 host = obj.AddComponent<TestableComponentHost>();
             }
             host.Components.Add(component);
-            const BindingFlags fields = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
+            const BindingFlags members = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
             for (var type = component.GetType(); type != typeof(TestableComponent); type = type.BaseType)
             {
-                foreach (var field in type.GetFields(fields))
+                foreach (var field in type.GetFields(members))
                 {
                     var specify = (SpecifyAttribute) Attribute.GetCustomAttribute(field, typeof(SpecifyAttribute));
                     if (specify != null)
                     {
                         field.SetValue(component, Specified(specify, field.FieldType));
+                    }
+                }
+                foreach (var property in type.GetProperties(members))
+                {
+                    var specify = (SpecifyAttribute) Attribute.GetCustomAttribute(property, typeof(SpecifyAttribute));
+                    if (specify != null)
+                    {
+                        property.SetValue(component, Specified(specify, property.PropertyType));
                     }
                 }
             }

@@ -37,8 +37,8 @@ namespace Uniject.Impl
         }
 
         /// <summary>
-        /// A TestableGameObject is a new instance of the prefab; a component type (NGUI's UIFont) is taken
-        /// from the prefab; anything else is the asset itself.
+        /// A TestableGameObject is a new instance of the prefab; anything else is the asset itself (for a
+        /// component type such as NGUI's UIFont, the one on the prefab).
         /// </summary>
         internal static object Load(Resource resource, Type type, IKernel kernel)
         {
@@ -51,10 +51,6 @@ namespace Uniject.Impl
                     obj.transform.parent = Find(resource.ScenePath).transform;
                 }
                 return new UnityGameObject(obj, kernel);
-            }
-            if (typeof(Component).IsAssignableFrom(type))
-            {
-                return ((GameObject) Resources.Load(resource.Path, typeof(GameObject))).GetComponent(type);
             }
             return Resources.Load(resource.Path, type);
         }

@@ -35,7 +35,8 @@ namespace Uniject.Impl
         private static TestableGameObject NewObject(IContext context)
         {
             var target = context.Request.Target;
-            return new UnityGameObject(new GameObject { name = target == null ? "GameObject" : target.Member.DeclaringType.Name }, context.Kernel);
+            var obj = new GameObject(target == null ? "GameObject" : target.Member.DeclaringType.Name);
+            return new UnityGameObject(obj, context.Kernel);
         }
 
         private static TestableGameObject SceneObject(IContext context)

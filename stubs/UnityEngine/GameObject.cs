@@ -133,10 +133,10 @@ namespace UnityEngine
         /// <summary>Finds an active object by name, or by path ("a/b", "/root/b").</summary>
         public static GameObject Find(string name)
         {
-            string path = name.TrimStart('/');
+            string path = name.TrimStart('/'), last = path.Substring(path.LastIndexOf('/') + 1);
             foreach (GameObject go in Engine.SceneObjects())
             {
-                if (!go.activeInHierarchy)
+                if (go._name != last || !go.activeInHierarchy)
                     continue;
                 string full = go._transform.Path();
                 if (full == path || !name.StartsWith("/") && full.EndsWith("/" + path))

@@ -172,6 +172,14 @@ namespace UnityEngine
                 _pixels[y * _width + x] = color;
         }
 
+        /// <summary>Copies a rectangle of the screen to (destX, destY); nothing is drawn here, so it reads opaque black.</summary>
+        public void ReadPixels(Rect source, int destX, int destY)
+        {
+            for (int y = 0; y < (int)source.height; y++)
+                for (int x = 0; x < (int)source.width; x++)
+                    SetPixel(destX + x, destY + y, Color.black);
+        }
+
         /// <summary>Uploads the pixels to the graphics card; there is none here.</summary>
         public void Apply()
         {

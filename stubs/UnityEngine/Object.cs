@@ -118,13 +118,7 @@ namespace UnityEngine
             return (T)Instantiate((Object)original);
         }
 
-        public static T FindObjectOfType<T>() where T : Object
-        {
-            T[] all = FindObjectsOfType<T>();
-            return all.Length > 0 ? all[0] : null;
-        }
-
-        /// <summary>The active game objects of the scene, or the live components on them, of type T.</summary>
+        /// <summary>The active game objects of the scene, or the components on them, of type T.</summary>
         public static T[] FindObjectsOfType<T>() where T : Object
         {
             var found = new List<T>();
@@ -135,7 +129,7 @@ namespace UnityEngine
                 if (go is T t)
                     found.Add(t);
                 foreach (Component c in go._components)
-                    if (c is T tc && (!(c is Behaviour b) || b.enabled))
+                    if (c is T tc)
                         found.Add(tc);
             }
             return found.ToArray();

@@ -31,7 +31,7 @@ namespace UnityEngine
         /// <summary>The first enabled camera on an active object.</summary>
         public static Camera main
         {
-            get { return FindObjectOfType<Camera>(); }
+            get { return Array.Find(FindObjectsOfType<Camera>(), c => c.enabled); }
         }
 
         public Vector3 WorldToScreenPoint(Vector3 position)

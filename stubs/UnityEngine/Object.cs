@@ -3,6 +3,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Reflection;
+using System.Threading;
 using UnityEngine.Host;
 
 namespace UnityEngine
@@ -13,7 +14,7 @@ namespace UnityEngine
     public class Object
     {
         private static int _nextId;
-        private int _id = ++_nextId;
+        private int _id = Interlocked.Increment(ref _nextId);
         internal string _name = string.Empty;
         [NonSerialized] internal bool _destroyed;
 
@@ -139,7 +140,7 @@ namespace UnityEngine
         internal virtual Object CloneAsset()
         {
             var copy = (Object)MemberwiseClone();
-            copy._id = ++_nextId;
+            copy._id = Interlocked.Increment(ref _nextId);
             return copy;
         }
 

@@ -3,6 +3,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Reflection;
+using System.Threading;
 using UnityEngine.Host;
 
 namespace UnityEngine
@@ -13,7 +14,7 @@ namespace UnityEngine
     public class Object
     {
         private static int _nextId;
-        private int _id = ++_nextId;
+        private int _id = Interlocked.Increment(ref _nextId);
         internal string _name = string.Empty;
         [NonSerialized] internal bool _destroyed;
 
@@ -118,13 +119,7 @@ namespace UnityEngine
             return (T)Instantiate((Object)original);
         }
 
-        public static T FindObjectOfType<T>() where T : Object
-        {
-            T[] all = FindObjectsOfType<T>();
-            return all.Length > 0 ? all[0] : null;
-        }
-
-        /// <summary>The active game objects of the scene, or the live components on them, of type T.</summary>
+        /// <summary>The active game objects of the scene, or the components on them, of type T.</summary>
         public static T[] FindObjectsOfType<T>() where T : Object
         {
             var found = new List<T>();
@@ -135,7 +130,7 @@ namespace UnityEngine
                 if (go is T t)
                     found.Add(t);
                 foreach (Component c in go._components)
-                    if (c is T tc && (!(c is Behaviour b) || b.enabled))
+                    if (c is T tc)
                         found.Add(tc);
             }
             return found.ToArray();
@@ -145,7 +140,7 @@ namespace UnityEngine
         internal virtual Object CloneAsset()
         {
             var copy = (Object)MemberwiseClone();
-            copy._id = ++_nextId;
+            copy._id = Interlocked.Increment(ref _nextId);
             return copy;
         }
 

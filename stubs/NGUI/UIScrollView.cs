@@ -181,7 +181,7 @@ public class UIScrollView : MonoBehaviour
         else if (_spring.sqrMagnitude >= 0.0001f)
         {
             Vector3 step = _spring * Mathf.Clamp01(Time.deltaTime * 8f);
-            if ((_spring - step).sqrMagnitude < 0.0001f)
+            if ((_spring - step).sqrMagnitude < 0.01f)
             {
                 step = _spring;
             }

@@ -3,7 +3,7 @@ using UnityEngine;
 
 /// <summary>
 /// Moves a value from 'from' to 'to' over duration seconds on the frame loop, once, then disables
-/// itself; a blank tween starts with both ends at the current value.
+/// itself; a blank tween (both ends at their defaults) starts with both ends at the current value.
 /// </summary>
 public abstract class UITweener : MonoBehaviour
 {
@@ -51,7 +51,7 @@ public class TweenColor : UITweener
     private void Awake()
     {
         UIWidget w = NGUITools.Find<UIWidget>(gameObject);
-        if (w != null)
+        if (w != null && from == Color.white && to == Color.white)
         {
             from = to = w.color;
         }
@@ -76,7 +76,10 @@ public class TweenPosition : UITweener
 
     private void Awake()
     {
-        from = to = transform.localPosition;
+        if (from == Vector3.zero && to == Vector3.zero)
+        {
+            from = to = transform.localPosition;
+        }
     }
 
     protected override void OnUpdate(float factor)

@@ -171,10 +171,12 @@ public class UIProgressBar : UIWidgetContainer
     }
 }
 
+/// <summary>A progress bar the user drags.</summary>
 public class UISlider : UIProgressBar
 {
 }
 
+/// <summary>The bar beside a scroll view.</summary>
 public class UIScrollBar : UISlider
 {
 }

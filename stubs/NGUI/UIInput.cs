@@ -94,23 +94,21 @@ public class UIInput : MonoBehaviour
         }
     }
 
-    /// <summary>Types the characters at the end of the value.</summary>
+    /// <summary>Types the characters one by one at the end of the value.</summary>
     internal void Insert(string text)
     {
-        string v = _value;
         foreach (char typed in text)
         {
-            if (characterLimit > 0 && v.Length >= characterLimit)
+            if (characterLimit > 0 && _value.Length >= characterLimit)
             {
                 break;
             }
-            char c = onValidate != null ? onValidate(v, v.Length, typed) : typed;
+            char c = onValidate != null ? onValidate(_value, _value.Length, typed) : typed;
             if (c != 0)
             {
-                v += c;
+                value = _value + c;
             }
         }
-        value = v;
     }
 
     internal void Submit()

@@ -1,5 +1,6 @@
 // Stand-in for NGUI: UICamera, the event hub, and UIHost, the host's hand on the interface. See README.md.
 using System;
+using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
@@ -17,13 +18,25 @@ public class UICamera : MonoBehaviour
 
     private static GameObject _selected;
 
-    /// <summary>The camera of the first active UICamera, else the main camera.</summary>
+    /// <summary>
+    /// The camera of the first active UICamera, else the first camera under an interface root,
+    /// else the main camera.
+    /// </summary>
     public static Camera mainCamera
     {
         get
         {
             UICamera[] all = FindObjectsOfType<UICamera>();
-            return all.Length > 0 ? all[0].GetComponent<Camera>() : Camera.main;
+            if (all.Length > 0)
+            {
+                return all[0].GetComponent<Camera>();
+            }
+            var cameras = new List<Camera>();
+            foreach (UIRoot root in FindObjectsOfType<UIRoot>())
+            {
+                NGUITools.Collect(root.transform, cameras);
+            }
+            return cameras.Count > 0 ? cameras[0] : Camera.main;
         }
     }
 

@@ -165,9 +165,20 @@ public class UITexture : UIBasicSprite
     /// <summary>The part of the texture drawn, in texture coordinates.</summary>
     public Rect uvRect = new Rect(0f, 0f, 1f, 1f);
 
+    /// <summary>
+    /// The texture drawn: the one set, else the material's; with neither (no texture assets here)
+    /// a blank one, as the engine's placeholders give.
+    /// </summary>
     public Texture mainTexture
     {
-        get { return _mainTexture != null || material == null ? _mainTexture : material.mainTexture; }
+        get
+        {
+            if (_mainTexture == null && material != null)
+            {
+                return material.mainTexture;
+            }
+            return _mainTexture != null ? _mainTexture : (_mainTexture = new Texture2D(Texture2D.BlankSize, Texture2D.BlankSize));
+        }
         set { _mainTexture = value; }
     }
 }

@@ -7,9 +7,10 @@ namespace UnityEngine.Host
 {
     /// <summary>
     /// The engine's player loop, driven by the host. Each <see cref="Step"/> is one frame: time advances,
-    /// input moves on, new behaviours get Start, then Update, coroutines (<c>yield return null</c> and
-    /// WaitForSeconds), Invoke, LateUpdate, OnGUI, WaitForEndOfFrame coroutines, and the objects passed to
-    /// Object.Destroy are destroyed. An exception in a script is logged and the frame goes on, as in the engine.
+    /// new behaviours get Start, then Update, coroutines (<c>yield return null</c>, WaitForSeconds, a nested
+    /// IEnumerator or Coroutine), Invoke, LateUpdate, OnGUI, WaitForEndOfFrame coroutines, the objects passed to
+    /// Object.Destroy are destroyed, and the frame's key presses end (<see cref="Input.NextFrame"/>).
+    /// An exception in a script is logged and the frame goes on, as in the engine.
     /// </summary>
     public static class Engine
     {
@@ -64,6 +65,7 @@ namespace UnityEngine.Host
                 _pending.RemoveAt(0);
                 Object.DestroyImmediate(obj);
             }
+            Input.NextFrame();
         }
 
         /// <summary>Sends OnApplicationFocus(focused) to the live behaviours.</summary>

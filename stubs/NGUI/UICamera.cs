@@ -26,10 +26,12 @@ public class UICamera : MonoBehaviour
     {
         get
         {
-            UICamera[] all = FindObjectsOfType<UICamera>();
-            if (all.Length > 0)
+            foreach (UICamera c in FindObjectsOfType<UICamera>())
             {
-                return all[0].GetComponent<Camera>();
+                if (c.enabled)
+                {
+                    return c.GetComponent<Camera>();
+                }
             }
             var cameras = new List<Camera>();
             foreach (UIRoot root in FindObjectsOfType<UIRoot>())

@@ -29,7 +29,7 @@ public class EventDelegate
     }
 
     /// <summary>Calls every callback of the list, in order.</summary>
-    public static void Execute(List<EventDelegate> list)
+    internal static void Execute(List<EventDelegate> list)
     {
         foreach (EventDelegate d in list.ToArray())
         {

@@ -66,7 +66,7 @@ public class UIWidget : UIRect
     }
 
     /// <summary>The corners in world space: bottom-left, top-left, top-right, bottom-right.</summary>
-    public Vector3[] worldCorners
+    internal Vector3[] worldCorners
     {
         get
         {

@@ -59,7 +59,7 @@ namespace Planet.Tools.NGUIExtensions
                 );
             // Dividing by the shared screen ratio turns widget units into screen pixels;
             // ToNGUIDimensions applies the inverse.
-            return inScreenPixels ? worldWidgetSize / Tools.Tools.NGUIScreenRatio : worldWidgetSize;
+            return inScreenPixels ? worldWidgetSize / Tools.NGUIScreenRatio : worldWidgetSize;
         }
 
         public static bool HasAnchors(this UIWidget widget)
@@ -171,7 +171,7 @@ namespace Planet.Tools.NGUIExtensions
 
         public static Vector2 ToNGUIDimensions(this Vector2 value)
         {
-            value *= Tools.Tools.NGUIScreenRatio;
+            value *= Tools.NGUIScreenRatio;
             // Rounds half up to whole units; 12.5 becomes 13 and -12.5 becomes -12.
             value = new Vector2(Mathf.FloorToInt(value.x + 0.5f), Mathf.FloorToInt(value.y + 0.5f));
             return value;

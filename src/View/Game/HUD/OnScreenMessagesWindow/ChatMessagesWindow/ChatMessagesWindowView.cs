@@ -70,7 +70,7 @@ namespace Planet.View.Game.HUD.OnScreenMessagesWindow.ChatMessagesWindow
 			_uiScrollView.BottomReached += UIScrollViewOnBottomReached;
 			_uiScrollView.MovedBottom += UIScrollViewOnMovedBottom;
 			UITable = ((Component)((Component)_uiScrollView).transform.GetChild(0)).GetComponent<UITablePositioned>();
-			_background.SetUnifiedAnchor(null);
+			_background.SetUnifiedAnchor((Transform)null);
 			_corner.color = _unselectedArrowColor;
 			((Behaviour)_corner).enabled = false;
 			UIEventListener.Get(((Component)_corner).gameObject).onPress += CornerOnPress;
@@ -190,7 +190,7 @@ namespace Planet.View.Game.HUD.OnScreenMessagesWindow.ChatMessagesWindow
 			ResetSize();
 			((Behaviour)_corner).enabled = false;
 			_maxHeightReached = false;
-			_background.SetUnifiedAnchor(null);
+			_background.SetUnifiedAnchor((Transform)null);
 			// Copied first because CacheChatMessage removes entries from MessageInUse during the
 			// loop.
 			var oldList = new System.Collections.Generic.List<IOnScreenMessage>(MessageInUse.Values);

@@ -136,6 +136,7 @@ namespace protocol
         [ProtoMember(22)] public pGooglePlayPurchaseAction google_play_purchase_action;
         [ProtoMember(23)] public pAmazonPurchaseAction amazon_purchase_action;
         [ProtoMember(24)] public pAppStorePurchaseAction app_store_purchase_action;
+
         [ProtoMember(101)] public pSetupProtocolSucceededEvent setup_protocol_succeeded_event;
         [ProtoMember(102)] public pSetupProtocolFailedEvent setup_protocol_failed_event;
         [ProtoMember(103)] public pRegisterSucceededEvent register_succeeded_event;

@@ -150,7 +150,6 @@ namespace protocol
         [ProtoMember(111)] public pUserAccountUpdatedEvent user_account_updated_event;
         [ProtoMember(112)] public pNotificationMessageEvent notification_message_event;
         [ProtoMember(113)] public pBonusGrantedEvent bonus_granted_event;
-        [ProtoMember(114)] public pPingEvent ping_event;
         [ProtoMember(115)] public pActionFailedEvent action_failed_event;
         [ProtoMember(116)] public pJoinMapSucceededEvent join_map_succeeded_event;
         [ProtoMember(117)] public pJoinMapFailedEvent join_map_failed_event;

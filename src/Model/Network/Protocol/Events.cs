@@ -98,9 +98,6 @@ namespace protocol
         [ProtoMember(2)] public long amount;
     }
 
-    /// <summary>The answer to a ping.</summary>
-    [ProtoContract] public class pPingEvent : Extensible { }
-
     /// <summary>Some action was refused; action_type is its pMessage.Type number.</summary>
     [ProtoContract]
     public class pActionFailedEvent : Extensible

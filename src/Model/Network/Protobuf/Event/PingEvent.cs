@@ -4,12 +4,10 @@ using protocol;
 namespace Planet.Model.Network.Protobuf.Event
 {
     /// <summary>
-    /// The answer to a ping; any event keeps the connection alive, this one carries nothing more.
+    /// The answer to a ping. It carries no data: any event keeps the connection alive.
     /// </summary>
     internal class PingEvent : ProtoEvent
     {
-        private pPingEvent _event;
-
         public override pMessage.Type GetEventType()
         {
             return pMessage.Type.PING_EVENT;
@@ -18,11 +16,6 @@ namespace Planet.Model.Network.Protobuf.Event
         public override void SetProtoEvent(pMessage message)
         {
             CheckMessageType(message);
-            // A missing payload leaves _event null, and ProcessEvent throws.
-            if (message.ping_event != null)
-            {
-                _event = message.ping_event;
-            }
         }
 
         public override void ProcessEvent(IProcessEventService processEventService)

@@ -59,7 +59,7 @@ namespace Planet.Controller.Entity
 			// The inventory must exist before Build and any CurrentItem access, which read through
 			// it.
 			InventoryController = inventoryControllerFactory.CreateCreativeInventoryController();
-			InventoryController.Init();
+			((ICreativeInventoryController) InventoryController).Init();
 
 			Build(true);
 		}

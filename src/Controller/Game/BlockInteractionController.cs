@@ -239,7 +239,7 @@ namespace Planet.Controller.Game
         public ProcessBlockResult Build(Vector2 fingerPosition)
         {
             var worldRay = _playerController.ScreenPointToRay(fingerPosition);
-            _playerController.Build();
+            _playerController.Build(true);
 
             // Interactive blocks such as doors get first use of a tap, before any item is placed.
             var processUseBlockResult = PerformActionOnBlock(worldRay);
@@ -347,7 +347,7 @@ namespace Planet.Controller.Game
                 if (result)
                     _processActionService.UseBlockAction(Chunk.ToLocalPosition(coord), Chunk.ToChunkPosition(coord));
             }
-            return result ? ProcessUseBlockResult.Success : ProcessUseBlockResult.UnknownResultBlockAction;
+            return result ? ProcessUseBlockResult.Success : ProcessUseBlockResult.Failed;
         }
     }
 }

@@ -1019,7 +1019,7 @@ namespace Planet.Controller.Game
             _mainMenuController.ShowView();
             Screen.sleepTimeout = UnityEngine.SleepTimeout.SystemSetting;
             // Menu frame rate cap; leaving the map always resets it to 30.
-            Application.targetFrameRate = 30;
+            UnityEngine.Application.targetFrameRate = 30;
             _mapController.Reset();
             _optionsService.Save();
             _account.MapJoined = false;

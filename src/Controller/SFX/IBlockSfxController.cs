@@ -10,7 +10,7 @@ namespace Planet.Controller.SFX {
 		/// <summary>
 		/// The ray is nullable, so DigStop may be called without a ray.
 		/// </summary>
-		void DigStop(Ray? ray);
+		void DigStop(Ray? ray = null);
 		void ItemOnHitTargetBlock(Vector3 eyePosition);
 		void Select(bool state, Ray worldRay);
 		void ShowCrashParticles(Vector3 pos, Block targetBlock, byte metaData, float particlesLight);

@@ -8,6 +8,10 @@ namespace Planet.Enums.Thread {
 		Highest,
 		High,
 		Normal,
-		BelowNormal
+		BelowNormal,
+		/// <summary>
+		/// Its own worker, which neither throttles the others nor is throttled.
+		/// </summary>
+		Critical
 	}
 }

@@ -13,6 +13,10 @@ namespace Planet.Enums.Thread {
 		RebuildMap		= 1 << 4,
 		Dispose         = 1 << 5,
 		Critical        = 1 << 6,
+		/// <summary>
+		/// Tasks that write to the network pipeline; dropped when the connection closes.
+		/// </summary>
+		PipelineSenders = 1 << 7,
 
 		/// <summary>
 		/// All leaves out Critical, so it does not cover every flag.

@@ -497,8 +497,8 @@ namespace Planet.Service.Options
             _options.SetEnableClouds(PlayerPrefs.GetInt("EnableSkies", DeviceInfo.IsPowerfulDevice ? 1 : 0) == 1);
             _options.SetDarkAreaBrightness(PlayerPrefs.GetFloat("DarkAreaBrightness", 0.835f));
             _options.SetDisableNight(PlayerPrefs.GetInt("DisableNight", 0) == 1);
-            _options.SetTexturePack((TexturePack)PlayerPrefs.GetInt(Enums.Constants.Prefs.TexturePack, (int)TexturePack.SolvingSteve));
-            _options.SetPersistentDataPath(Application.persistentDataPath);
+            _options.SetTexturePack((TexturePack)PlayerPrefs.GetInt(Enums.Constants.Prefs.TexturePack, (int)TexturePack.Default));
+            _options.SetPersistentDataPath(UnityEngine.Application.persistentDataPath);
             _options.SetLanguage(PlayerPrefs.GetString("Language", "EN"));
             // Int64.Parse throws if the stored string is not a valid integer. That exception would
             // stop the rest of Initialize. -1 is the value when no id is stored.
@@ -545,7 +545,7 @@ namespace Planet.Service.Options
 
             _options.SetLastPosition(new Vector2i(PlayerPrefs.GetInt("LastPositionX", 0),
                                            PlayerPrefs.GetInt("LastPositionZ", 0)));
-            _options.SetLastSessionType((SessionType)PlayerPrefs.GetInt("LastSessionType", (int)SessionType.Single));
+            _options.SetLastSessionType((SessionType)PlayerPrefs.GetInt("LastSessionType", (int)SessionType.None));
 
             _options.SetFacebookName(PlayerPrefs.GetString("FacebookNameKey"));
             // The identifier is generated once and persisted, so it stays the same across

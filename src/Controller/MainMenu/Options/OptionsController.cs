@@ -116,7 +116,7 @@ namespace Planet.Controller.MainMenu.Options
         /// </summary>
         private void InputWindowControllerOnClosed(WindowButtonType windowButtonType, string name)
         {
-            if (windowButtonType != WindowButtonType.Ok)
+            if (windowButtonType != WindowButtonType.Positive)
             {
                 _windowsService.InputWindowController.Closed -= InputWindowControllerOnClosed;
                 return;

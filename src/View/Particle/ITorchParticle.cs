@@ -1,0 +1,9 @@
+namespace Planet.View.Particle
+{
+    /// <summary>
+    /// Marks the torch particle so it gets its own binding and pool.
+    /// </summary>
+    public interface ITorchParticle : IParticle
+    {
+    }
+}

@@ -4,6 +4,10 @@ namespace Planet.Enums {
     /// </summary>
     public enum DirtyStatus {
 	    None = 0,
+	    /// <summary>
+	    /// Another name for None: nothing waits to be rebuilt.
+	    /// </summary>
+	    Clear = None,
 	    PriorityDirty,
 	    Dirty,
 	    LightDirty

@@ -4,6 +4,10 @@ namespace Planet.Enums {
 	/// </summary>
 	public enum LightType {
 		Sky,
-		Block
+		Block,
+		/// <summary>
+		/// Another name for Sky, used where sun light is meant.
+		/// </summary>
+		Sun = Sky
 	}
 }

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using Planet.Enums;
-using Planet.Model.Generators;
 using Planet.Model.Map.Block;
 using Planet.Model.Map.Block.Material;
 using Planet.Tools;

@@ -171,11 +171,11 @@ namespace Planet.Service.Map
             chunk.ResetHasBlockOnHeightMapFlagOnChunklets();
 
             // The height map is 16 by 16; height >> 4 gives the chunklet index, for example height
-            // 37 lands in chunklet 2.
+            // 37 lands in chunklet 2. Height 256 (a block at the top) stays in the top chunklet.
             for (int x = 0; x < 16; x++)
                 for (int z = 0; z < 16; z++)
                 {
-                    int chunkletY = chunk.HeightMap[x][z] >> 4;
+                    int chunkletY = System.Math.Min(chunk.HeightMap[x][z] >> 4, 15);
                     chunk.Chunklets[chunkletY].HasBlockOnHeightMap = true;
                 }
         }

@@ -4,7 +4,6 @@ using Planet.Enums;
 using Planet.Model.Map;
 using Planet.Service.Options;
 using Planet.Tools;
-using Planet.Tools.ColourOperations;
 using Planet.Tools.Light;
 using Planet.Tools.Map;
 using UnityEngine;

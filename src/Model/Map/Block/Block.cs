@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using Planet.Model.Atlas;
 using Planet.Enums;
-using Planet.Model.Camera;
 using Planet.Model.Entity;
 using Planet.Model.Map.Block.Builder;
 using Planet.Model.Map.Block.Material;

@@ -147,6 +147,9 @@ namespace Planet.Model.Map.Block
             AddBlock(_blockFactory.CreateMyceliumBlock());
             AddBlock(_blockFactory.CreateNetherBrickBlock());
             AddBlock(_blockFactory.CreateEmeraldOreBlock());
+            // Planted by the carrot and potato items.
+            AddBlock(_blockFactory.CreateCarrotBlock());
+            AddBlock(_blockFactory.CreatePotatoBlock());
             AddBlock(_blockFactory.CreateTrapDoorBlock());
             AddBlock(_blockFactory.CreateFenceBlock());
             AddBlock(_blockFactory.CreateFenceGateBlock());

@@ -31,9 +31,8 @@ namespace Planet.Model.Map.Block.Data
 
 		public override void RegisterTexture(IAtlasResources atlasResources)
 		{
-			// Loads only the first three stage textures, potatoes_0 to potatoes_2; the fourth
-			// entry is never loaded here.
-			for (int i = 0; i < _textures.Length - 1; i++)
+			// Loads the four stage textures, potatoes_0 to potatoes_3.
+			for (int i = 0; i < _textures.Length; i++)
 			{
 				Textures[i] = atlasResources.GetTextureRect("potatoes_" + i);
 			}

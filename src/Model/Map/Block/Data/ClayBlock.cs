@@ -1,0 +1,15 @@
+using Planet.Model.Map.Block.Material;
+
+namespace Planet.Model.Map.Block.Data
+{
+    /// <summary>
+    /// Plain cube; its texture is set by the factory.
+    /// </summary>
+    public class ClayBlock : Block
+    {
+        public ClayBlock(byte id)
+            : base(id, BlockMaterial.Clay)
+        {
+        }
+    }
+}

@@ -1,0 +1,15 @@
+using Planet.Model.Map.Block.Material;
+
+namespace Planet.Model.Map.Block.Data
+{
+    /// <summary>
+    /// Plain cube; its texture is set by the factory.
+    /// </summary>
+    public class SpongeBlock : Block
+    {
+        public SpongeBlock(byte id)
+            : base(id, BlockMaterial.Ground)
+        {
+        }
+    }
+}

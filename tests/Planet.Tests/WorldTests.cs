@@ -144,6 +144,12 @@ namespace Planet.Tests
             Assert.Equal(DirtyStatus.Dirty, west.Chunklets[0].Dirty);
             Assert.Equal(DirtyStatus.Dirty, east.Chunklets[1].Dirty);
             Assert.Equal(DirtyStatus.Clear, east.Chunklets[2].Dirty);
+
+            // A block at the top of the world: height 256 is flagged on the top chunklet.
+            blocks.ProcessModifiedBlockEvent(new BlockInfo { chunkX = 0, chunkZ = 0, x = 3, y = 255, z = 3, blockType = Stone });
+            Assert.Equal(256, east.HeightMap[3][3]);
+            Assert.True(east.Chunklets[15].HasBlockOnHeightMap);
+            Assert.Equal(14, world.Map.GetBlockData(3, 254, 3).SkyLight);
         }
 
         /// <summary>

@@ -1,11 +1,27 @@
-// Stand-in for the Unity engine (UnityEngine): Input, fed by the host. See README.md.
+// Stand-in for the Unity engine (UnityEngine): Input and Touch, fed by the host. See README.md.
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
+    /// <summary>A finger on the screen.</summary>
+    public struct Touch
+    {
+        internal Touch(int fingerId, Vector2 position)
+        {
+            this.fingerId = fingerId;
+            this.position = position;
+        }
+
+        /// <summary>The finger's number, the same for as long as it stays on the screen.</summary>
+        public int fingerId { get; }
+
+        /// <summary>In pixels, (0, 0) at the bottom left.</summary>
+        public Vector2 position { get; }
+    }
+
     /// <summary>
-    /// Keyboard and mouse state as the game reads it. Nothing is read from a device: the host sets keys, buttons and
-    /// axes with the Set methods, and the frame loop calls <see cref="NextFrame"/> once per frame, so a press or
+    /// Keyboard, mouse and touch state as the game reads it. Nothing is read from a device: the host sets keys, buttons,
+    /// axes and fingers with the Set methods, and the frame loop calls <see cref="NextFrame"/> once per frame, so a press or
     /// release is seen as "down"/"up" for the one frame after it was set.
     /// </summary>
     public static class Input
@@ -18,9 +34,16 @@ namespace UnityEngine
         private static readonly bool[] MouseDown = new bool[3];
         private static readonly bool[] MouseUp = new bool[3];
         private static readonly Dictionary<string, float> Axes = new Dictionary<string, float>();
+        private static readonly List<Touch> Touches = new List<Touch>();
 
         /// <summary>The pointer position in pixels, (0, 0) at the bottom left; set by the host.</summary>
         public static Vector3 mousePosition { get; set; }
+
+        /// <summary>The number of fingers on the screen.</summary>
+        public static int touchCount { get { lock (Lock) { return Touches.Count; } } }
+
+        /// <summary>A finger on the screen, in the order they were put down.</summary>
+        public static Touch GetTouch(int index) { lock (Lock) { return Touches[index]; } }
 
         public static bool GetKey(KeyCode key) { lock (Lock) { return Held.Contains(key); } }
         public static bool GetKeyDown(KeyCode key) { lock (Lock) { return Down.Contains(key); } }
@@ -74,6 +97,32 @@ namespace UnityEngine
             lock (Lock)
             {
                 Axes[axisName] = value;
+            }
+        }
+
+        /// <summary>Host: puts a finger on the screen at a point in pixels, or moves it there if it is on the screen.</summary>
+        public static void SetTouch(int fingerId, Vector2 position)
+        {
+            lock (Lock)
+            {
+                int index = Touches.FindIndex(t => t.fingerId == fingerId);
+                if (index < 0)
+                {
+                    Touches.Add(new Touch(fingerId, position));
+                }
+                else
+                {
+                    Touches[index] = new Touch(fingerId, position);
+                }
+            }
+        }
+
+        /// <summary>Host: lifts a finger off the screen.</summary>
+        public static void ReleaseTouch(int fingerId)
+        {
+            lock (Lock)
+            {
+                Touches.RemoveAll(t => t.fingerId == fingerId);
             }
         }
 

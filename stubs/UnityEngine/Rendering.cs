@@ -21,6 +21,9 @@ namespace UnityEngine
 
         public float orthographicSize { get; set; } = 5f;
 
+        /// <summary>The colour the camera clears the screen to.</summary>
+        public Color backgroundColor { get; set; }
+
         /// <summary>Width over height; the screen's unless set.</summary>
         public float aspect
         {

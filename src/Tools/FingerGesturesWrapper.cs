@@ -10,7 +10,7 @@ using Object = UnityEngine.Object;
 /// FingerStationaryEnd while it rests, and FingerUp. A finger that moves further than
 /// <see cref="DragTolerance"/> from where it went down drags: DragBegin (where it went down and the
 /// movement so far), DragMove (each movement) and DragEnd (the whole movement). A finger lifted
-/// within <see cref="TapMaxDuration"/> without dragging taps, after its FingerUp. Two fingers
+/// within <see cref="TapMaxDuration"/> without dragging or pinching taps, after its FingerUp. Two fingers
 /// whose distance changes by more than DragTolerance pinch: PinchBegin, PinchMove (the change of
 /// their distance, positive when they spread) and PinchEnd.
 /// </summary>
@@ -120,7 +120,7 @@ public static class FingerGesturesWrapper
             if (DragEnd != null)
                 DragEnd(id, finger.Position, finger.Position - finger.Start);
         }
-        else if (Time.time - finger.DownTime <= TapMaxDuration && Tap != null)
+        else if (!finger.Pinched && Time.time - finger.DownTime <= TapMaxDuration && Tap != null)
             Tap(finger.Position);
     }
 
@@ -148,6 +148,7 @@ public static class FingerGesturesWrapper
             if (Math.Abs(distance - _pinchDistance) <= DragTolerance)
                 return;
             _pinching = true;
+            positions[0].Pinched = positions[1].Pinched = true;
             if (PinchBegin != null)
                 PinchBegin(_pinchFirst, _pinchSecond);
         }
@@ -173,6 +174,7 @@ public static class FingerGesturesWrapper
         public float StationaryTime;
         public bool Dragging;
         public bool Stationary;
+        public bool Pinched;
     }
 
     /// <summary>

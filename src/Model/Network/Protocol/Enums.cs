@@ -100,4 +100,30 @@ namespace protocol
         DEVICE_BANNED = 1,
         USER_REMOVED = 2
     }
+
+    /// <summary>
+    /// Server block ids that a PUT_BLOCK names: None removes the block. The client has no jar
+    /// block, so Jar's id lies outside the client's block ids.
+    /// </summary>
+    public enum BlockTypeByKeys
+    {
+        None = 0,
+        Jar = 250
+    }
+
+    /// <summary>
+    /// Server product ids that a PUT_BLOCK may name as a block type.
+    /// </summary>
+    public enum Product
+    {
+        ProductJar = 251
+    }
+
+    /// <summary>
+    /// Bits of a PUT_BLOCK's block data: a filled jar.
+    /// </summary>
+    public enum BlockProperties
+    {
+        Filled = 1 << 4
+    }
 }

@@ -99,14 +99,17 @@ namespace Planet
         }
 
         /// <summary>
-        /// Tells the server goodbye and lets the writer flush it; the closing link is not treated
-        /// as a loss. The workers stop, and the options are saved.
+        /// Tells the server goodbye, if connected, and lets the writer flush it; the closing link is
+        /// not treated as a loss. The workers stop, and the options are saved.
         /// </summary>
         public override void OnApplicationQuit()
         {
             _connectionService.Stop();
-            _processActionService.DisconnectAction();
-            _connectionService.GracefulDisconnect();
+            if (_connectionService.IsConnected)
+            {
+                _processActionService.DisconnectAction();
+                _connectionService.GracefulDisconnect();
+            }
             _audioService.StopSounds();
             _threadController.Destroy();
             _optionsService.Save();

@@ -24,7 +24,7 @@ namespace Planet.Model.Environment
         /// </summary>
         public ICloudGameObject GetCloud(int cloudSize, float density)
         {
-            bool[,,] cloudData = _cloudGenerator.GenerateCloud(cloudSize, density);
+            var cloudData = _cloudGenerator.GenerateCloud(cloudSize, density);
             var mesh = _cloudGenerator.RenderCloud(cloudData);
 
             if (mesh.Vertices.Count > 0)

@@ -417,9 +417,9 @@ namespace Planet.Controller.Game.HUD
         {
             if (_readyFlags == ReadyFlags.All)
             {
-                _systemMessagesWindowController.Initialize(defaultFontSize: 2, viewAreaFontSize: 1,
-                    maxViewAreaCount: 5,
-                    pivot: UIWidget.Pivot.Center);
+                _systemMessagesWindowController.Initialize(2, 1,
+                    5,
+                    UIWidget.Pivot.Center);
 
                 OnReady();
             }
@@ -450,11 +450,11 @@ namespace Planet.Controller.Game.HUD
                 ((maxY - _controlsView.Joystick.Size.y / _controlsView.Joystick.Transform.localScale.y) /
                  Tools.Tools.NGUIScreenRatio).FloorToInt();
 
-            _chatMessagesWindowController.Initialize(maxWidth: startX,
-                minHeight: Mathf.CeilToInt(_controlsView.Joystick.Size.x),
-                lastMessageTopLeftCorner: new Vector2(maxX, maxY), maxHeight: realMaxY,
-                position: UIWidget.Pivot.Left,
-                secondAnchor: topLeftCorner);
+            _chatMessagesWindowController.Initialize(startX,
+                Mathf.CeilToInt(_controlsView.Joystick.Size.x),
+                new Vector2(maxX, maxY), realMaxY,
+                UIWidget.Pivot.Left,
+                topLeftCorner);
 
             // This is subscribed here, so clicks on chat messages are handled only after
             // Show(true) has run Initialize.

@@ -4,6 +4,7 @@ using Planet.View.Factory;
 using Planet.View.Game.HotbarView;
 using Planet.View.Game.Toolbox;
 using Planet.View.Shared.ToolButton;
+using Planet.Tools.NGUIExtensions;
 using Planet.View.UIRootInheritor;
 using System;
 using System.Collections.Generic;

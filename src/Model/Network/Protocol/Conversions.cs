@@ -1,3 +1,4 @@
+using Planet.Model.Map;
 using Planet.Tools.Map;
 using UnityEngine;
 
@@ -17,11 +18,11 @@ namespace protocol
     public partial class pMapPosition
     {
         /// <summary>
-        /// The world position: the chunk's corner (16 blocks a chunk) plus the position inside it.
+        /// The world position: the chunk's corner plus the position inside it.
         /// </summary>
         public Vector3 ToWorldPosition()
         {
-            return new Vector3(chunk_position.x * 16 + x, y, chunk_position.z * 16 + z);
+            return Chunk.ToWorldPosition(this);
         }
     }
 }

@@ -1,0 +1,36 @@
+// Stand-in for the game server: the command line that starts it. See README.md.
+using System;
+using System.Threading;
+
+namespace Planet.Server
+{
+    /// <summary>Runs the game-server stand-in until Ctrl+C: <c>Server [--host 127.0.0.1] [--port 443]</c>.</summary>
+    public static class Program
+    {
+        public static int Main(string[] args)
+        {
+            string host = "127.0.0.1";
+            int port = 443;
+            for (int i = 0; i < args.Length; i += 2)
+            {
+                if (args[i] == "--host" && i + 1 < args.Length)
+                    host = args[i + 1];
+                else if (args[i] != "--port" || i + 1 == args.Length || !int.TryParse(args[i + 1], out port))
+                {
+                    Console.Error.WriteLine("usage: Server [--host 127.0.0.1] [--port 443]");
+                    return 2;
+                }
+            }
+            var server = new GameServer(host, port).Start();
+            var stop = new ManualResetEvent(false);
+            Console.CancelKeyPress += (sender, e) =>
+            {
+                e.Cancel = true;
+                stop.Set();
+            };
+            stop.WaitOne();
+            server.Stop();
+            return 0;
+        }
+    }
+}

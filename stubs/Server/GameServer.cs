@@ -25,6 +25,7 @@ namespace Planet.Server
         private readonly DateTime _started = DateTime.UtcNow;
         private TcpListener _tcp;
         private int _udtHandle = -1;
+        private readonly Dictionary<pMessage.Type, (Need, Action<Connection, User, object>)> _handlers;
         private bool _running;
 
         public GameServer(string host = "127.0.0.1", int port = 443)
@@ -32,6 +33,7 @@ namespace Planet.Server
             Host = host;
             Port = port;
             Log = Console.WriteLine;
+            _handlers = Handlers();
         }
 
         public string Host { get; private set; }
@@ -61,7 +63,9 @@ namespace Planet.Server
             });
             try
             {
-                _udtHandle = Udt._Listen(Host, Port);
+                // A UDT listener closed moments ago keeps its port for about 3 seconds.
+                for (int tries = 0; (_udtHandle = Udt._Listen(Host, Port)) < 0 && tries < 10; tries++)
+                    Thread.Sleep(500);
                 if (_udtHandle < 0)
                     Log("UDT can't listen (" + Udt.LastError + "); serving TCP only");
             }
@@ -158,119 +162,66 @@ namespace Planet.Server
             Log("disconnected: " + connection.Name);
         }
 
-        /// <summary>Answers one action. Account actions need a login, map actions a joined map.</summary>
+        private enum Need
+        {
+            Nothing,
+            Login,
+            Map
+        }
+
+        /// <summary>Actions whose payload carries nothing; every other one must have its payload.</summary>
+        private static readonly pMessage.Type[] Bare =
+        {
+            pMessage.Type.ping_action, pMessage.Type.disconnect_action, pMessage.Type.logout_action,
+            pMessage.Type.leave_map_action, pMessage.Type.player_activated_action
+        };
+
+        /// <summary>Who answers each action, and whether it needs a login or a joined map first.</summary>
+        private Dictionary<pMessage.Type, (Need, Action<Connection, User, object>)> Handlers()
+        {
+            return new Dictionary<pMessage.Type, (Need, Action<Connection, User, object>)>
+            {
+                [pMessage.Type.ping_action] = (Need.Nothing, (c, u, p) => c.Send(pMessage.Type.PING_EVENT, new pPingEvent())),
+                [pMessage.Type.disconnect_action] = (Need.Nothing, (c, u, p) => c.Close()),
+                [pMessage.Type.setup_protocol_action] = (Need.Nothing, (c, u, p) => Setup(c, (pSetupProtocolAction)p)),
+                [pMessage.Type.register_action] = (Need.Nothing, (c, u, p) => Register(c, (pRegisterAction)p)),
+                [pMessage.Type.login_action] = (Need.Nothing, (c, u, p) => Login(c, (pLoginAction)p)),
+                [pMessage.Type.restore_user_session_action] = (Need.Nothing, (c, u, p) => Restore(c, (pRestoreUserSessionAction)p)),
+                [pMessage.Type.logout_action] = (Need.Login, (c, u, p) => Logout(c, u)),
+                [pMessage.Type.change_nickname_action] = (Need.Login, (c, u, p) => ChangeNickname(c, u, ((pChangeNicknameAction)p).nickname)),
+                [pMessage.Type.change_skin_action] = (Need.Login, (c, u, p) => ChangeSkin(c, u, ((pChangeSkinAction)p).skin)),
+                [pMessage.Type.exchange_action] = (Need.Login, (c, u, p) => Exchange(c, u, (pExchangeAction)p)),
+                [pMessage.Type.google_play_purchase_action] = (Need.Login, (c, u, p) => RefusePurchase(c, ((pGooglePlayPurchaseAction)p).receipt)),
+                [pMessage.Type.amazon_purchase_action] = (Need.Login, (c, u, p) => RefusePurchase(c, ((pAmazonPurchaseAction)p).receipt)),
+                [pMessage.Type.app_store_purchase_action] = (Need.Login, (c, u, p) => RefusePurchase(c, ((pAppStorePurchaseAction)p).receipt)),
+                [pMessage.Type.join_map_action] = (Need.Login, (c, u, p) => JoinMap(c, u, (pJoinMapAction)p)),
+                [pMessage.Type.leave_map_action] = (Need.Map, (c, u, p) => LeaveMap(c, u)),
+                [pMessage.Type.player_activated_action] = (Need.Map, (c, u, p) => { }),
+                [pMessage.Type.SUBSCRIBE_CHUNKS_ACTION] = (Need.Map, (c, u, p) => Subscribe(c, u, ((pSubscribeChunksAction)p).chunk_positions)),
+                [pMessage.Type.UNSUBSCRIBE_CHUNKS_ACTION] = (Need.Map, (c, u, p) => Unsubscribe(c, u, ((pUnsubscribeChunksAction)p).chunk_positions)),
+                [pMessage.Type.player_move_action] = (Need.Map, (c, u, p) => Move(c, u, ((pPlayerMoveAction)p).player_position)),
+                [pMessage.Type.put_block_action] = (Need.Map, (c, u, p) => PutBlock(c, u, (pPutBlockAction)p)),
+                [pMessage.Type.USE_BLOCK_ACTION] = (Need.Map, (c, u, p) => UseBlock(c, u, (pUseBlockAction)p)),
+                [pMessage.Type.hand_action] = (Need.Map, (c, u, p) => Hand(c, u, (pHandAction)p)),
+                [pMessage.Type.chat_action] = (Need.Map, (c, u, p) => Chat(c, u, ((pChatAction)p).message)),
+                [pMessage.Type.TELEPORT_ACTION] = (Need.Map, (c, u, p) => Teleport(c, u, (pTeleportAction)p))
+            };
+        }
+
+        /// <summary>Answers one action; one the client can't send now is refused with ACTION_FAILED.</summary>
         private void Handle(Connection c, pMessage message)
         {
             object payload = Connection.Payload(message);
             lock (_lock)
             {
                 var user = c.User;
-                switch (message.type)
-                {
-                    case pMessage.Type.ping_action:
-                        c.Send(pMessage.Type.PING_EVENT, new pPingEvent());
-                        return;
-                    case pMessage.Type.disconnect_action:
-                        c.Close();
-                        return;
-                    case pMessage.Type.logout_action:
-                    case pMessage.Type.leave_map_action:
-                    case pMessage.Type.player_activated_action:
-                        break;
-                    default:
-                        if (payload == null)
-                        {
-                            ActionFailed(c, message.type, ActionError.InvalidRequest);
-                            return;
-                        }
-                        break;
-                }
-                switch (message.type)
-                {
-                    case pMessage.Type.setup_protocol_action:
-                        Setup(c, (pSetupProtocolAction)payload);
-                        return;
-                    case pMessage.Type.register_action:
-                        Register(c, (pRegisterAction)payload);
-                        return;
-                    case pMessage.Type.login_action:
-                        Login(c, (pLoginAction)payload);
-                        return;
-                    case pMessage.Type.restore_user_session_action:
-                        Restore(c, (pRestoreUserSessionAction)payload);
-                        return;
-                }
-                if (user == null)
-                {
-                    ActionFailed(c, message.type, ActionError.UserNotLoggedIn);
-                    return;
-                }
-                switch (message.type)
-                {
-                    case pMessage.Type.logout_action:
-                        Logout(c, user);
-                        return;
-                    case pMessage.Type.change_nickname_action:
-                        ChangeNickname(c, user, ((pChangeNicknameAction)payload).nickname);
-                        return;
-                    case pMessage.Type.change_skin_action:
-                        ChangeSkin(c, user, ((pChangeSkinAction)payload).skin);
-                        return;
-                    case pMessage.Type.exchange_action:
-                        Exchange(c, user, (pExchangeAction)payload);
-                        return;
-                    case pMessage.Type.google_play_purchase_action:
-                        RefusePurchase(c, ((pGooglePlayPurchaseAction)payload).receipt);
-                        return;
-                    case pMessage.Type.amazon_purchase_action:
-                        RefusePurchase(c, ((pAmazonPurchaseAction)payload).receipt);
-                        return;
-                    case pMessage.Type.app_store_purchase_action:
-                        RefusePurchase(c, ((pAppStorePurchaseAction)payload).receipt);
-                        return;
-                    case pMessage.Type.join_map_action:
-                        JoinMap(c, user, (pJoinMapAction)payload);
-                        return;
-                }
-                if (!user.OnMap)
-                {
-                    ActionFailed(c, message.type, ActionError.InvalidRequest);
-                    return;
-                }
-                switch (message.type)
-                {
-                    case pMessage.Type.leave_map_action:
-                        LeaveMap(user);
-                        c.Send(pMessage.Type.MAP_LEFT);
-                        return;
-                    case pMessage.Type.player_activated_action:
-                        return;
-                    case pMessage.Type.SUBSCRIBE_CHUNKS_ACTION:
-                        Subscribe(c, user, ((pSubscribeChunksAction)payload).chunk_positions);
-                        return;
-                    case pMessage.Type.UNSUBSCRIBE_CHUNKS_ACTION:
-                        Unsubscribe(c, user, ((pUnsubscribeChunksAction)payload).chunk_positions);
-                        return;
-                    case pMessage.Type.player_move_action:
-                        Move(c, user, ((pPlayerMoveAction)payload).player_position);
-                        return;
-                    case pMessage.Type.put_block_action:
-                        PutBlock(c, user, (pPutBlockAction)payload);
-                        return;
-                    case pMessage.Type.USE_BLOCK_ACTION:
-                        UseBlock(c, user, (pUseBlockAction)payload);
-                        return;
-                    case pMessage.Type.hand_action:
-                        Hand(c, user, (pHandAction)payload);
-                        return;
-                    case pMessage.Type.chat_action:
-                        Chat(c, user, ((pChatAction)payload).message);
-                        return;
-                    case pMessage.Type.TELEPORT_ACTION:
-                        Teleport(c, user, (pTeleportAction)payload);
-                        return;
-                }
-                ActionFailed(c, message.type, ActionError.InvalidRequest);
+                var error = !_handlers.TryGetValue(message.type, out var handler) || payload == null && !Bare.Contains(message.type) ? ActionError.InvalidRequest
+                    : handler.Item1 != Need.Nothing && user == null ? ActionError.UserNotLoggedIn
+                    : handler.Item1 == Need.Map && !user.OnMap ? ActionError.InvalidRequest : ActionError.undefined;
+                if (error == ActionError.undefined)
+                    handler.Item2(c, user, payload);
+                else
+                    ActionFailed(c, message.type, error);
             }
         }
 

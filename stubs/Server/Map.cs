@@ -73,6 +73,12 @@ namespace Planet.Server
             };
         }
 
+        private void LeaveMap(Connection c, User user)
+        {
+            LeaveMap(user);
+            c.Send(pMessage.Type.MAP_LEFT);
+        }
+
         private void LeaveMap(User user)
         {
             if (user.Connection != null)

@@ -23,9 +23,9 @@ namespace Planet.Server
         private readonly World _world = new World();
         private readonly Random _random = new Random();
         private readonly DateTime _started = DateTime.UtcNow;
+        private readonly Dictionary<pMessage.Type, (Need, Action<Connection, User, object>)> _handlers;
         private TcpListener _tcp;
         private int _udtHandle = -1;
-        private readonly Dictionary<pMessage.Type, (Need, Action<Connection, User, object>)> _handlers;
         private bool _running;
 
         public GameServer(string host = "127.0.0.1", int port = 443)

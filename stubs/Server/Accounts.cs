@@ -64,6 +64,7 @@ namespace Planet.Server
 
         private string FreeNickname(string stem)
         {
+            stem = stem.Substring(0, Math.Min(stem.Length, MaxNickname - 4));
             for (int n = 1; ; n++)
             {
                 if (NicknameError(stem + n, null) == ActionError.undefined)
@@ -86,11 +87,13 @@ namespace Planet.Server
             var facebook = action.facebook_register_credentials;
             string device = guest ? action.guest_register_credentials?.device_id : facebook?.device_id;
             string nickname = guest ? action.guest_register_credentials?.nickname : facebook?.nickname;
+            bool hasFacebookId = !guest && !string.IsNullOrEmpty(facebook?.facebook_id);
+            var user = hasFacebookId ? _users.Values.FirstOrDefault(u => u.FacebookId == facebook.facebook_id) : null;
             var error = string.IsNullOrEmpty(device) ? ActionError.INVALID_DEVICE_ID
-                : !guest && string.IsNullOrEmpty(facebook.facebook_id) ? ActionError.InvalidRequest
+                : user != null ? ActionError.undefined
+                : !guest && !hasFacebookId ? ActionError.InvalidRequest
                 : string.IsNullOrEmpty(nickname) ? ActionError.undefined : NicknameError(nickname, null);
-            var user = guest ? null : _users.Values.FirstOrDefault(u => u.FacebookId == facebook?.facebook_id);
-            if (error != ActionError.undefined && user == null)
+            if (error != ActionError.undefined)
             {
                 var failed = new pRegisterFailedEvent { error_code = error };
                 if (error == ActionError.NICKNAME_ALREADY_IN_USE)

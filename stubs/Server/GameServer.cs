@@ -181,7 +181,7 @@ namespace Planet.Server
         {
             return new Dictionary<pMessage.Type, (Need, Action<Connection, User, object>)>
             {
-                [pMessage.Type.ping_action] = (Need.Nothing, (c, u, p) => c.Send(pMessage.Type.PING_EVENT, new pPingEvent())),
+                [pMessage.Type.ping_action] = (Need.Nothing, (c, u, p) => c.Send(pMessage.Type.PING_EVENT)),
                 [pMessage.Type.disconnect_action] = (Need.Nothing, (c, u, p) => c.Close()),
                 [pMessage.Type.setup_protocol_action] = (Need.Nothing, (c, u, p) => Setup(c, (pSetupProtocolAction)p)),
                 [pMessage.Type.register_action] = (Need.Nothing, (c, u, p) => Register(c, (pRegisterAction)p)),

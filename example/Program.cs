@@ -4,13 +4,16 @@ using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.Globalization;
+using System.IO;
 using System.Linq;
 using System.Text;
 using System.Text.RegularExpressions;
 using System.Threading;
 using Ninject;
+using Planet.Controller;
 using Planet.Enums;
 using Planet.View;
+using Planet.View.UIRootInheritor;
 using UnityEngine;
 using UnityEngine.Host;
 
@@ -167,6 +170,9 @@ namespace Planet.Example
                 PlayerPrefs.SetString(Constants.Prefs.AkkaServerAddress, "127.0.0.1");
             if (!UserPrefs.Contains(Constants.Prefs.ProblemReportServerUrl))
                 PlayerPrefs.SetString(Constants.Prefs.ProblemReportServerUrl, "http://127.0.0.1:8080/");
+            Engine.ResourcesFolder = Path.Combine(AppContext.BaseDirectory, "Resources");
+            // The scene's UI root prefab carries the project's root component; the stand-in's placeholder is blank.
+            Resources.Load<GameObject>("Prefabs/UI Root").AddComponent<UIRootInheritor>();
             new GameObject("InjectionRoot").AddComponent<InjectionRoot>();
         }
 
@@ -181,20 +187,16 @@ namespace Planet.Example
                 PlayerPrefs.SetString(key, value);
         }
 
-        /// <summary>
-        /// A finger down at <paramref name="from"/>, moved to <paramref name="to"/> over the frames, then lifted.
-        /// The engine stand-in has no touches, so the finger is the mouse's left button.
-        /// </summary>
+        /// <summary>Finger 0 down at <paramref name="from"/>, moved to <paramref name="to"/> over the frames, then lifted.</summary>
         private static IEnumerator<object> Finger(Vector2 from, Vector2 to, int frames)
         {
-            Input.mousePosition = from;
-            Input.SetMouseButton(0, true);
+            Input.SetTouch(0, from);
             for (int i = 1; i <= frames; i++)
             {
                 yield return null;
-                Input.mousePosition = Vector3.Lerp(from, to, (float)i / frames);
+                Input.SetTouch(0, Vector3.Lerp(from, to, (float)i / frames));
             }
-            Input.SetMouseButton(0, false);
+            Input.ReleaseTouch(0);
         }
 
         /// <summary>The active UI objects with texts, buttons or fields, what is on top, the player and the chunklet meshes.</summary>
@@ -205,13 +207,15 @@ namespace Planet.Example
             if (ui != null)
                 Describe(ui.transform, "UI Root", text);
             IKernel kernel = ApplicationInjector.get();
-            text.AppendLine("screen: " + Name(kernel.Get<IViewStack>().Peek()) + "; window on top: " + Name(kernel.Get<IModalViewStack>().Peek())
+            text.AppendLine("screen: " + Shown(kernel.Get<IViewStack>().Peek()) + "; window on top: " + Shown(kernel.Get<IModalViewStack>().Peek())
                             + "; spinner: " + (GameObject.Find("/UI Root/Shared/Spinner") != null ? "shown" : "none"));
             GameObject player = GameObject.Find("/Player");
             text.AppendLine("player: " + (player != null ? player.transform.position.ToString() : "none"));
             int[] vertices = UnityEngine.Object.FindObjectsOfType<MeshFilter>()
                 .Where(f => f.transform.root.name == "Map" && f.sharedMesh != null).Select(f => f.sharedMesh.vertexCount).ToArray();
-            text.AppendLine("chunklet meshes: " + vertices.Length + ", vertices " + vertices.Sum() + (vertices.Length > 0 ? " (" + string.Join(" ", vertices) + ")" : ""));
+            int[] built = vertices.Where(v => v > 0).ToArray();
+            text.AppendLine("chunklet meshes: " + vertices.Length + ", " + built.Length + " with vertices, " + built.Sum() + " in all"
+                            + (built.Length > 0 ? ": " + string.Join(" ", built) : ""));
             return text.ToString();
         }
 
@@ -233,9 +237,9 @@ namespace Planet.Example
                 Describe(child, path + "/" + child.name, text);
         }
 
-        private static string Name(object controller)
+        private static string Shown(IInteractableBaseViewController controller)
         {
-            return controller == null ? "none" : controller.GetType().Name;
+            return controller != null && controller.View.IsShown ? controller.GetType().Name : "none";
         }
 
         private static int Int(string s)

@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine (UnityEngine): GameObject, a node of the scene graph. See README.md.
 using System;
 using System.Collections.Generic;
+using System.Reflection;
 using UnityEngine.Host;
 
 namespace UnityEngine
@@ -159,7 +160,18 @@ namespace UnityEngine
                 type = typeof(MeshRenderer);
             else if (type == typeof(Collider))
                 type = typeof(BoxCollider);
-            return typeof(Component).IsAssignableFrom(type) && !type.IsAbstract ? AddComponent(type) : null;
+            if (!typeof(Component).IsAssignableFrom(type) || type.IsAbstract)
+                return null;
+            // A game script's references set in the prefab's inspector: each unset public component field
+            // gets the component on the blank child named after the field, before the script's Awake.
+            Component c = AttachComponent(type);
+            if (type.Assembly != typeof(GameObject).Assembly)
+                foreach (FieldInfo f in type.GetFields(BindingFlags.Public | BindingFlags.Instance))
+                    if (typeof(Component).IsAssignableFrom(f.FieldType) && f.GetValue(c) == null)
+                        f.SetValue(c, _transform.Find(f.Name).gameObject.GetComponent(f.FieldType));
+            if (c is MonoBehaviour mb)
+                mb.Sync(activeInHierarchy);
+            return c;
         }
 
         private void Collect<T>(List<T> found, bool includeInactive)

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using ICSharpCode.SharpZipLib.GZip;
 using Ninject;
 using Planet.Controller;
@@ -150,6 +151,47 @@ namespace Planet.Tests
             Assert.Equal(256, east.HeightMap[3][3]);
             Assert.True(east.Chunklets[15].HasBlockOnHeightMap);
             Assert.Equal(14, world.Map.GetBlockData(3, 254, 3).SkyLight);
+        }
+
+        [Fact]
+        public void APlayersBlockIsSentAndItsChunkletsRebuiltAtOnce()
+        {
+            var world = new World(new Vector2i(-1, 0), new Vector2i(0, 0));
+            Func<int, int, int, BlockData> ground = (x, y, z) => y < 10 ? new BlockData(Stone, 0, 0, 0) : new BlockData(0, 0, 15, 0);
+            world.Load(new Vector2i(-1, 0), ground);
+            world.Load(new Vector2i(0, 0), ground);
+            var chunklets = world.Map.GetChunk(new Vector2i(-1, 0)).Chunklets.Concat(world.Map.GetChunk(new Vector2i(0, 0)).Chunklets);
+            var rebuilt = new List<Vector3i>();
+            foreach (var chunklet in chunklets)
+                chunklet.ChunkletBuild += (status, c) =>
+                {
+                    Assert.Equal(DirtyStatus.PriorityDirty, status);
+                    rebuilt.Add(c.Position);
+                };
+            var actions = DispatchProxy.Create<IProcessActionService, ActionRecorder>();
+
+            // World (-1, 32, 5): chunk (-1, 0) at local (15, 32, 5), the bottom of its chunklet 2.
+            new BlocksProcessService(world.DataFactory, world.Light, world.Map, actions, new InlineThreads())
+                .PutBlock(Stone, 0, new Vector3i(-1, 32, 5));
+
+            Assert.Equal("PutBlockAction((15, 32, 5), (-1, 0), 1, 0)", ((ActionRecorder)(object)actions).Calls.Single());
+            Assert.Equal(new[] { new Vector3i(-1, 1, 0), new Vector3i(-1, 2, 0), new Vector3i(0, 2, 0) },
+                rebuilt.Distinct().OrderBy(p => p.X).ThenBy(p => p.Y));
+            Assert.Equal(33, world.Map.GetChunk(new Vector2i(-1, 0)).HeightMap[15][5]);
+        }
+
+        /// <summary>
+        /// Records the calls made on the interface it stands for.
+        /// </summary>
+        public class ActionRecorder : DispatchProxy
+        {
+            public readonly List<string> Calls = new List<string>();
+
+            protected override object Invoke(MethodInfo targetMethod, object[] args)
+            {
+                Calls.Add(targetMethod.Name + "(" + string.Join(", ", args) + ")");
+                return null;
+            }
         }
 
         /// <summary>

@@ -106,10 +106,7 @@ namespace Planet.Tests
         [Fact]
         public void PuttingAndRemovingABlockUpdatesChunkLightAndDirtyChunklets()
         {
-            var world = new World(new Vector2i(-1, 0), new Vector2i(0, 0));
-            Func<int, int, int, BlockData> ground = (x, y, z) => y < 10 ? new BlockData(Stone, 0, 0, 0) : new BlockData(0, 0, 15, 0);
-            world.Load(new Vector2i(-1, 0), ground);
-            world.Load(new Vector2i(0, 0), ground);
+            var world = TwoChunksOfGround();
             var west = world.Map.GetChunk(new Vector2i(-1, 0));
             var east = world.Map.GetChunk(new Vector2i(0, 0));
             var blocks = new BlocksProcessService(world.DataFactory, world.Light, world.Map, null, new InlineThreads());
@@ -156,10 +153,7 @@ namespace Planet.Tests
         [Fact]
         public void APlayersBlockIsSentAndItsChunkletsRebuiltAtOnce()
         {
-            var world = new World(new Vector2i(-1, 0), new Vector2i(0, 0));
-            Func<int, int, int, BlockData> ground = (x, y, z) => y < 10 ? new BlockData(Stone, 0, 0, 0) : new BlockData(0, 0, 15, 0);
-            world.Load(new Vector2i(-1, 0), ground);
-            world.Load(new Vector2i(0, 0), ground);
+            var world = TwoChunksOfGround();
             var chunklets = world.Map.GetChunk(new Vector2i(-1, 0)).Chunklets.Concat(world.Map.GetChunk(new Vector2i(0, 0)).Chunklets);
             var rebuilt = new List<Vector3i>();
             foreach (var chunklet in chunklets)
@@ -178,6 +172,18 @@ namespace Planet.Tests
             Assert.Equal(new[] { new Vector3i(-1, 1, 0), new Vector3i(-1, 2, 0), new Vector3i(0, 2, 0) },
                 rebuilt.Distinct().OrderBy(p => p.X).ThenBy(p => p.Y));
             Assert.Equal(33, world.Map.GetChunk(new Vector2i(-1, 0)).HeightMap[15][5]);
+        }
+
+        /// <summary>
+        /// Chunks (-1, 0) and (0, 0): stone below y 10, air in full sky light above.
+        /// </summary>
+        private static World TwoChunksOfGround()
+        {
+            var world = new World(new Vector2i(-1, 0), new Vector2i(0, 0));
+            Func<int, int, int, BlockData> ground = (x, y, z) => y < 10 ? new BlockData(Stone, 0, 0, 0) : new BlockData(0, 0, 15, 0);
+            world.Load(new Vector2i(-1, 0), ground);
+            world.Load(new Vector2i(0, 0), ground);
+            return world;
         }
 
         /// <summary>

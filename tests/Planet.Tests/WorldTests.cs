@@ -35,7 +35,6 @@ namespace Planet.Tests
     {
         private const byte Stone = 1;
         private const byte Glass = 20;
-        private const byte SkyOnly = 0x0F;
 
         [Fact]
         public void ChunkPayloadGivesTheRightBlockAtEveryWorldPosition()

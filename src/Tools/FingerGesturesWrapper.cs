@@ -8,11 +8,11 @@ using Object = UnityEngine.Object;
 /// screen the left mouse button acts as finger 0. Per finger: FingerDown, FingerMove, then
 /// FingerStationaryBegin, FingerStationary (with the seconds since it stopped) and
 /// FingerStationaryEnd while it rests, and FingerUp. A finger that moves further than
-/// <see cref="DragTolerance"/> from where it went down drags: DragBegin (where it went down and the
-/// movement so far), DragMove (each movement) and DragEnd (the whole movement). A finger lifted
-/// within <see cref="TapMaxDuration"/> without dragging or pinching taps, after its FingerUp. Two fingers
-/// whose distance changes by more than DragTolerance pinch: PinchBegin, PinchMove (the change of
-/// their distance, positive when they spread) and PinchEnd.
+/// <see cref="DragTolerance"/> from where it went down drags: DragBegin (where it went down and
+/// the movement so far), DragMove (each movement) and DragEnd (the whole movement). A finger
+/// lifted within <see cref="TapMaxDuration"/> without dragging or pinching taps, after its
+/// FingerUp. Two fingers whose distance changes by more than DragTolerance pinch: PinchBegin,
+/// PinchMove (the change of their distance, positive when they spread) and PinchEnd.
 /// </summary>
 public static class FingerGesturesWrapper
 {

@@ -40,15 +40,20 @@ namespace Planet.Service.Skin
             return skin;
         }
 
+        /// <summary>
+        /// Null when the skin or its pack is unknown, as before Initialize.
+        /// </summary>
         public Couple<Texture2D, Vector2> GetSkinPackAndOffsetBySkinId(int skinId)
         {
             IExchangeStoreItem skinPack = GetSkinPackBySkinId(skinId);
+            if (skinPack == null)
+                return null;
             return new Couple<Texture2D, Vector2>(_atlasResources.GetSkinTextureByName(skinPack.Key),
                 _atlasResources.GetSkinTextureRect(GetSkinById(skinId).Key, skinPack.Key));
         }
 
         /// <summary>
-        /// Null when the skin or its pack is unknown.
+        /// Null when the skin or its pack is unknown, as before Initialize.
         /// </summary>
         public IExchangeStoreItem GetSkinPackBySkinId(int skinId)
         {

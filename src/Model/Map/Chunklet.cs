@@ -12,7 +12,7 @@ namespace Planet.Model.Map
     /// </summary>
     public class Chunklet : IChunklet
     {
-        public const int BlocksCount = 16 * 16 * 16;
+        private const int BlocksCount = 16 * 16 * 16;
 
         public event Action<DirtyStatus, IChunklet> ChunkletBuild;
         /// <summary>

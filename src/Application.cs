@@ -17,10 +17,11 @@ using Uniject;
 namespace Planet
 {
     /// <summary>
-    /// The composition root that the scene entry resolves. Taking the game process, account, main
-    /// menu and services builds the whole object graph (the localization service first, so the
-    /// saved language applies before any view is built); the constructor then starts the client
-    /// and connects. It lives on its own object, which forwards focus and quit to it.
+    /// The composition root that the scene entry resolves. Taking the account, main menu and
+    /// services builds the object graph (the localization service first, so the saved language
+    /// applies before any view is built); the game process, whose store needs the server's
+    /// settings, is made by the main menu when the player first plays. The constructor then
+    /// starts the client and connects. It lives on its own object, which forwards focus and quit to it.
     /// </summary>
     public class Application : TestableComponent
     {
@@ -37,7 +38,7 @@ namespace Planet
         public Application(TestableGameObject obj, ILocalizationService localizationService, IOptionsService optionsService,
             ICrashWatcherService crashWatcherService, IProcessActionService processActionService, IThreadController threadController,
             ITimeController timeController, IAudioService audioService, IConnectionService connectionService,
-            IGameProcessController gameProcessController, IAccountController accountController, IMainMenuController mainMenuController,
+            IAccountController accountController, IMainMenuController mainMenuController,
             ISpinnerController spinnerController, IWindowsService windowsService)
             : base(obj)
         {

@@ -1,0 +1,104 @@
+extern alias server;
+using System;
+using System.IO;
+using System.Threading;
+using Ninject;
+using Planet.Enums;
+using Planet.View.UIRootInheritor;
+using UnityEngine;
+using UnityEngine.Host;
+using Xunit;
+using GameServer = server::Planet.Server.GameServer;
+
+namespace Planet.Tests
+{
+    /// <summary>The game tests share one client and one server stand-in and run one at a time.</summary>
+    [CollectionDefinition(Name)]
+    public class GameCollection : ICollectionFixture<GameHarness>
+    {
+        public const string Name = "Game";
+    }
+
+    /// <summary>
+    /// Plays the engine's part as the example does: loads the scene entry, runs the frame loop and
+    /// works the interface, against the server stand-in on this machine (its address comes from
+    /// PLANET_TEST_HOST, 127.0.0.1 by default). Each test brings the game to the state it needs.
+    /// </summary>
+    public sealed class GameHarness : IDisposable
+    {
+        public const string GuestButton = "UI Root/MainMenu/Account/GuestButton";
+        public const string PlayButton = "UI Root/MainMenu/MainMenu/PlayButton";
+
+        public static readonly string Host = Environment.GetEnvironmentVariable("PLANET_TEST_HOST") ?? "127.0.0.1";
+
+        public GameServer Server { get; private set; }
+
+        public GameHarness()
+        {
+            UnityEngine.Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "planet-tests-" + Guid.NewGuid().ToString("N"));
+            PlayerPrefs.SetString(Constants.Prefs.AkkaServerAddress, Host);
+            PlayerPrefs.SetString(Constants.Prefs.ProblemReportServerUrl, "http://" + Host + ":9/");
+            Engine.ResourcesFolder = Path.Combine(AppContext.BaseDirectory, "Resources");
+            Server = new GameServer(Host, 443) { Log = _ => { } }.Start();
+            // The scene's UI root prefab carries the project's root component; the stand-in's placeholder is blank.
+            Resources.Load<GameObject>("Prefabs/UI Root").AddComponent<UIRootInheritor>();
+            new GameObject("InjectionRoot").AddComponent<InjectionRoot>();
+        }
+
+        public IKernel Kernel
+        {
+            get { return ApplicationInjector.get(); }
+        }
+
+        public T Get<T>()
+        {
+            return Kernel.Get<T>();
+        }
+
+        /// <summary>Runs frames of 1/30 s, giving the network threads time, until the condition holds.</summary>
+        public bool RunUntil(Func<bool> condition, int maxFrames = 600)
+        {
+            for (int i = 0; i < maxFrames; i++)
+            {
+                Engine.Step(1f / 30);
+                Thread.Sleep(2);
+                if (condition())
+                    return true;
+            }
+            return false;
+        }
+
+        public void Frames(int count)
+        {
+            RunUntil(() => false, count);
+        }
+
+        /// <summary>True when the object at the path exists and is active in the scene.</summary>
+        public static bool Shown(string path)
+        {
+            GameObject found = GameObject.Find("/" + path);
+            return found != null && found.activeInHierarchy;
+        }
+
+        public void Click(string path)
+        {
+            UIHost.Click(path);
+            Frames(1);
+        }
+
+        public void Dispose()
+        {
+            Engine.SendApplicationQuit();
+            Server.Stop();
+        }
+
+        /// <summary>Brings the game to the main menu: from the account screen as a guest, or back from the map.</summary>
+        public void ToMainMenu()
+        {
+            RunUntil(() => Shown(GuestButton) || Shown(PlayButton));
+            if (Shown(GuestButton))
+                Click(GuestButton);
+            Assert.True(RunUntil(() => Shown(PlayButton)), "the main menu did not show");
+        }
+    }
+}

@@ -48,7 +48,7 @@ namespace Planet.Controller.Network
         private bool _isConnecting;
         private bool _isDisconnecting;
         private bool _isInterrupted;
-        private float _lastHumanActionAt;
+        private long _lastHumanActionAt;
         private INetworkService _networkService;
         private bool _reconnectionCycleFinished;
         private int _reconnectsCount;
@@ -109,8 +109,7 @@ namespace Planet.Controller.Network
 
         private bool IsClientIdle
         {
-            // A MaxIdleTimeInTicks of zero turns the idle check off. _lastHumanActionAt is a
-            // float, so large tick counts are stored with reduced precision.
+            // A MaxIdleTimeInTicks of zero turns the idle check off.
             get { return ((DateTime.Now.Ticks - _lastHumanActionAt) >= _setupProtocolSettings.MaxIdleTimeInTicks) && (_setupProtocolSettings.MaxIdleTimeInTicks != 0); }
         }
 

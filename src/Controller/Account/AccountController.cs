@@ -741,6 +741,7 @@ namespace Planet.Controller.Account
 
             _autoLoginWithFacebook = false;
             _reloginWithFacebook = false;
+            _spinnerController.Close();
             _mainMenuController.ShowView();
             // The spinner stays up until MapRejoined arrives and the map is joined.
             if (isOnMap)

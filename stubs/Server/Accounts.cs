@@ -50,7 +50,11 @@ namespace Planet.Server
             if (action.protocol_version < ProtocolVersion)
                 c.Send(pMessage.Type.SETUP_PROTOCOL_FAILED, new pSetupProtocolFailedEvent { error_code = ActionError.CriticalUpdateAvailable, market_url = "" });
             else
-                c.Send(pMessage.Type.SETUP_PROTOCOL_SUCCEEDED, new pSetupProtocolSucceededEvent { protocol_settings = Settings() });
+            {
+                var settings = Settings();
+                Configure?.Invoke(settings);
+                c.Send(pMessage.Type.SETUP_PROTOCOL_SUCCEEDED, new pSetupProtocolSucceededEvent { protocol_settings = settings });
+            }
         }
 
         /// <summary>Why a nickname can't be had: 3-16 letters, digits or '_', not taken by another account.</summary>
@@ -132,10 +136,10 @@ namespace Planet.Server
             if (user != null && (isGuest ? user.FacebookId != null || user.AuthKey != guest.auth_key
                                          : user.FacebookId != facebook.facebook_id || user.AuthKey != facebook.auth_key))
                 user = null;
-            var error = string.IsNullOrEmpty(device) ? ActionError.INVALID_DEVICE_ID : user == null ? ActionError.USER_NOT_EXIST : ActionError.undefined;
+            var (error, banTimeLeft) = string.IsNullOrEmpty(device) ? (ActionError.INVALID_DEVICE_ID, 0L) : user == null ? (ActionError.USER_NOT_EXIST, 0L) : BanOf(user);
             if (error != ActionError.undefined)
             {
-                c.Send(pMessage.Type.LOGIN_FAILED, new pLoginFailedEvent { error_code = error });
+                c.Send(pMessage.Type.LOGIN_FAILED, new pLoginFailedEvent { error_code = error, ban_time_left = banTimeLeft });
                 return;
             }
             if (user.OnMap)

@@ -41,6 +41,9 @@ namespace Planet.Server
         /// <summary>The account logged in on this link, or null.</summary>
         public User User { get; set; }
 
+        /// <summary>True once the server hangs on this link: what the client sends goes unanswered.</summary>
+        public bool Hung { get; set; }
+
         public static Connection OverTcp(Socket socket)
         {
             socket.NoDelay = true;

@@ -211,6 +211,8 @@ namespace Planet.Server
         /// <summary>Answers one action; one the client can't send now is refused with ACTION_FAILED.</summary>
         private void Handle(Connection c, pMessage message)
         {
+            if (c.Hung)
+                return;
             object payload = Connection.Payload(message);
             lock (_lock)
             {

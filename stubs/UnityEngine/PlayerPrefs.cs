@@ -9,7 +9,7 @@ namespace UnityEngine
 {
     /// <summary>
     /// Saved settings: int, float and string values by key, kept in the file PlayerPrefs.txt under
-    /// <see cref="Application.persistentDataPath"/> (one "type key value" line each, escaped), written on every change.
+    /// <see cref="Application.persistentDataPath"/> (one "type key value" line each, escaped), written by <see cref="Save"/> and when the application quits, as the engine does.
     /// A value read as another type than it was saved as gives the default, as in the engine.
     /// </summary>
     public static class PlayerPrefs
@@ -63,7 +63,6 @@ namespace UnityEngine
             lock (Lock)
             {
                 Values[key] = value;
-                Save();
             }
         }
 
@@ -89,7 +88,6 @@ namespace UnityEngine
             lock (Lock)
             {
                 Values.Remove(key);
-                Save();
             }
         }
 
@@ -98,7 +96,6 @@ namespace UnityEngine
             lock (Lock)
             {
                 Values.Clear();
-                Save();
             }
         }
 

@@ -81,10 +81,11 @@ namespace UnityEngine.Host
             Broadcast("OnApplicationPause", paused);
         }
 
-        /// <summary>Sends OnApplicationQuit to the live behaviours.</summary>
+        /// <summary>Sends OnApplicationQuit to the live behaviours, then writes the saved preferences.</summary>
         public static void SendApplicationQuit()
         {
             Broadcast("OnApplicationQuit");
+            PlayerPrefs.Save();
             Raise(Quitting);
         }
 

@@ -100,5 +100,17 @@ namespace Planet.Tests
                 Click(GuestButton);
             Assert.True(RunUntil(() => Shown(PlayButton)), "the main menu did not show");
         }
+
+        public const string MenuButton = "UI Root/Game/HUD/TopButtons/MenuButton";
+
+        /// <summary>Brings the game onto the map, its HUD shown, by Play from the main menu unless it is there.</summary>
+        public void ToWorld()
+        {
+            if (Shown(MenuButton))
+                return;
+            ToMainMenu();
+            Click(PlayButton);
+            Assert.True(RunUntil(() => Shown(MenuButton), 1800), "the map did not load");
+        }
     }
 }

@@ -239,6 +239,7 @@ namespace Planet.View.MainMenu.Options {
             _viewDistance.Name = LangResources.Options.ChunkLoadRadius;
             _autoJump.Name = LangResources.Options.AutoJump;
             _enableClouds.Name = LangResources.Options.EnableClouds;
+            _disableNight.Name = LangResources.Options.DisableNight;
             _darkAreaBrightness.Name = LangResources.Options.DarkAreaBrightness;
             _defaultTexture.Name = LangResources.Options.ClassicTexture;
             _pack1Texture.Name = LangResources.Options.MedievalTexture;

@@ -1,6 +1,7 @@
 extern alias server;
 using System;
 using System.IO;
+using System.Linq;
 using System.Threading;
 using Ninject;
 using Planet.Enums;
@@ -28,6 +29,8 @@ namespace Planet.Tests
     {
         public const string GuestButton = "UI Root/MainMenu/Account/GuestButton";
         public const string PlayButton = "UI Root/MainMenu/MainMenu/PlayButton";
+        public const string ProgressBar = "UI Root/Shared/ProgressBar";
+        public const string MenuButton = "UI Root/Game/HUD/TopButtons/MenuButton";
 
         public static readonly string Host = Environment.GetEnvironmentVariable("PLANET_TEST_HOST") ?? "127.0.0.1";
 
@@ -99,6 +102,27 @@ namespace Planet.Tests
             if (Shown(GuestButton))
                 Click(GuestButton);
             Assert.True(RunUntil(() => Shown(PlayButton)), "the main menu did not show");
+        }
+
+        /// <summary>
+        /// Brings the game onto the map: from the account screen or the main menu through Play (a join
+        /// under way is waited for), until the HUD shows over chunklet meshes with vertices.
+        /// </summary>
+        public void ToWorld()
+        {
+            if (!Shown(MenuButton) && !Shown(ProgressBar))
+            {
+                ToMainMenu();
+                Click(PlayButton);
+            }
+            Assert.True(RunUntil(() => Shown(MenuButton) && MeshedChunklets() > 0, 1800), "the world did not show");
+        }
+
+        /// <summary>The chunklets of the map whose mesh has vertices.</summary>
+        public static int MeshedChunklets()
+        {
+            return UnityEngine.Object.FindObjectsOfType<MeshFilter>()
+                .Count(f => f.transform.root.name == "Map" && f.sharedMesh != null && f.sharedMesh.vertexCount > 0);
         }
     }
 }

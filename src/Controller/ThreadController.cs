@@ -361,6 +361,12 @@ namespace Planet.Controller
                     Logger.LogError("ThreadProcessor task exception: " + e);
                 }
 
+                // Destroy may have ended the other workers during the task; their priority can't be set then.
+                if (_isTerminated)
+                {
+                    return;
+                }
+
                 if (process.Priority != Priority.Critical)
                 {
                     for (var i = 0; i < _threads.Length; i++)

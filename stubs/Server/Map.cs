@@ -111,16 +111,26 @@ namespace Planet.Server
                 c.Send(pMessage.Type.UNSUBSCRIBE_CHUNKS_FAILED, new pUnsubscribeChunksFailedEvent { error_code = ActionError.NonsubscribedChunk });
         }
 
-        /// <summary>Keeps the player's position and shows it to the others; a position off the map is rolled back.</summary>
+        /// <summary>
+        /// Keeps the player's position and shows it to the others; a position off the map, or further
+        /// than a chunk's width from the last one (more than a move can cover), is rolled back.
+        /// </summary>
         private void Move(Connection c, User user, pMapPosition position)
         {
-            if (position?.chunk_position == null || !float.IsFinite(position.x + position.y + position.z) || position.y < 0 || position.y > 512)
+            if (position?.chunk_position == null || !float.IsFinite(position.x + position.y + position.z) || position.y < 0 || position.y > 512
+                || Distance(user.Position, position) > 16)
             {
                 c.Send(pMessage.Type.PLAYER_MOVE_FAILED, new pPlayerMoveFailedEvent { error_code = ActionError.InvalidPlayerPosition, player_position = user.Position });
                 return;
             }
             user.Position = position;
             SendToOthers(user, pMessage.Type.PLAYER_MOVE_EVENT, () => new pPlayerMoveEvent { player_id = user.Id, player_position = position });
+        }
+
+        private static double Distance(pMapPosition a, pMapPosition b)
+        {
+            double dx = (a.chunk_position.x - b.chunk_position.x) * 16 + a.x - b.x, dz = (a.chunk_position.z - b.chunk_position.z) * 16 + a.z - b.z;
+            return Math.Sqrt(dx * dx + (a.y - b.y) * (a.y - b.y) + dz * dz);
         }
 
         /// <summary>A block is packed as id | metadata &lt;&lt; 16 on the wire, id | metadata &lt;&lt; 8 in the world.</summary>

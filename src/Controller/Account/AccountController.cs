@@ -748,6 +748,10 @@ namespace Planet.Controller.Account
                 _processEventService.MapRejoined += ProcessEventServiceOnMapRejoined;
                 _spinnerController.Show(WaitingType.Connecting);
             }
+            else
+            {
+                _spinnerController.Close();
+            }
         }
 
         private void ProcessEventServiceOnUserAccountUpdated(pUserAccountInfo userAccountInfo)

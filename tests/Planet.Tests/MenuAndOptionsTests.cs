@@ -39,7 +39,7 @@ namespace Planet.Tests
         [Fact]
         public void HelpOpensItsLinksAndSendsAProblemReport()
         {
-            _game.ToMainMenu();
+            ToMainMenu();
             _game.Click(Menu + "HelpButton");
             _game.Click(Help + "WikiButton");
             Assert.Equal("https://www.game.example/wiki", UnityEngine.Application.openedUrls.Last());
@@ -73,7 +73,7 @@ namespace Planet.Tests
         [Fact]
         public void RatingAndQuittingAreAskedFirst()
         {
-            _game.ToMainMenu();
+            ToMainMenu();
             _game.Click(Menu + "RateUsButton");
             _game.Click(Dialog + "PositiveButton");
             Assert.Equal("https://www.game.example/rate", UnityEngine.Application.openedUrls.Last());
@@ -109,7 +109,7 @@ namespace Planet.Tests
         [Fact]
         public void TheLanguageButtonRelabelsTheOpenScreenAndKeepsTheLanguage()
         {
-            _game.ToMainMenu();
+            ToMainMenu();
             UILabel play = GameObject.Find("/" + Menu + "PlayButton").GetComponentInChildren<UILabel>();
             play.text = "stale";
             _game.Click(Menu + "LanguageButton");
@@ -120,7 +120,7 @@ namespace Planet.Tests
         [Fact]
         public void OptionsFromTheMenuRenameOnTheServerAndSaveOnClose()
         {
-            _game.ToMainMenu();
+            ToMainMenu();
             string name = Saved.Nickname, newName = "Opt" + Environment.TickCount % 100000;
             bool invert = Saved.InvertYAxis;
             _game.Click(Menu + "OptionsButton");
@@ -175,7 +175,7 @@ namespace Planet.Tests
             Assert.False(joystick.Visible);
             Assert.NotSame(pack, blocks.mainTexture);
             Assert.True(_game.RunUntil(() => GameHarness.Shown(GameHarness.MenuButton)), "the game did not come back");
-            Assert.False(GameHarness.Shown("UI Root/Shared/ProgressBar"), "the loading bar came back");
+            Assert.False(GameHarness.Shown(GameHarness.ProgressBar), "the loading bar came back");
 
             var options = _game.Get<IOptionsService>();
             options.SetChunkletLookRadius(radius);
@@ -184,6 +184,13 @@ namespace Planet.Tests
             OpenOptions();
             _game.Click(Options + "BackButton");
             LeaveWorld();
+        }
+
+        private void ToMainMenu()
+        {
+            if (GameHarness.Shown(GameHarness.MenuButton))
+                LeaveWorld();
+            _game.ToMainMenu();
         }
 
         private void OpenOptions()

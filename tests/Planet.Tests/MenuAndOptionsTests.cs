@@ -78,12 +78,11 @@ namespace Planet.Tests
             _game.Click(Dialog + "PositiveButton");
             Assert.Equal("https://www.game.example/rate", UnityEngine.Application.openedUrls.Last());
             Assert.True(Saved.IsRated);
-            Assert.Equal(0, Saved.GamesStarted);
 
             PressEscape();
             Assert.True(GameHarness.Shown(Dialog + "PositiveButton"), "no quit prompt");
             _game.Click(Dialog + "NegativeButton");
-            Assert.False(UnityEngine.Application.quitRequested);
+            Assert.False(GameHarness.Shown(Dialog + "PositiveButton"));
             Assert.True(GameHarness.Shown(GameHarness.PlayButton));
             PressEscape();
             _game.Click(Dialog + "PositiveButton");

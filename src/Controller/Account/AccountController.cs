@@ -749,6 +749,10 @@ namespace Planet.Controller.Account
                 _processEventService.MapRejoined += ProcessEventServiceOnMapRejoined;
                 _spinnerController.Show(WaitingType.Connecting);
             }
+            else
+            {
+                _spinnerController.Close();
+            }
         }
 
         private void ProcessEventServiceOnUserAccountUpdated(pUserAccountInfo userAccountInfo)

@@ -741,7 +741,6 @@ namespace Planet.Controller.Account
 
             _autoLoginWithFacebook = false;
             _reloginWithFacebook = false;
-            _spinnerController.Close();
             _mainMenuController.ShowView();
             // The spinner stays up until MapRejoined arrives and the map is joined.
             if (isOnMap)

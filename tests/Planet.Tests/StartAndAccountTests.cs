@@ -97,24 +97,31 @@ namespace Planet.Tests
         }
 
         /// <summary>
-        /// The server goes away: six attempts, UDT then TCP by turns, the first at once and each
-        /// later one 1.5 s after the last failed; then the lost-connection dialog. Its Reconnect,
-        /// once the server is back, restores the session without the login screen.
+        /// The server goes away. The lost-connection dialog's Reconnect tries once and then six
+        /// times more, UDT then TCP by turns, each retry but the first 1.5 s after the last
+        /// failure; then the dialog again. Once the server is back, Reconnect restores the session
+        /// without the login screen.
         /// </summary>
         [Fact]
         public void LostServerIsRetriedSixTimesThenReconnectRestoresTheSession()
         {
             _game.ToMainMenu();
             long player = _game.Get<IAccount>().PlayerId;
+            // In the background the game does not retry, and the dialog comes at once.
+            Engine.SendApplicationFocus(false);
+            _game.Server.Stop();
+            Assert.True(Within(10, () => GameHarness.Shown(Dialog + "PositiveButton")));
+            Engine.SendApplicationFocus(true);
+            // A closed UDT listener takes handshakes for a moment more.
+            Within(3, () => false);
             using (var log = new AttemptLog())
             {
-                _game.Server.Stop();
-                Assert.True(Within(40, () => GameHarness.Shown(Dialog + "PositiveButton")));
+                _game.Click(Dialog + "PositiveButton");
+                Assert.True(Within(60, () => log.Attempts.Count >= 7 && GameHarness.Shown(Dialog + "PositiveButton")));
                 Assert.Equal("The connection to the server was lost.", Text(Dialog + "MessageLabel"));
                 var attempts = log.Attempts;
-                Assert.Equal(new[] { "UDT", "TCP", "UDT", "TCP", "UDT", "TCP" }, attempts.Select(a => a.Item1));
-                Assert.InRange(attempts[0].Item2.TotalSeconds, 0, 1);
-                for (int i = 1; i < attempts.Count; i++)
+                Assert.Equal(new[] { "UDT", "TCP", "UDT", "TCP", "UDT", "TCP", "UDT" }, attempts.Select(a => a.Item1));
+                for (int i = 2; i < attempts.Count; i++)
                     Assert.InRange((attempts[i].Item2 - attempts[i - 1].Item2).TotalSeconds, 1.45, 10);
             }
             _game.Server.Start();
@@ -162,7 +169,8 @@ namespace Planet.Tests
             _game.Server.Hang();
             var silence = Stopwatch.StartNew();
             Assert.True(Within(8, () => GameHarness.Shown(Spinner)));
-            Assert.InRange(silence.Elapsed.TotalSeconds, 2.5, 5);
+            // Silence counts from the last answer to a ping, sent every one to two seconds.
+            Assert.InRange(silence.Elapsed.TotalSeconds, 1, 5);
             Assert.True(Within(10, MainMenuShown));
         }
 

@@ -44,6 +44,8 @@ namespace Planet.Tests
         [Fact]
         public void StartConnectsAndShowsTheAccountScreen()
         {
+            if (GameHarness.Shown(GameHarness.MenuButton))
+                ToMainMenu();
             Assert.True(_game.RunUntil(() => GameHarness.Shown(GameHarness.GuestButton) || GameHarness.Shown(GameHarness.PlayButton)));
             Assert.True(_game.Get<IConnectionService>().IsConnected);
             Assert.True(GameHarness.Shown("UI Root/MainMenu/Background"));
@@ -53,14 +55,14 @@ namespace Planet.Tests
         [Fact]
         public void GuestLoginReachesTheMainMenu()
         {
-            _game.ToMainMenu();
+            ToMainMenu();
             Assert.StartsWith("Guest", _game.Get<IAccount>().PlayerName);
         }
 
         [Fact]
         public void FacebookLoginThenLogoutReturnsToTheAccountScreen()
         {
-            _game.ToMainMenu();
+            ToMainMenu();
             PlayerPrefs.SetString("FB.UserId", "fb-" + Guid.NewGuid().ToString("N"));
             string name = "Jane" + _game.Get<IAccount>().PlayerId;
             PlayerPrefs.SetString("FB.UserName", name);
@@ -76,7 +78,7 @@ namespace Planet.Tests
         [Fact]
         public void RefusedNicknameAsksForAnother()
         {
-            _game.ToMainMenu();
+            ToMainMenu();
             string taken = _game.Get<IAccount>().PlayerName;
             PlayerPrefs.SetString("FB.UserId", "fb-" + Guid.NewGuid().ToString("N"));
             PlayerPrefs.SetString("FB.UserName", taken);
@@ -105,7 +107,7 @@ namespace Planet.Tests
         [Fact]
         public void LostServerIsRetriedSixTimesThenReconnectRestoresTheSession()
         {
-            _game.ToMainMenu();
+            ToMainMenu();
             long player = _game.Get<IAccount>().PlayerId;
             // In the background the game does not retry, and the dialog comes at once.
             Engine.SendApplicationFocus(false);
@@ -134,7 +136,7 @@ namespace Planet.Tests
         [Fact]
         public void NoRetryWhenUnfocusedOrIdle()
         {
-            _game.ToMainMenu();
+            ToMainMenu();
             Engine.SendApplicationFocus(false);
             LoseTheLinkAndExpectTheDialogWithoutAttempts();
             Engine.SendApplicationFocus(true);
@@ -157,7 +159,7 @@ namespace Planet.Tests
         [Fact]
         public void SilentServerIsLostAfterTheKeepAliveTimeout()
         {
-            _game.ToMainMenu();
+            ToMainMenu();
             _game.Server.Configure = settings =>
             {
                 settings.keep_alive_timeout_in_sec = 2;
@@ -177,7 +179,7 @@ namespace Planet.Tests
         [Fact]
         public void UpdateNeededAnswerShowsItsDialog()
         {
-            _game.ToMainMenu();
+            ToMainMenu();
             const string market = "market://details?id=planet";
             _game.Server.Configure = settings =>
             {
@@ -207,11 +209,11 @@ namespace Planet.Tests
             };
             foreach (var (send, text) in cases)
             {
-                _game.ToMainMenu();
+                ToMainMenu();
                 if (_game.Get<IOptionsService>().Options.LastSessionType != SessionType.Guest)
                 {
                     ToAccountScreen();
-                    _game.ToMainMenu();
+                    ToMainMenu();
                 }
                 long id = _game.Get<IAccount>().PlayerId;
                 send(id);
@@ -221,13 +223,13 @@ namespace Planet.Tests
                 _game.Click(Dialog + "PositiveButton");
                 Assert.True(Within(5, () => GameHarness.Shown(GameHarness.GuestButton)), text);
             }
-            _game.ToMainMenu();
+            ToMainMenu();
         }
 
         [Fact]
         public void BonusAndServerNoticeShowTheirMessages()
         {
-            _game.ToMainMenu();
+            ToMainMenu();
             long coins = _game.Get<IAccount>().Coins;
             _game.Server.GrantBonus(_game.Get<IAccount>().PlayerId, Operator.pBonusType.REGULAR, 25);
             Assert.True(Within(5, () => GameHarness.Shown(Message + "MessageLabel")));
@@ -244,6 +246,17 @@ namespace Planet.Tests
         {
             _game.Click(Message + "NegativeButton");
             Assert.True(Within(5, () => !GameHarness.Shown(Message + "MessageLabel")));
+        }
+
+        /// <summary>The main menu: left the map through the game menu's Quit if on it, then logged in if on the account screen.</summary>
+        private void ToMainMenu()
+        {
+            if (GameHarness.Shown(GameHarness.MenuButton))
+            {
+                _game.Click(GameHarness.MenuButton);
+                _game.Click("UI Root/Game/Windows/GameMenu/Content/6.QuitButton");
+            }
+            _game.ToMainMenu();
         }
 
         private bool MainMenuShown()

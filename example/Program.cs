@@ -36,7 +36,7 @@ namespace Planet.Example
   click PATH                 click a UI object, e.g. click ""UI Root/MainMenu/Account/GuestButton""
   press PATH [up]            put a finger down on a UI object (or lift it)
   drag PATH DX DY            drag a UI object by DX, DY pixels
-  type PATH TEXT             type TEXT into a text field; submit PATH presses Enter in it
+  type PATH TEXT             type TEXT into a text field (\b is Backspace); submit PATH presses Enter in it
   tap X Y | hold X Y [FRAMES] | swipe X1 Y1 X2 Y2 [FRAMES]   a finger at screen pixels (0, 0 bottom left)
   key NAME [FRAMES]          press a key (a KeyCode name: Escape, Space, W...)
   screen                     print the screen
@@ -124,7 +124,7 @@ namespace Planet.Example
                     UIHost.Drag(a[1], new Vector2(Float(a[2]), Float(a[3])));
                     break;
                 case "type":
-                    UIHost.Type(a[1], a[2]);
+                    UIHost.Type(a[1], a[2].Replace("\\b", "\b"));
                     break;
                 case "submit":
                     UIHost.Submit(a[1]);

@@ -129,7 +129,7 @@ public static class UIHost
         UICamera.Notify(Find(path), "OnScroll", delta);
     }
 
-    /// <summary>Selects the text field at the path and types the text at its end.</summary>
+    /// <summary>Selects the text field at the path and types the text at its end ('\b' is Backspace).</summary>
     public static void Type(string path, string text)
     {
         UIInput input = InputAt(path);

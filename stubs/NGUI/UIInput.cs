@@ -94,11 +94,16 @@ public class UIInput : MonoBehaviour
         }
     }
 
-    /// <summary>Types the characters one by one at the end of the value.</summary>
+    /// <summary>Types the characters one by one at the end of the value; '\b' is Backspace.</summary>
     internal void Insert(string text)
     {
         foreach (char typed in text)
         {
+            if (typed == '\b')
+            {
+                value = _value.Length > 0 ? _value.Substring(0, _value.Length - 1) : _value;
+                continue;
+            }
             if (characterLimit > 0 && _value.Length >= characterLimit)
             {
                 break;

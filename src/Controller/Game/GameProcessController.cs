@@ -1011,6 +1011,8 @@ namespace Planet.Controller.Game
             _modalViewStack.Clear();
             _viewStack.Clear();
             _progressBarController.Close();
+            // The spinner LeaveGame showed while waiting for the server.
+            _spinnerController.Close();
             _hudController.Close();
             _hudController.ClearChatMessages();
             _userInputService.Disable();

@@ -216,6 +216,16 @@ namespace Planet.Example
             int[] built = vertices.Where(v => v > 0).ToArray();
             text.AppendLine("chunklet meshes: " + vertices.Length + ", " + built.Length + " with vertices, " + built.Sum() + " in all"
                             + (built.Length > 0 ? ": " + string.Join(" ", built) : ""));
+            GameObject sky = GameObject.Find("/Sky/SkyCamera");
+            if (sky != null)
+            {
+                ITimeController time = kernel.Get<ITimeController>();
+                text.AppendLine("sky: tick " + time.Ticks + " (" + (time.IsDay() ? "day" : time.IsNight() ? "night" : time.IsSunSet() ? "sunset" : "sunrise")
+                                + "), colour " + (Color32)sky.GetComponent<Camera>().backgroundColor + ", fog " + RenderSettings.fogStartDistance + "-" + RenderSettings.fogEndDistance
+                                + "; shown: " + string.Join(" ", new[] { "Sun/Sun", "Moon/Moon", "Stars", "Clouds" }.Where(p => GameObject.Find("/Sky/" + p) != null)));
+            }
+            text.AppendLine("sounds: " + string.Join(" ", UnityEngine.Object.FindObjectsOfType<AudioSource>().Where(a => a.isPlaying).Select(a => a.clip.name))
+                            + "; particles: " + string.Join(" ", UnityEngine.Object.FindObjectsOfType<ParticleSystem>().Where(p => p.isPlaying).Select(p => p.transform.root.name)));
             return text.ToString();
         }
 

@@ -225,7 +225,8 @@ namespace Planet.Example
                                 + "; shown: " + string.Join(" ", new[] { "Sun/Sun", "Moon/Moon", "Stars", "Clouds" }.Where(p => GameObject.Find("/Sky/" + p) != null)));
             }
             text.AppendLine("sounds: " + string.Join(" ", UnityEngine.Object.FindObjectsOfType<AudioSource>().Where(a => a.isPlaying).Select(a => a.clip.name))
-                            + "; particles: " + string.Join(" ", UnityEngine.Object.FindObjectsOfType<ParticleSystem>().Where(p => p.isPlaying).Select(p => p.transform.root.name)));
+                            + "; particles: " + string.Join(" ", UnityEngine.Object.FindObjectsOfType<ParticleSystem>().Where(p => p.isPlaying || p.particleCount > 0)
+                                .Select(p => p.name + (p.particleCount > 0 ? " (" + p.particleCount + ")" : ""))));
             return text.ToString();
         }
 

@@ -576,8 +576,8 @@ namespace Planet.Controller.Game
             // Detached before Close so that closing the bar here is not taken as a user cancel.
             _progressBarController.Closed -= ProgressBarControllerOnClosed;
             _progressBarController.Close();
-            // The menu and the bar leave the view stack, so windows opened in the game step back
-            // to the game and not to them.
+            // On the map no screen is stacked: the bar and the menu below it leave the stack, so Back
+            // from a game window does not bring them back.
             _viewStack.Clear();
             // Chat is only subscribed once the player is on the map; Unsubscribe removes it.
             _processEventService.ChatMessageReceived += ProcessEventServiceOnChatMessageReceived;

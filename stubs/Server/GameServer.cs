@@ -23,6 +23,7 @@ namespace Planet.Server
         private readonly World _world = new World();
         private readonly Random _random = new Random();
         private readonly DateTime _started = DateTime.UtcNow;
+        private long _timeOrigin = 6000;
         private readonly Dictionary<pMessage.Type, (Need, Action<Connection, User, object>)> _handlers;
         private TcpListener _tcp;
         private int _udtHandle = -1;

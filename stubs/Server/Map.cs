@@ -1,4 +1,4 @@
-// Stand-in for the game server: the map, joining and leaving, chunk subscriptions, moves, blocks, hand gestures, chat and teleports. See README.md.
+// Stand-in for the game server: the map and its time, joining and leaving, chunk subscriptions, moves, blocks, hand gestures, chat and teleports. See README.md.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -21,7 +21,18 @@ namespace Planet.Server
         /// <summary>World time: 24000 ticks a day, 20 a second, starting in the morning.</summary>
         private long Tick()
         {
-            return 6000 + (long)((DateTime.UtcNow - _started).TotalSeconds * 20);
+            return _timeOrigin + (long)((DateTime.UtcNow - _started).TotalSeconds * 20);
+        }
+
+        /// <summary>Sets the world time (in ticks) and tells the players on the map (UPDATE_TIMEOUT_TIME).</summary>
+        public void SetTime(long tick)
+        {
+            lock (_lock)
+            {
+                _timeOrigin += tick - Tick();
+                foreach (var user in _users.Values.Where(u => u.OnMap && u.Connection != null))
+                    user.Connection.Send(pMessage.Type.UPDATE_TIMEOUT_TIME, new pUpdateTickEvent { tick = tick });
+            }
         }
 
         /// <summary>Standing on top of the middle column of a chunk.</summary>

@@ -1,0 +1,205 @@
+using System;
+using System.Collections.Concurrent;
+using System.Linq;
+using System.Net.Sockets;
+using System.Threading;
+using Planet.Controller;
+using Planet.Controller.Entity;
+using Planet.Model.Options;
+using Planet.Service.Map;
+using Planet.Tools.Map;
+using ProtoBuf;
+using protocol;
+using UnityEngine;
+using Xunit;
+
+namespace Planet.Tests
+{
+    /// <summary>Jobs 9 and 10: chat, the map, the players list and the game menu; the sky, sounds and particles.</summary>
+    [Collection(GameCollection.Name)]
+    public class ChatAndWorldTests
+    {
+        private const string Hud = "UI Root/Game/HUD/";
+        private const string GameMenu = "UI Root/Game/Windows/GameMenu/Content/";
+        private const string Map = "UI Root/Shared/MapWindow/Background/BackgroundInner/";
+        private const string ChatInput = "UI Root/ModalWindowsPanel/ChatInputWindow/";
+        private const string TeleportWindow = "UI Root/Game/Windows/TeleportToPlayerWindow/";
+        private const string PlayersList = "UI Root/Game/Windows/PlayersListWindow/ScrollView/Container/";
+        private const string Message = "UI Root/ModalWindowsPanel/MessageWindow/";
+
+        private readonly GameHarness _game;
+
+        public ChatAndWorldTests(GameHarness game)
+        {
+            _game = game;
+        }
+
+        [Fact]
+        public void ChatTeleportsAndTheGameMenu()
+        {
+            _game.ToWorld();
+            using (var peer = new Peer("Peer9"))
+            {
+                peer.Send(pMessage.Type.TELEPORT_ACTION, new pTeleportAction { target_chunk_position = new pChunkPosition { x = -2, z = 4 } });
+                _game.Click(Hud + "TopButtons/ChatButton");
+                UIHost.Drag(ChatInput + "ColorPicker/GreenSlider", new Vector2(-60, 0));
+                UIHost.Type(ChatInput + "TextInput", "hello");
+                _game.Click(ChatInput + "PositiveButton");
+                Assert.True(_game.RunUntil(() => ChatLine(_game.Get<IAccount>().PlayerName + "> [FF66FF]hello") != null));
+                peer.Send(pMessage.Type.chat_action, new pChatAction { message = "hi" });
+                Assert.True(_game.RunUntil(() => ChatLine("Peer9> hi") != null));
+                UIHost.Click(PathOf(ChatLine("Peer9> hi").transform));
+                Assert.True(_game.RunUntil(() => GameHarness.Shown(TeleportWindow + "NegativeButton")));
+                Click(TeleportWindow + "NegativeButton", Hud + "TopButtons/MenuButton");
+
+                Click(Hud + "TopButtons/MenuButton", GameMenu + "2.Map");
+                Click(GameMenu + "2.Map", Map + "Buttons/TeleportButton");
+                UIHost.Type(Map + "CoordinatesInput", new string('\b', 12) + "5:3");
+                _game.Click(Map + "Buttons/TeleportButton");
+                _game.Click(Map + "Buttons/TeleportButton");
+                AssertArrivesAt(new Vector2i(5, 3));
+
+                Thread.Sleep(2000);
+                Click(Hud + "TopButtons/MenuButton", GameMenu + "3.PlayersListButton");
+                Click(GameMenu + "3.PlayersListButton", PlayersList + "Peer9");
+                Click(PlayersList + "Peer9", TeleportWindow + "PositiveButton");
+                _game.Click(TeleportWindow + "PositiveButton");
+                AssertArrivesAt(new Vector2i(-2, 4));
+
+                Thread.Sleep(2000);
+                Click(Hud + "TopButtons/MenuButton", GameMenu + "2.Map");
+                Click(GameMenu + "2.Map", Map + "Buttons/HomeButton");
+                _game.Click(Map + "Buttons/HomeButton");
+                AssertArrivesAt(new Vector2i(0, 0));
+            }
+            Click(Hud + "TopButtons/MenuButton", GameMenu + "5.ClearChatButton");
+            Click(GameMenu + "5.ClearChatButton", Hud + "TopButtons/MenuButton");
+            Assert.Null(ChatLine("Peer9> hi"));
+            Click(Hud + "TopButtons/MenuButton", GameMenu + "4.OptionsButton");
+            Click(GameMenu + "4.OptionsButton", "UI Root/Shared/Options/BackButton");
+            Click("UI Root/Shared/Options/BackButton", Hud + "TopButtons/MenuButton");
+            Click(Hud + "TopButtons/MenuButton", GameMenu + "1.BackToGameButton");
+            Click(GameMenu + "1.BackToGameButton", Hud + "TopButtons/MenuButton");
+            Click(Hud + "TopButtons/MenuButton", GameMenu + "6.QuitButton");
+            Click(GameMenu + "6.QuitButton", GameHarness.PlayButton);
+            Assert.False(GameHarness.Shown("UI Root/Shared/Spinner"));
+        }
+
+        [Fact]
+        public void TeleportRefusals()
+        {
+            _game.ToWorld();
+            var teleports = _game.Get<ITeleportService>();
+            ActionError? failed = null;
+            Action<ActionError> onFailed = e => failed = e;
+            teleports.TeleportFailed += onFailed;
+            try
+            {
+                // Outside the map's area: refused here, before the server is asked.
+                teleports.TeleportToChunk(new Vector2i(1000, 0));
+                Assert.Equal(ActionError.undefined, failed);
+                Assert.False(teleports.IsTeleportation);
+
+                // A player who is not on the map: the server refuses, the HUD says why.
+                Thread.Sleep(2000);
+                failed = null;
+                teleports.TeleportToPlayer(999999);
+                Assert.True(_game.RunUntil(() => failed != null));
+                Assert.Equal(ActionError.InvalidRequest, failed);
+                Assert.True(GameHarness.Shown(Hud + "TopButtons/MenuButton"));
+
+                // Twice within two seconds: the second is refused with a message; closing it brings back the HUD.
+                failed = null;
+                teleports.TeleportToChunk(new Vector2i(1, 1));
+                teleports.TeleportToChunk(new Vector2i(2, 2));
+                Assert.True(_game.RunUntil(() => failed != null));
+                Assert.Equal(ActionError.TooManyRequests, failed);
+                Click(Message + "PositiveButton", Hud + "TopButtons/MenuButton");
+                Assert.True(_game.RunUntil(() => !teleports.IsTeleportation && _game.Get<IPlayerController>().ChunkPosition.Equals(new Vector2i(1, 1)), 900));
+            }
+            finally
+            {
+                teleports.TeleportFailed -= onFailed;
+            }
+        }
+
+        private void AssertArrivesAt(Vector2i chunk)
+        {
+            Assert.True(_game.RunUntil(() => _game.Get<IPlayerController>().ChunkPosition.Equals(chunk)
+                                             && !_game.Get<ITeleportService>().IsTeleportation && GameHarness.Shown(Hud + "TopButtons/MenuButton"), 900),
+                "did not arrive at " + chunk);
+        }
+
+        /// <summary>Clicks the object at the path and waits for the one at the next path to show.</summary>
+        private void Click(string path, string next)
+        {
+            Assert.True(_game.RunUntil(() => GameHarness.Shown(path)), path + " did not show");
+            _game.Click(path);
+            Assert.True(_game.RunUntil(() => GameHarness.Shown(next)), next + " did not show");
+        }
+
+        private static UILabel ChatLine(string text)
+        {
+            return UnityEngine.Object.FindObjectsOfType<UILabel>()
+                .FirstOrDefault(l => l.text == text && l.gameObject.activeInHierarchy && PathOf(l.transform).StartsWith(Hud + "ChatMessagesWindow/"));
+        }
+
+        private static string PathOf(Transform t)
+        {
+            return t.parent == null ? t.name : PathOf(t.parent) + "/" + t.name;
+        }
+
+        /// <summary>A second player on its own protocol link: a guest on the map at the spawn.</summary>
+        private sealed class Peer : IDisposable
+        {
+            private readonly TcpClient _tcp = new TcpClient();
+            private readonly BlockingCollection<pMessage> _received = new BlockingCollection<pMessage>();
+
+            public Peer(string nickname)
+            {
+                _tcp.Connect(GameHarness.Host, 443);
+                new Thread(() =>
+                {
+                    try
+                    {
+                        for (pMessage m; (m = Serializer.DeserializeWithLengthPrefix<pMessage>(_tcp.GetStream(), PrefixStyle.Fixed32BigEndian)) != null;)
+                            _received.Add(m);
+                    }
+                    catch (Exception)
+                    {
+                        // The link was closed.
+                    }
+                }) { IsBackground = true }.Start();
+                Send(pMessage.Type.register_action, new pRegisterAction { type = pCredentialsType.GUEST, guest_register_credentials = new pGuestRegisterCredentials { device_id = nickname, nickname = nickname } });
+                var credentials = Await(pMessage.Type.REGISTER_SUCCEEDED).register_succeeded_event.guest_login_credentials;
+                credentials.device_id = nickname;
+                Send(pMessage.Type.login_action, new pLoginAction { type = pCredentialsType.GUEST, guest_login_credentials = credentials });
+                Await(pMessage.Type.LOGIN_SUCCEEDED);
+                Send(pMessage.Type.join_map_action, new pJoinMapAction { chunk_position = new pChunkPosition() });
+                Await(pMessage.Type.JOIN_MAP_SUCCEEDED);
+            }
+
+            public void Send(pMessage.Type type, IExtensible payload)
+            {
+                var message = new pMessage { type = type };
+                typeof(pMessage).GetFields().First(f => f.FieldType == payload.GetType()).SetValue(message, payload);
+                Serializer.SerializeWithLengthPrefix(_tcp.GetStream(), message, PrefixStyle.Fixed32BigEndian);
+            }
+
+            private pMessage Await(pMessage.Type type)
+            {
+                for (DateTime end = DateTime.UtcNow.AddSeconds(10); _received.TryTake(out var m, TimeSpan.FromMilliseconds(Math.Max(0, (end - DateTime.UtcNow).TotalMilliseconds)));)
+                {
+                    if (m.type == type)
+                        return m;
+                }
+                throw new TimeoutException(type.ToString());
+            }
+
+            public void Dispose()
+            {
+                _tcp.Close();
+            }
+        }
+    }
+}

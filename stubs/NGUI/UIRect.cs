@@ -88,6 +88,7 @@ public abstract class UIRect : MonoBehaviour
     protected void Start()
     {
         UpdateAnchors();
+        OnLayout();
     }
 
     protected void Update()
@@ -95,7 +96,13 @@ public abstract class UIRect : MonoBehaviour
         if (_updateAnchors)
         {
             UpdateAnchors();
+            OnLayout();
         }
+    }
+
+    /// <summary>After the layout pass of the first frame and of a frame after ResetAnchors.</summary>
+    internal virtual void OnLayout()
+    {
     }
 
     private void UpdateAnchors()

@@ -20,7 +20,7 @@ public class UIWidget : UIRect
 
     public delegate void OnDimensionsChanged();
 
-    /// <summary>Raised when the width or height changes.</summary>
+    /// <summary>Raised when the width or height changes, and by the layout passes that apply the anchors.</summary>
     public OnDimensionsChanged onChange;
 
     public Color color = Color.white;
@@ -112,6 +112,14 @@ public class UIWidget : UIRect
         Vector3 s = transform.localScale;
         transform.localPosition = new Vector3(r.x + (r.z - r.x) * o.x, r.y + (r.w - r.y) * o.y, transform.localPosition.z);
         SetSize((int)Math.Round((r.z - r.x) / s.x), (int)Math.Round((r.w - r.y) / s.y));
+    }
+
+    internal override void OnLayout()
+    {
+        if (onChange != null)
+        {
+            onChange();
+        }
     }
 
     private void SetSize(int w, int h)

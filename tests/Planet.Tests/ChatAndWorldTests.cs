@@ -106,7 +106,7 @@ namespace Planet.Tests
                 teleports.TeleportToPlayer(999999);
                 Assert.True(_game.RunUntil(() => failed != null));
                 Assert.Equal(ActionError.InvalidRequest, failed);
-                Assert.True(GameHarness.Shown(Hud + "TopButtons/MenuButton"));
+                Assert.NotNull(Label(Hud + "SystemMessagesWindow/", "Invalid request."));
 
                 // Twice within two seconds: the second is refused with a message; closing it brings back the HUD.
                 failed = null;
@@ -114,7 +114,8 @@ namespace Planet.Tests
                 teleports.TeleportToChunk(new Vector2i(2, 2));
                 Assert.True(_game.RunUntil(() => failed != null));
                 Assert.Equal(ActionError.TooManyRequests, failed);
-                Click(Message + "PositiveButton", Hud + "TopButtons/MenuButton");
+                Assert.NotNull(Label(Message, "Too many requests. Please wait a moment."));
+                Click(Message + "NegativeButton", Hud + "TopButtons/MenuButton");
                 Assert.True(_game.RunUntil(() => !teleports.IsTeleportation && _game.Get<IPlayerController>().ChunkPosition.Equals(new Vector2i(1, 1)), 900));
             }
             finally
@@ -140,8 +141,14 @@ namespace Planet.Tests
 
         private static UILabel ChatLine(string text)
         {
+            return Label(Hud + "ChatMessagesWindow/", text);
+        }
+
+        /// <summary>The active label with the text under the path.</summary>
+        private static UILabel Label(string under, string text)
+        {
             return UnityEngine.Object.FindObjectsOfType<UILabel>()
-                .FirstOrDefault(l => l.text == text && l.gameObject.activeInHierarchy && PathOf(l.transform).StartsWith(Hud + "ChatMessagesWindow/"));
+                .FirstOrDefault(l => l.text == text && l.gameObject.activeInHierarchy && PathOf(l.transform).StartsWith(under));
         }
 
         private static string PathOf(Transform t)

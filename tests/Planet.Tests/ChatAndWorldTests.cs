@@ -5,7 +5,10 @@ using System.Net.Sockets;
 using System.Threading;
 using Planet.Controller;
 using Planet.Controller.Entity;
+using Planet.Controller.Environment;
+using Planet.Model.Map;
 using Planet.Model.Options;
+using Planet.Service.Environment;
 using Planet.Service.Map;
 using Planet.Tools.Map;
 using ProtoBuf;
@@ -26,6 +29,7 @@ namespace Planet.Tests
         private const string TeleportWindow = "UI Root/Game/Windows/TeleportToPlayerWindow/";
         private const string PlayersList = "UI Root/Game/Windows/PlayersListWindow/ScrollView/Container/";
         private const string Message = "UI Root/ModalWindowsPanel/MessageWindow/";
+        private static readonly Vector2 Aim = new Vector2(640, 200);
 
         private readonly GameHarness _game;
 
@@ -122,6 +126,136 @@ namespace Planet.Tests
             {
                 teleports.TeleportFailed -= onFailed;
             }
+        }
+
+        [Fact]
+        public void NightUnderwaterSoundsAndDebris()
+        {
+            _game.ToWorld();
+            var time = _game.Get<ITimeController>();
+            Camera sky = GameObject.Find("/Sky/SkyCamera").GetComponent<Camera>();
+            _game.Server.SetTime(18000);
+            Assert.True(_game.RunUntil(() => time.IsNight() && GameHarness.Shown("Sky/Stars") && sky.backgroundColor.b < 0.5f), "no night");
+            _game.Server.SetTime(6000);
+            Assert.True(_game.RunUntil(() => time.IsDay() && !GameHarness.Shown("Sky/Stars") && ((Color32)sky.backgroundColor).b == 236), "no day");
+
+            _game.Click(Hud + "TopButtons/MenuButton");
+            Assert.Contains(UnityEngine.Object.FindObjectsOfType<AudioSource>(), a => a.isPlaying && a.clip.name.StartsWith("button"));
+            Click(GameMenu + "1.BackToGameButton", Hud + "TopButtons/MenuButton");
+
+            // Touches come back 50 ms after a window closes.
+            Thread.Sleep(100);
+            _game.Frames(5);
+            var player = _game.Get<IPlayerController>();
+            var rays = _game.Get<IRayBoxCollisionService>();
+            for (int i = 0; i < 5 && rays.Raycast(true, player.ScreenPointToRay(Aim)) == null; i++)
+                Swipe(new Vector2(900, 400), new Vector2(900, 300));
+            Assert.NotNull(rays.Raycast(true, player.ScreenPointToRay(Aim)));
+            Input.SetTouch(0, Aim);
+            Assert.True(_game.RunUntil(() => UnityEngine.Object.FindObjectsOfType<ParticleSystem>().Any(p => p.name == "BlockCrash" && p.particleCount > 0), 150), "no debris");
+            Input.ReleaseTouch(0);
+            _game.Frames(5);
+
+            Thread.Sleep(2000);
+            var options = _game.Get<IOptions>();
+            _game.Get<ITeleportService>().TeleportToChunk(new Vector2i(3, 5));
+            Assert.True(_game.RunUntil(() => RenderSettings.fogEndDistance < options.FogDistance && !GameHarness.Shown("Sky/Sun/Sun"), 900), "not under water");
+            Thread.Sleep(2000);
+            _game.Get<ITeleportService>().TeleportToSpawn();
+            AssertArrivesAt(new Vector2i(0, 0));
+        }
+
+        [Fact]
+        public void DayTimeFollowsTheServersTick()
+        {
+            _game.ToWorld();
+            var time = _game.Get<ITimeController>();
+            var sun = _game.Get<ISunLightService>();
+            try
+            {
+                _game.Server.SetTime(12400);
+                Assert.True(_game.RunUntil(() => time.Ticks >= 12400 && time.Ticks < 12450), "the server's tick did not arrive");
+                long start = time.Ticks;
+                Thread.Sleep(1000);
+                _game.Frames(2);
+                Assert.InRange(time.Ticks - start, 18, 26);
+                Assert.True(time.IsSunSet());
+                Assert.Equal(-3, sun.CurrentLightLevelOffset);
+
+                _game.Server.SetTime(20000);
+                Assert.True(_game.RunUntil(() => time.IsNight() && sun.CurrentLightLevelOffset == -11));
+                _game.Server.SetTime(23000);
+                Assert.True(_game.RunUntil(() => time.IsSunRise() && sun.CurrentLightLevelOffset == -6));
+            }
+            finally
+            {
+                _game.Server.SetTime(6000);
+            }
+            Assert.True(_game.RunUntil(() => time.IsDay() && sun.CurrentLightLevelOffset == 0));
+        }
+
+        [Fact]
+        public void FogAndSkyFollowTheBlockAtTheHead()
+        {
+            _game.ToWorld();
+            var environment = _game.Get<IEnvironmentController>();
+            float distance = _game.Get<IOptions>().FogDistance;
+            try
+            {
+                foreach (byte id in new byte[] { 8, 9 })
+                {
+                    environment.ChangeEnvironmentByBlockId(id);
+                    Assert.Equal((0f, distance * 0.3f), (RenderSettings.fogStartDistance, RenderSettings.fogEndDistance));
+                    Assert.False(GameHarness.Shown("Sky/Sun/Sun") || GameHarness.Shown("Sky/Moon/Moon"));
+                }
+                foreach (byte id in new byte[] { 10, 11 })
+                {
+                    environment.ChangeEnvironmentByBlockId(id);
+                    Assert.Equal((0f, 2f), (RenderSettings.fogStartDistance, RenderSettings.fogEndDistance));
+                }
+            }
+            finally
+            {
+                environment.ChangeEnvironmentByBlockId(0);
+            }
+            Assert.Equal((distance * 0.9f, distance), (RenderSettings.fogStartDistance, RenderSettings.fogEndDistance));
+            Assert.True(RenderSettings.fog && GameHarness.Shown("Sky/Sun/Sun"));
+        }
+
+        [Theory]
+        [InlineData(50, 5, "Torch", 1)]
+        [InlineData(62, 2, "Furnace", 2)]
+        [InlineData(11, 0, "Lava", 3)]
+        public void TorchesFurnacesAndLavaNearThePlayerGiveParticles(byte id, byte metadata, string pool, int height)
+        {
+            // Each case has its own layer: a particle's position stays taken for its life (6 s) after its block is gone.
+            _game.ToWorld();
+            var map = _game.Get<IMap>();
+            var blocks = _game.Get<IBlocksProcessService>();
+            Vector3i at = _game.Get<IPlayerController>().Position3I;
+            var placed = Enumerable.Range(-4, 9).SelectMany(x => Enumerable.Range(-4, 9).Select(z => new Vector3i(at.X + x, at.Y + height, at.Z + z)))
+                .Where(p => map.GetBlockData(p.X, p.Y, p.Z).Id == 0).ToList();
+            placed.ForEach(p => blocks.PutBlock(id, metadata, p, false));
+            try
+            {
+                Assert.True(_game.RunUntil(() => UnityEngine.Object.FindObjectsOfType<ParticleSystem>()
+                    .Any(p => p.isPlaying && p.gameObject.activeInHierarchy && PathOf(p.transform).StartsWith("ParticlePoolContainer/" + pool)), 3000), "no " + pool + " particles");
+            }
+            finally
+            {
+                placed.ForEach(p => blocks.PutBlock(0, 0, p, false));
+            }
+        }
+
+        private void Swipe(Vector2 from, Vector2 to)
+        {
+            for (int i = 0; i <= 10; i++)
+            {
+                Input.SetTouch(0, Vector3.Lerp(from, to, i / 10f));
+                _game.Frames(1);
+            }
+            Input.ReleaseTouch(0);
+            _game.Frames(5);
         }
 
         private void AssertArrivesAt(Vector2i chunk)

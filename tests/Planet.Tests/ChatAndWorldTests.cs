@@ -151,8 +151,10 @@ namespace Planet.Tests
             for (int i = 0; i < 5 && rays.Raycast(true, player.ScreenPointToRay(Aim)) == null; i++)
                 Swipe(new Vector2(900, 400), new Vector2(900, 300));
             Assert.NotNull(rays.Raycast(true, player.ScreenPointToRay(Aim)));
+            ParticleSystem debris = UnityEngine.Object.FindObjectsOfType<ParticleSystem>().First(p => p.name == "BlockCrash");
+            debris.Clear();
             Input.SetTouch(0, Aim);
-            Assert.True(_game.RunUntil(() => UnityEngine.Object.FindObjectsOfType<ParticleSystem>().Any(p => p.name == "BlockCrash" && p.particleCount > 0), 150), "no debris");
+            Assert.True(_game.RunUntil(() => debris.particleCount > 0, 150), "no debris");
             Input.ReleaseTouch(0);
             _game.Frames(5);
 

@@ -178,9 +178,11 @@ namespace Planet.Tests
                 _game.Server.SetTime(12400);
                 Assert.True(_game.RunUntil(() => time.Ticks >= 12400 && time.Ticks < 12450), "the server's tick did not arrive");
                 long start = time.Ticks;
+                var clock = System.Diagnostics.Stopwatch.StartNew();
                 Thread.Sleep(1000);
-                _game.Frames(2);
-                Assert.InRange(time.Ticks - start, 18, 26);
+                _game.Frames(1);
+                // 20 ticks a second of wall time.
+                Assert.InRange(time.Ticks - start, clock.ElapsedMilliseconds / 50 - 2, clock.ElapsedMilliseconds / 50 + 2);
                 Assert.True(time.IsSunSet());
                 Assert.Equal(-3, sun.CurrentLightLevelOffset);
 

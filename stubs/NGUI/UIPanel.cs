@@ -126,6 +126,20 @@ public class UIRoot : MonoBehaviour
 {
     public int manualHeight = 720;
 
+    /// <summary>
+    /// The scene's root carries the camera that draws the interface (the widgets' anchorCamera):
+    /// orthographic over the root's virtual pixels, with its UICamera.
+    /// </summary>
+    private void Awake()
+    {
+        var go = new GameObject("Camera");
+        go.transform.SetParent(transform, false);
+        Camera camera = go.AddComponent<Camera>();
+        camera.orthographic = true;
+        camera.orthographicSize = manualHeight * 0.5f;
+        go.AddComponent<UICamera>();
+    }
+
     /// <summary>The screen's size in the virtual pixels of the root above the object.</summary>
     internal static Vector2 ViewSize(GameObject go)
     {

@@ -47,13 +47,17 @@ public abstract class UIRect : MonoBehaviour
         get { return UICamera.mainCamera; }
     }
 
-    /// <summary>Anchors all four sides to the target's edges (null removes the anchors).</summary>
+    /// <summary>
+    /// Anchors all four sides to the target's edges, keeping the rectangle where it is: the offsets
+    /// are the distances from those edges (null removes the anchors).
+    /// </summary>
     public void SetAnchor(Transform t)
     {
-        SetSide(leftAnchor, t, 0f);
-        SetSide(rightAnchor, t, 1f);
-        SetSide(bottomAnchor, t, 0f);
-        SetSide(topAnchor, t, 1f);
+        Vector4 r = GetLocalRect();
+        SetSide(leftAnchor, t, 0f, r.x, 0);
+        SetSide(rightAnchor, t, 1f, r.z, 0);
+        SetSide(bottomAnchor, t, 0f, r.y, 1);
+        SetSide(topAnchor, t, 1f, r.w, 1);
         ResetAndUpdateAnchors();
     }
 
@@ -135,10 +139,11 @@ public abstract class UIRect : MonoBehaviour
         return (axis == 0 ? p.x : p.y) + a.absolute;
     }
 
-    private static void SetSide(AnchorPoint a, Transform t, float relative)
+    private void SetSide(AnchorPoint a, Transform t, float relative, float current, int axis)
     {
         a.target = t;
         a.relative = relative;
         a.absolute = 0;
+        a.absolute = (int)System.Math.Round(current - Side(a, current, axis));
     }
 }

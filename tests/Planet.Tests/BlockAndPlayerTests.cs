@@ -1,0 +1,208 @@
+using System;
+using System.Collections.Concurrent;
+using System.Linq;
+using System.Net.Sockets;
+using System.Threading;
+using Planet.Controller.Entity;
+using Planet.Model.Map;
+using Planet.Service.EnemyPool;
+using Planet.Service.Map;
+using Planet.Tools.Map;
+using ProtoBuf;
+using protocol;
+using UnityEngine;
+using Xunit;
+
+namespace Planet.Tests
+{
+    /// <summary>Jobs 7 and 8: blocks, other players, the inventory and the hand, by touches on the map.</summary>
+    [Collection(GameCollection.Name)]
+    public class BlockAndPlayerTests
+    {
+        private const string InventoryButton = "UI Root/Game/Toolbox/Hotbar/InnerBackground/ItemsTable/ShowInventoryButton";
+        private const string InventoryItem = "UI Root/Game/Toolbox/InventoryWindow/BackgroundInner/Palette/ScrollView/ItemsGrid/{0:0000}/BackgroundSprite";
+        private static readonly Vector2 Aim = new Vector2(640, 200);
+
+        private readonly GameHarness _game;
+
+        public BlockAndPlayerTests(GameHarness game)
+        {
+            _game = game;
+        }
+
+        private IMap Map
+        {
+            get { return _game.Get<IMap>(); }
+        }
+
+        [Fact]
+        public void HoldDigsTheAimedBlockAndTapPutsTheHeldOne()
+        {
+            Vector3i block = ToAimedBlock();
+            using (var peer = new Peer())
+            {
+                Hold(Aim, 90);
+                Assert.Equal(0, (int)Map.GetBlockData(block.X, block.Y, block.Z).Id);
+                Assert.NotNull(peer.Await(pMessage.Type.PUT_BLOCK, m => m.put_block_event.block_index == Index(block)));
+
+                int id = PickInventoryItem(3);
+                Hold(Aim, 1);
+                _game.Frames(10);
+                Assert.Equal(id, (int)Map.GetBlockData(block.X, block.Y, block.Z).Id);
+                Assert.NotNull(peer.Await(pMessage.Type.PUT_BLOCK, m => m.put_block_event.block_index == Index(block) && (m.put_block_event.block_tdl & 255) == id));
+            }
+        }
+
+        [Fact]
+        public void InventoryItemGoesIntoTheHand()
+        {
+            _game.ToWorld();
+            int id = PickInventoryItem(5);
+            Assert.Equal(id, _game.Get<IPlayerController>().CurrentItem.Item.BlockId);
+        }
+
+        [Fact]
+        public void OtherPlayerAppearsMovesChangesBlocksAndLeaves()
+        {
+            _game.ToWorld();
+            var enemies = _game.Get<IEnemyPoolService>();
+            using (var peer = new Peer())
+            {
+                Assert.True(_game.RunUntil(() => enemies.EnemyPool.ContainsKey(peer.Id)), "the other player did not appear");
+                var view = enemies.EnemyPool[peer.Id];
+                peer.Send(pMessage.Type.player_move_action, new pPlayerMoveAction { player_position = Position(12.5f, 60f, 3.5f) });
+                Assert.True(_game.RunUntil(() => Vector3.Distance(view.Enemy.Position, new Vector3(12.5f, 60f, 3.5f)) < 0.1f), "the other player did not move");
+                int index = World(12, 62, 3);
+                peer.Send(pMessage.Type.put_block_action, new pPutBlockAction { chunk_position = new pChunkPosition(), block_index = index, block_tdl = 5 });
+                Assert.True(_game.RunUntil(() => (int)Map.GetBlockData(12, 62, 3).Id == 5), "the other player's block did not appear");
+            }
+            Assert.True(_game.RunUntil(() => enemies.EnemyPool.Count == 0), "the other player did not leave");
+        }
+
+        /// <summary>Brings the game onto the map and looks down until the aim point falls on a block within reach.</summary>
+        private Vector3i ToAimedBlock()
+        {
+            _game.ToWorld();
+            var player = _game.Get<IPlayerController>();
+            var rays = _game.Get<IRayBoxCollisionService>();
+            for (int i = 0; i < 5 && rays.Raycast(true, player.ScreenPointToRay(Aim)) == null; i++)
+                Swipe(new Vector2(900, 400), new Vector2(900, 300));
+            Vector3i? block = rays.Raycast(true, player.ScreenPointToRay(Aim));
+            Assert.True(block.HasValue, "no block under the aim");
+            return block.Value;
+        }
+
+        /// <summary>Opens the inventory, taps the item at the index, closes it; gives the item's block id.</summary>
+        private int PickInventoryItem(int index)
+        {
+            _game.Click(InventoryButton);
+            string path = string.Format(InventoryItem, index);
+            Assert.True(_game.RunUntil(() => GameHarness.Shown(path)), "the inventory did not show");
+            _game.Click(path);
+            int id = _game.Get<IPlayerController>().CurrentItem.Item.BlockId;
+            _game.Click(InventoryButton);
+            // Touches come back 50 ms after the window closes.
+            Thread.Sleep(100);
+            _game.Frames(5);
+            return id;
+        }
+
+        private void Hold(Vector2 at, int frames)
+        {
+            Input.SetTouch(0, at);
+            _game.Frames(frames);
+            Input.ReleaseTouch(0);
+            _game.Frames(5);
+        }
+
+        private void Swipe(Vector2 from, Vector2 to)
+        {
+            for (int i = 0; i <= 10; i++)
+            {
+                Input.SetTouch(0, Vector3.Lerp(from, to, i / 10f));
+                _game.Frames(1);
+            }
+            Input.ReleaseTouch(0);
+            _game.Frames(5);
+        }
+
+        /// <summary>The protocol's index of a block of chunk 0, 0 (x * 4096 + z * 256 + y).</summary>
+        private static int World(int x, int y, int z)
+        {
+            return x << 12 | z << 8 | y;
+        }
+
+        private static int Index(Vector3i block)
+        {
+            return World(block.X & 15, block.Y, block.Z & 15);
+        }
+
+        private static pMapPosition Position(float x, float y, float z)
+        {
+            return new pMapPosition { chunk_position = new pChunkPosition(), x = x, y = y, z = z };
+        }
+
+        /// <summary>A second player: a guest on its own protocol link to the server stand-in, on the map at chunk 0, 0.</summary>
+        private sealed class Peer : IDisposable
+        {
+            private readonly TcpClient _tcp = new TcpClient();
+            private readonly BlockingCollection<pMessage> _received = new BlockingCollection<pMessage>();
+
+            public Peer()
+            {
+                _tcp.Connect(GameHarness.Host, 443);
+                new Thread(Read) { IsBackground = true }.Start();
+                Send(pMessage.Type.setup_protocol_action, new pSetupProtocolAction { protocol_version = 17 });
+                Send(pMessage.Type.register_action, new pRegisterAction { type = pCredentialsType.GUEST, guest_register_credentials = new pGuestRegisterCredentials { device_id = "peer" } });
+                var credentials = Await(pMessage.Type.REGISTER_SUCCEEDED).register_succeeded_event.guest_login_credentials;
+                credentials.device_id = "peer";
+                Send(pMessage.Type.login_action, new pLoginAction { type = pCredentialsType.GUEST, guest_login_credentials = credentials });
+                Id = (int)Await(pMessage.Type.LOGIN_SUCCEEDED).login_succeeded_event.user_account_info.user_id;
+                Send(pMessage.Type.join_map_action, new pJoinMapAction { chunk_position = new pChunkPosition() });
+                Await(pMessage.Type.JOIN_MAP_SUCCEEDED);
+                var subscribe = new pSubscribeChunksAction();
+                subscribe.chunk_positions.Add(new pChunkPosition());
+                Send(pMessage.Type.SUBSCRIBE_CHUNKS_ACTION, subscribe);
+                Await(pMessage.Type.CHUNK_DATA);
+            }
+
+            public int Id { get; private set; }
+
+            public void Send(pMessage.Type type, IExtensible payload)
+            {
+                var message = new pMessage { type = type };
+                typeof(pMessage).GetFields().First(f => f.FieldType == payload.GetType()).SetValue(message, payload);
+                Serializer.SerializeWithLengthPrefix(_tcp.GetStream(), message, PrefixStyle.Fixed32BigEndian);
+            }
+
+            /// <summary>The next message of the type (meeting the condition) within 10 seconds, or null.</summary>
+            public pMessage Await(pMessage.Type type, Func<pMessage, bool> condition = null)
+            {
+                for (DateTime end = DateTime.UtcNow.AddSeconds(10); _received.TryTake(out var m, end - DateTime.UtcNow > TimeSpan.Zero ? end - DateTime.UtcNow : TimeSpan.Zero);)
+                {
+                    if (m.type == type && (condition == null || condition(m)))
+                        return m;
+                }
+                return null;
+            }
+
+            private void Read()
+            {
+                try
+                {
+                    for (pMessage m; (m = Serializer.DeserializeWithLengthPrefix<pMessage>(_tcp.GetStream(), PrefixStyle.Fixed32BigEndian)) != null;)
+                        _received.Add(m);
+                }
+                catch (Exception)
+                {
+                    // The link was closed.
+                }
+            }
+
+            public void Dispose()
+            {
+                _tcp.Close();
+            }
+        }
+    }
+}

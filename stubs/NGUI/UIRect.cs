@@ -36,6 +36,8 @@ public abstract class UIRect : MonoBehaviour
 
     private bool _updateAnchors;
 
+    private bool _anchored;
+
     public Transform cachedTransform
     {
         get { return transform; }
@@ -53,6 +55,7 @@ public abstract class UIRect : MonoBehaviour
     /// </summary>
     public void SetAnchor(Transform t)
     {
+        _anchored |= t != null && t != leftAnchor.target;
         Vector4 r = GetLocalRect();
         SetSide(leftAnchor, t, 0f, r.x, 0);
         SetSide(rightAnchor, t, 1f, r.z, 0);
@@ -61,15 +64,20 @@ public abstract class UIRect : MonoBehaviour
         ResetAndUpdateAnchors();
     }
 
+    /// <summary>Called on the frame after the rectangle was anchored to a new target or its anchors were reset: its layout is settled.</summary>
+    internal virtual void OnAnchored()
+    {
+    }
+
     public void SetAnchor(GameObject go)
     {
         SetAnchor(go != null ? go.transform : null);
     }
 
-    /// <summary>Asks for the anchors to be applied on the next frame.</summary>
+    /// <summary>Asks for the anchors to be applied on the next frame, which is a layout change.</summary>
     public void ResetAnchors()
     {
-        _updateAnchors = true;
+        _updateAnchors = _anchored = true;
     }
 
     public void ResetAndUpdateAnchors()
@@ -95,6 +103,11 @@ public abstract class UIRect : MonoBehaviour
         if (_updateAnchors)
         {
             UpdateAnchors();
+        }
+        if (_anchored)
+        {
+            _anchored = false;
+            OnAnchored();
         }
     }
 

@@ -20,7 +20,7 @@ public class UIWidget : UIRect
 
     public delegate void OnDimensionsChanged();
 
-    /// <summary>Raised when the width or height changes.</summary>
+    /// <summary>Raised when the width or height changes, and the frame after the widget is anchored anew.</summary>
     public OnDimensionsChanged onChange;
 
     public Color color = Color.white;
@@ -112,6 +112,15 @@ public class UIWidget : UIRect
         Vector3 s = transform.localScale;
         transform.localPosition = new Vector3(r.x + (r.z - r.x) * o.x, r.y + (r.w - r.y) * o.y, transform.localPosition.z);
         SetSize((int)Math.Round((r.z - r.x) / s.x), (int)Math.Round((r.w - r.y) / s.y));
+    }
+
+    /// <summary>A settled anchoring is a layout change, whatever the size, as on a real screen.</summary>
+    internal override void OnAnchored()
+    {
+        if (onChange != null)
+        {
+            onChange();
+        }
     }
 
     private void SetSize(int w, int h)

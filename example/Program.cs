@@ -173,6 +173,8 @@ namespace Planet.Example
             Engine.ResourcesFolder = Path.Combine(AppContext.BaseDirectory, "Resources");
             // The scene's UI root prefab carries the project's root component; the stand-in's placeholder is blank.
             Resources.Load<GameObject>("Prefabs/UI Root").AddComponent<UIRootInheritor>();
+            // Its hotbar prefab's inner background spans the bar (640 units: nine slots); the placeholder's 100 hold none.
+            Resources.Load<GameObject>("Prefabs/View/Game/Toolbox/Hotbar").transform.Find("InnerBackground").GetComponent<UISprite>().width = 640;
             new GameObject("InjectionRoot").AddComponent<InjectionRoot>();
         }
 

@@ -4,7 +4,9 @@ using System.Linq;
 using System.Net.Sockets;
 using System.Threading;
 using Planet.Controller.Entity;
+using Planet.Model.Inventory;
 using Planet.Model.Map;
+using Planet.Model.Map.Item;
 using Planet.Service.EnemyPool;
 using Planet.Service.Map;
 using Planet.Tools.Map;
@@ -20,6 +22,7 @@ namespace Planet.Tests
     public class BlockAndPlayerTests
     {
         private const string InventoryButton = "UI Root/Game/Toolbox/Hotbar/InnerBackground/ItemsTable/ShowInventoryButton";
+        private const string HotbarSlot = "UI Root/Game/Toolbox/Hotbar/InnerBackground/ItemsTable/";
         private const string InventoryItem = "UI Root/Game/Toolbox/InventoryWindow/BackgroundInner/Palette/ScrollView/ItemsGrid/{0:0000}/BackgroundSprite";
         private static readonly Vector2 Aim = new Vector2(640, 200);
 
@@ -45,7 +48,7 @@ namespace Planet.Tests
                 Assert.Equal(0, (int)Map.GetBlockData(block.X, block.Y, block.Z).Id);
                 Assert.NotNull(peer.Await(pMessage.Type.PUT_BLOCK, m => m.put_block_event.block_index == Index(block)));
 
-                int id = PickInventoryItem(3);
+                int id = PickInventoryItem(3).Item.BlockId;
                 Hold(Aim, 1);
                 _game.Frames(10);
                 Assert.Equal(id, (int)Map.GetBlockData(block.X, block.Y, block.Z).Id);
@@ -54,11 +57,16 @@ namespace Planet.Tests
         }
 
         [Fact]
-        public void InventoryItemGoesIntoTheHand()
+        public void InventoryItemGoesIntoTheHotbarAndHandAndAHotbarTapTakesItBack()
         {
             _game.ToWorld();
-            int id = PickInventoryItem(5);
-            Assert.Equal(id, _game.Get<IPlayerController>().CurrentItem.Item.BlockId);
+            var player = _game.Get<IPlayerController>();
+            // The palette's first stacks fill the hotbar from the start; these two are further on.
+            ItemStack first = PickInventoryItem(20), second = PickInventoryItem(21);
+            Assert.Same(second, player.CurrentItem);
+            Assert.Equal(new[] { second, first }, _game.Get<IInventoryCreative>().HotBar.Take(2));
+            _game.Click(HotbarSlot + "0001/BackgroundSprite");
+            Assert.Same(first, player.CurrentItem);
         }
 
         [Fact]
@@ -79,6 +87,41 @@ namespace Planet.Tests
             Assert.True(_game.RunUntil(() => enemies.EnemyPool.Count == 0), "the other player did not leave");
         }
 
+        [Fact]
+        public void HoldShorterThanTheToolsDigTimeLeavesTheBlock()
+        {
+            Vector3i block = ToAimedBlock();
+            int id = (int)Map.GetBlockData(block.X, block.Y, block.Z).Id;
+            // The creative hand digs in the base dig time, 2.2 s, after the 0.45 s still-finger delay.
+            Hold(Aim, 70);
+            Assert.Equal(id, (int)Map.GetBlockData(block.X, block.Y, block.Z).Id);
+        }
+
+        [Theory]
+        [InlineData(true, 0)]
+        [InlineData(false, 999999)]
+        public void SpawnZoneAndOthersRentedChunkRefuseDigAndPut(bool spawn, long renter)
+        {
+            Vector3i block = ToAimedBlock();
+            int id = (int)Map.GetBlockData(block.X, block.Y, block.Z).Id;
+            PickInventoryItem(3);
+            IChunk chunk = Map.GetChunk(Chunk.ToChunkPosition(block));
+            string message = spawn ? Planet.Enums.LangResources.ActionErrors.SpawnZoneRestriction : Planet.Enums.LangResources.ActionErrors.ModifyRentChunkRestriction;
+            chunk.Update(renter, spawn);
+            try
+            {
+                Hold(Aim, 90);
+                Assert.True(_game.RunUntil(() => UnityEngine.Object.FindObjectsOfType<UILabel>().Any(l => l.gameObject.activeInHierarchy && l.text.Contains(message))), "no refusal shown");
+                Hold(Aim, 1);
+                _game.Frames(10);
+                Assert.Equal(id, (int)Map.GetBlockData(block.X, block.Y, block.Z).Id);
+            }
+            finally
+            {
+                chunk.Update(0, false);
+            }
+        }
+
         /// <summary>Brings the game onto the map and looks down until the aim point falls on a block within reach.</summary>
         private Vector3i ToAimedBlock()
         {
@@ -92,19 +135,19 @@ namespace Planet.Tests
             return block.Value;
         }
 
-        /// <summary>Opens the inventory, taps the item at the index, closes it; gives the item's block id.</summary>
-        private int PickInventoryItem(int index)
+        /// <summary>Opens the inventory, taps the stack at the index, closes it; gives the stack now in the hand.</summary>
+        private ItemStack PickInventoryItem(int index)
         {
             _game.Click(InventoryButton);
             string path = string.Format(InventoryItem, index);
             Assert.True(_game.RunUntil(() => GameHarness.Shown(path)), "the inventory did not show");
             _game.Click(path);
-            int id = _game.Get<IPlayerController>().CurrentItem.Item.BlockId;
+            ItemStack picked = _game.Get<IPlayerController>().CurrentItem;
             _game.Click(InventoryButton);
             // Touches come back 50 ms after the window closes.
             Thread.Sleep(100);
             _game.Frames(5);
-            return id;
+            return picked;
         }
 
         private void Hold(Vector2 at, int frames)

@@ -47,6 +47,8 @@ namespace Planet.Tests
             Resources.Load<GameObject>("Prefabs/UI Root").AddComponent<UIRootInheritor>();
             // Its hotbar prefab's inner background spans the bar (640 units: nine slots); the placeholder's 100 hold none.
             Resources.Load<GameObject>("Prefabs/View/Game/Toolbox/Hotbar").transform.Find("InnerBackground").GetComponent<UISprite>().width = 640;
+            // Its player prefab carries the camera at the eye, 1.6 above the feet (the player's eye offset); the placeholder's is at the feet.
+            Resources.Load<GameObject>("Prefabs/Player").transform.Find("Camera").localPosition = new Vector3(0, 1.6f, 0);
             new GameObject("InjectionRoot").AddComponent<InjectionRoot>();
         }
 

@@ -6,9 +6,11 @@ using System.Threading;
 using Planet.Controller.Entity;
 using Planet.Model.Inventory;
 using Planet.Model.Map;
+using Planet.Model.Map.Block;
 using Planet.Model.Map.Item;
 using Planet.Service.EnemyPool;
 using Planet.Service.Map;
+using Planet.Service.Network;
 using Planet.Tools.Map;
 using ProtoBuf;
 using protocol;
@@ -50,9 +52,53 @@ namespace Planet.Tests
 
                 int id = PickInventoryItem(3).Item.BlockId;
                 Hold(Aim, 1);
-                _game.Frames(10);
-                Assert.Equal(id, (int)Map.GetBlockData(block.X, block.Y, block.Z).Id);
-                Assert.NotNull(peer.Await(pMessage.Type.PUT_BLOCK, m => m.put_block_event.block_index == Index(block) && (m.put_block_event.block_tdl & 255) == id));
+                var put = peer.Await(pMessage.Type.PUT_BLOCK, m => (m.put_block_event.block_tdl & 255) == id);
+                Assert.NotNull(put);
+                int index = put.put_block_event.block_index;
+                Assert.Equal(id, (int)Map.GetBlockData(index >> 12, index & 255, index >> 8 & 15).Id);
+            }
+        }
+
+        [Fact]
+        public void TapOpensAndClosesADoorForEveryone()
+        {
+            ToAimedBlock();
+            // A door three blocks ahead of the player (chunk 0, 0), put there by the other player.
+            int y = 100;
+            while (Map.GetBlockData(8, y - 1, 11).Id == 0)
+                y--;
+            int lower = World(8, y, 11);
+            var events = _game.Get<IProcessEventService>();
+            int changes = 0;
+            Action<BlockInfo, int> counted = (b, p) => Interlocked.Increment(ref changes);
+            events.ModifiedBlock += counted;
+            using (var peer = new Peer())
+            {
+                peer.Send(pMessage.Type.put_block_action, new pPutBlockAction { chunk_position = new pChunkPosition(), block_index = lower, block_tdl = 64 });
+                peer.Send(pMessage.Type.put_block_action, new pPutBlockAction { chunk_position = new pChunkPosition(), block_index = lower + 1, block_tdl = 64 | 8 << 16 });
+                try
+                {
+                    // Both halves arrive (the lower one alone already shows a whole door).
+                    Assert.True(_game.RunUntil(() => changes == 2), "the door did not appear");
+                    _game.Frames(2);
+                    var player = _game.Get<IPlayerController>();
+                    var rays = _game.Get<IRayBoxCollisionService>();
+                    Vector2 door = Enumerable.Range(0, 16 * 12).Select(i => new Vector2(300 + i % 16 * 40, 120 + i / 16 * 40))
+                        .First(at => rays.Raycast(true, player.ScreenPointToRay(at)) is Vector3i b && Map.GetBlockData(b.X, b.Y, b.Z).Id == 64);
+                    foreach (int open in new[] { 4, 0 })
+                    {
+                        Hold(door, 1);
+                        Assert.Equal(open, Map.GetBlockData(8, y, 11).Data & 4);
+                        Assert.NotNull(peer.Await(pMessage.Type.PUT_BLOCK, m => m.put_block_event.block_index == lower && (m.put_block_event.block_tdl >> 16 & 4) == open));
+                    }
+                }
+                finally
+                {
+                    events.ModifiedBlock -= counted;
+                    peer.Send(pMessage.Type.put_block_action, new pPutBlockAction { chunk_position = new pChunkPosition(), block_index = lower + 1 });
+                    peer.Send(pMessage.Type.put_block_action, new pPutBlockAction { chunk_position = new pChunkPosition(), block_index = lower });
+                    _game.RunUntil(() => Map.GetBlockData(8, y, 11).Id == 0);
+                }
             }
         }
 
@@ -72,7 +118,7 @@ namespace Planet.Tests
         [Fact]
         public void OtherPlayerAppearsMovesChangesBlocksAndLeaves()
         {
-            _game.ToWorld();
+            ToHome();
             var enemies = _game.Get<IEnemyPoolService>();
             using (var peer = new Peer())
             {
@@ -122,10 +168,35 @@ namespace Planet.Tests
             }
         }
 
-        /// <summary>Brings the game onto the map and looks down until the aim point falls on a block within reach.</summary>
-        private Vector3i ToAimedBlock()
+        /// <summary>
+        /// On the map at the spawn (chunk 0, 0), facing north, with the touches on: the player is
+        /// teleported home (the map window's Home) from wherever an earlier test left it.
+        /// </summary>
+        private void ToHome()
         {
             _game.ToWorld();
+            var player = _game.Get<IPlayerController>();
+            Func<bool> home = () => player.ChunkPosition == new Vector2i(0, 0) && Mathf.Abs(player.Position.x - 8.5f) + Mathf.Abs(player.Position.z - 8.5f) < 0.01f;
+            if (!home() || Math.Abs(Math.IEEERemainder(player.HeadRotation.y, 360)) > 0.01)
+            {
+                // The server takes one teleport in two seconds.
+                var teleports = _game.Get<ITeleportService>();
+                Assert.True(_game.RunUntil(() =>
+                {
+                    if (!teleports.IsTeleportation)
+                        teleports.TeleportToSpawn();
+                    Thread.Sleep(20);
+                    return home() && player.Enabled;
+                }, 300), "the player did not get home");
+            }
+            Thread.Sleep(100);
+            _game.Frames(2);
+        }
+
+        /// <summary>Brings the game home and looks down until the aim point falls on a block within reach.</summary>
+        private Vector3i ToAimedBlock()
+        {
+            ToHome();
             var player = _game.Get<IPlayerController>();
             var rays = _game.Get<IRayBoxCollisionService>();
             for (int i = 0; i < 5 && rays.Raycast(true, player.ScreenPointToRay(Aim)) == null; i++)

@@ -31,10 +31,21 @@ namespace UnityEngine
             set { _aspect = value; }
         }
 
-        /// <summary>The first enabled camera on an active object.</summary>
+        /// <summary>The enabled camera on the object named "Main Camera" (the one the engine tags), else the first enabled one.</summary>
         public static Camera main
         {
-            get { return Array.Find(FindObjectsOfType<Camera>(), c => c.enabled); }
+            get
+            {
+                Camera[] cameras = Array.FindAll(FindObjectsOfType<Camera>(), c => c.enabled);
+                return Array.Find(cameras, c => c.name == "Main Camera") ?? (cameras.Length > 0 ? cameras[0] : null);
+            }
+        }
+
+        /// <summary>Whether a point lies in the camera's view, between its clip planes.</summary>
+        internal bool Sees(Vector3 position)
+        {
+            Vector3 p = WorldToScreenPoint(position);
+            return p.z >= nearClipPlane && p.z <= farClipPlane && p.x >= 0f && p.x <= Screen.width && p.y >= 0f && p.y <= Screen.height;
         }
 
         public Vector3 WorldToScreenPoint(Vector3 position)

@@ -8,7 +8,7 @@ namespace UnityEngine.Host
     /// <summary>
     /// The engine's player loop, driven by the host. Each <see cref="Step"/> is one frame: time advances,
     /// new behaviours get Start, then Update, coroutines (<c>yield return null</c>, WaitForSeconds, a nested
-    /// IEnumerator or Coroutine), Invoke, LateUpdate, OnGUI, WaitForEndOfFrame coroutines, the objects passed to
+    /// IEnumerator or Coroutine), Invoke, LateUpdate, the renderers' visibility messages, OnGUI, WaitForEndOfFrame coroutines, the objects passed to
     /// Object.Destroy are destroyed, and the frame's key presses end (<see cref="Input.NextFrame"/>).
     /// An exception in a script is logged and the frame goes on, as in the engine.
     /// </summary>
@@ -19,6 +19,7 @@ namespace UnityEngine.Host
         private static readonly List<Coroutine> _coroutines = new List<Coroutine>();
         private static readonly List<Invocation> _invokes = new List<Invocation>();
         private static readonly List<Object> _pending = new List<Object>();
+        private static readonly HashSet<Renderer> _seen = new HashSet<Renderer>();
 
         /// <summary>Folder the text assets of <see cref="Resources"/> are read from (default: "Resources" under the working folder).</summary>
         public static string ResourcesFolder { get; set; } = "Resources";
@@ -57,6 +58,7 @@ namespace UnityEngine.Host
                     Messages.Send(inv.Owner, inv.Method);
                 }
             Broadcast("LateUpdate");
+            SendVisibility();
             Broadcast("OnGUI");
             RunCoroutines(true);
             while (_pending.Count > 0)
@@ -102,6 +104,7 @@ namespace UnityEngine.Host
             _coroutines.Clear();
             _invokes.Clear();
             _pending.Clear();
+            _seen.Clear();
             Updated = null;
             FocusChanged = null;
             Quitting = null;
@@ -173,6 +176,26 @@ namespace UnityEngine.Host
         internal static void CancelInvoke(MonoBehaviour owner, string method)
         {
             _invokes.RemoveAll(i => i.Owner == owner && (method == null || i.Method == method));
+        }
+
+        /// <summary>
+        /// A renderer's object gets OnBecameVisible as its position comes into the main camera's view,
+        /// and OnBecameInvisible as it leaves it or the renderer is disabled or deactivated.
+        /// </summary>
+        private static void SendVisibility()
+        {
+            Camera camera = Camera.main;
+            var seen = new HashSet<Renderer>();
+            if (camera != null)
+                foreach (Renderer r in Object.FindObjectsOfType<Renderer>())
+                    if (r.enabled && camera.Sees(r.transform.position))
+                        seen.Add(r);
+            foreach (Renderer r in new List<Renderer>(_seen))
+                if (!seen.Contains(r) && _seen.Remove(r))
+                    r.gameObject.SendMessage("OnBecameInvisible");
+            foreach (Renderer r in seen)
+                if (_seen.Add(r))
+                    r.gameObject.SendMessage("OnBecameVisible");
         }
 
         private static void Broadcast(string message, object arg = null)

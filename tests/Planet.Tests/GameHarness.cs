@@ -49,6 +49,8 @@ namespace Planet.Tests
             Resources.Load<GameObject>("Prefabs/View/Game/Toolbox/Hotbar").transform.Find("InnerBackground").GetComponent<UISprite>().width = 640;
             // Its player prefab carries the camera at the eye, 1.6 above the feet (the player's eye offset); the placeholder's is at the feet.
             Resources.Load<GameObject>("Prefabs/Player").transform.Find("Camera").localPosition = new Vector3(0, 1.6f, 0);
+            // Its enemy prefab's model is drawn by a renderer on the object that watches the model's visibility.
+            Resources.Load<GameObject>("Prefabs/Enemy").transform.Find("Model/player/player").gameObject.AddComponent<MeshRenderer>();
             new GameObject("InjectionRoot").AddComponent<InjectionRoot>();
         }
 

@@ -116,19 +116,24 @@ namespace Planet.Tests
         }
 
         [Fact]
-        public void OtherPlayerAppearsMovesChangesBlocksAndLeaves()
+        public void OtherPlayerAppearsMovesIntoViewGesturesChangesBlocksAndLeaves()
         {
-            ToHome();
+            Vector3i spot = ToAimedBlock();
             var enemies = _game.Get<IEnemyPoolService>();
             using (var peer = new Peer())
             {
                 Assert.True(_game.RunUntil(() => enemies.EnemyPool.ContainsKey(peer.Id)), "the other player did not appear");
-                var view = enemies.EnemyPool[peer.Id];
-                peer.Send(pMessage.Type.player_move_action, new pPlayerMoveAction { player_position = Position(12.5f, 60f, 3.5f) });
-                Assert.True(_game.RunUntil(() => Vector3.Distance(view.Enemy.Position, new Vector3(12.5f, 60f, 3.5f)) < 0.1f), "the other player did not move");
-                int index = World(12, 62, 3);
-                peer.Send(pMessage.Type.put_block_action, new pPutBlockAction { chunk_position = new pChunkPosition(), block_index = index, block_tdl = 5 });
-                Assert.True(_game.RunUntil(() => (int)Map.GetBlockData(12, 62, 3).Id == 5), "the other player's block did not appear");
+                var enemy = enemies.EnemyPool[peer.Id].Enemy;
+                // Onto the block under the aim, in the camera's view.
+                var there = new Vector3(spot.X + 0.5f, spot.Y + 1, spot.Z + 0.5f);
+                peer.Send(pMessage.Type.player_move_action, new pPlayerMoveAction { player_position = Position(there.x, there.y, there.z) });
+                Assert.True(_game.RunUntil(() => enemy.IsVisible && Vector3.Distance(enemy.Position, there) < 0.1f), "the other player did not come into view");
+                peer.Send(pMessage.Type.hand_action, new pHandAction { gesture = HandGesture.CLICK });
+                Assert.True(_game.RunUntil(() => UnityEngine.Object.FindObjectsOfType<Animator>().Any(a => a.transform.root.name == "Enemies" && a.playing != null)), "the gesture did not show");
+                // Behind the player's back, within the other's reach.
+                peer.Send(pMessage.Type.put_block_action, new pPutBlockAction { chunk_position = new pChunkPosition(), block_index = World(8, 52, 5), block_tdl = 5 });
+                Assert.True(_game.RunUntil(() => (int)Map.GetBlockData(8, 52, 5).Id == 5), "the other player's block did not appear");
+                peer.Send(pMessage.Type.put_block_action, new pPutBlockAction { chunk_position = new pChunkPosition(), block_index = World(8, 52, 5) });
             }
             Assert.True(_game.RunUntil(() => enemies.EnemyPool.Count == 0), "the other player did not leave");
         }

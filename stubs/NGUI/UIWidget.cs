@@ -20,7 +20,7 @@ public class UIWidget : UIRect
 
     public delegate void OnDimensionsChanged();
 
-    /// <summary>Raised when the width or height changes, and by the layout passes that apply the anchors.</summary>
+    /// <summary>Raised when the width or height changes, and the frame after the widget is anchored anew.</summary>
     public OnDimensionsChanged onChange;
 
     public Color color = Color.white;
@@ -114,7 +114,8 @@ public class UIWidget : UIRect
         SetSize((int)Math.Round((r.z - r.x) / s.x), (int)Math.Round((r.w - r.y) / s.y));
     }
 
-    internal override void OnLayout()
+    /// <summary>A settled anchoring is a layout change, whatever the size, as on a real screen.</summary>
+    internal override void OnAnchored()
     {
         if (onChange != null)
         {

@@ -1,0 +1,327 @@
+using System;
+using System.Collections.Concurrent;
+using System.Linq;
+using System.Net.Sockets;
+using System.Threading;
+using Planet.Controller.Entity;
+using Planet.Model.Inventory;
+using Planet.Model.Map;
+using Planet.Model.Map.Block;
+using Planet.Model.Map.Item;
+using Planet.Service.EnemyPool;
+using Planet.Service.Map;
+using Planet.Service.Network;
+using Planet.Tools.Map;
+using ProtoBuf;
+using protocol;
+using UnityEngine;
+using Xunit;
+
+namespace Planet.Tests
+{
+    /// <summary>Jobs 7 and 8: blocks, other players, the inventory and the hand, by touches on the map.</summary>
+    [Collection(GameCollection.Name)]
+    public class BlockAndPlayerTests
+    {
+        private const string InventoryButton = "UI Root/Game/Toolbox/Hotbar/InnerBackground/ItemsTable/ShowInventoryButton";
+        private const string HotbarSlot = "UI Root/Game/Toolbox/Hotbar/InnerBackground/ItemsTable/";
+        private const string InventoryItem = "UI Root/Game/Toolbox/InventoryWindow/BackgroundInner/Palette/ScrollView/ItemsGrid/{0:0000}/BackgroundSprite";
+        private static readonly Vector2 Aim = new Vector2(640, 200);
+
+        private readonly GameHarness _game;
+
+        public BlockAndPlayerTests(GameHarness game)
+        {
+            _game = game;
+        }
+
+        private IMap Map
+        {
+            get { return _game.Get<IMap>(); }
+        }
+
+        [Fact]
+        public void HoldDigsTheAimedBlockAndTapPutsTheHeldOne()
+        {
+            Vector3i block = ToAimedBlock();
+            using (var peer = new Peer())
+            {
+                Hold(Aim, 90);
+                Assert.Equal(0, (int)Map.GetBlockData(block.X, block.Y, block.Z).Id);
+                Assert.NotNull(peer.Await(pMessage.Type.PUT_BLOCK, m => m.put_block_event.block_index == Index(block)));
+
+                int id = PickInventoryItem(3).Item.BlockId;
+                Hold(Aim, 1);
+                var put = peer.Await(pMessage.Type.PUT_BLOCK, m => (m.put_block_event.block_tdl & 255) == id);
+                Assert.NotNull(put);
+                int index = put.put_block_event.block_index;
+                Assert.Equal(id, (int)Map.GetBlockData(index >> 12, index & 255, index >> 8 & 15).Id);
+            }
+        }
+
+        [Fact]
+        public void TapOpensAndClosesADoorForEveryone()
+        {
+            ToAimedBlock();
+            // A door three blocks ahead of the player (chunk 0, 0), put there by the other player.
+            int y = 100;
+            while (Map.GetBlockData(8, y - 1, 11).Id == 0)
+                y--;
+            int lower = World(8, y, 11);
+            var events = _game.Get<IProcessEventService>();
+            int changes = 0;
+            Action<BlockInfo, int> counted = (b, p) => Interlocked.Increment(ref changes);
+            events.ModifiedBlock += counted;
+            using (var peer = new Peer())
+            {
+                peer.Send(pMessage.Type.put_block_action, new pPutBlockAction { chunk_position = new pChunkPosition(), block_index = lower, block_tdl = 64 });
+                peer.Send(pMessage.Type.put_block_action, new pPutBlockAction { chunk_position = new pChunkPosition(), block_index = lower + 1, block_tdl = 64 | 8 << 16 });
+                try
+                {
+                    // Both halves arrive (the lower one alone already shows a whole door).
+                    Assert.True(_game.RunUntil(() => changes == 2), "the door did not appear");
+                    _game.Frames(2);
+                    var player = _game.Get<IPlayerController>();
+                    var rays = _game.Get<IRayBoxCollisionService>();
+                    Vector2 door = Enumerable.Range(0, 16 * 12).Select(i => new Vector2(300 + i % 16 * 40, 120 + i / 16 * 40))
+                        .First(at => rays.Raycast(true, player.ScreenPointToRay(at)) is Vector3i b && Map.GetBlockData(b.X, b.Y, b.Z).Id == 64);
+                    foreach (int open in new[] { 4, 0 })
+                    {
+                        Hold(door, 1);
+                        Assert.Equal(open, Map.GetBlockData(8, y, 11).Data & 4);
+                        Assert.NotNull(peer.Await(pMessage.Type.PUT_BLOCK, m => m.put_block_event.block_index == lower && (m.put_block_event.block_tdl >> 16 & 4) == open));
+                    }
+                }
+                finally
+                {
+                    events.ModifiedBlock -= counted;
+                    peer.Send(pMessage.Type.put_block_action, new pPutBlockAction { chunk_position = new pChunkPosition(), block_index = lower + 1 });
+                    peer.Send(pMessage.Type.put_block_action, new pPutBlockAction { chunk_position = new pChunkPosition(), block_index = lower });
+                    _game.RunUntil(() => Map.GetBlockData(8, y, 11).Id == 0);
+                }
+            }
+        }
+
+        [Fact]
+        public void InventoryItemGoesIntoTheHotbarAndHandAndAHotbarTapTakesItBack()
+        {
+            _game.ToWorld();
+            var player = _game.Get<IPlayerController>();
+            // The palette's first stacks fill the hotbar from the start; these two are further on.
+            ItemStack first = PickInventoryItem(20), second = PickInventoryItem(21);
+            Assert.Same(second, player.CurrentItem);
+            Assert.Equal(new[] { second, first }, _game.Get<IInventoryCreative>().HotBar.Take(2));
+            _game.Click(HotbarSlot + "0001/BackgroundSprite");
+            Assert.Same(first, player.CurrentItem);
+        }
+
+        [Fact]
+        public void OtherPlayerAppearsMovesIntoViewGesturesChangesBlocksAndLeaves()
+        {
+            Vector3i spot = ToAimedBlock();
+            var enemies = _game.Get<IEnemyPoolService>();
+            using (var peer = new Peer())
+            {
+                Assert.True(_game.RunUntil(() => enemies.EnemyPool.ContainsKey(peer.Id)), "the other player did not appear");
+                var enemy = enemies.EnemyPool[peer.Id].Enemy;
+                // Onto the block under the aim, in the camera's view.
+                var there = new Vector3(spot.X + 0.5f, spot.Y + 1, spot.Z + 0.5f);
+                peer.Send(pMessage.Type.player_move_action, new pPlayerMoveAction { player_position = Position(there.x, there.y, there.z) });
+                Assert.True(_game.RunUntil(() => enemy.IsVisible && Vector3.Distance(enemy.Position, there) < 0.1f), "the other player did not come into view");
+                peer.Send(pMessage.Type.hand_action, new pHandAction { gesture = HandGesture.CLICK });
+                Assert.True(_game.RunUntil(() => UnityEngine.Object.FindObjectsOfType<Animator>().Any(a => a.transform.root.name == "Enemies" && a.playing != null)), "the gesture did not show");
+                // Behind the player's back, within the other's reach.
+                peer.Send(pMessage.Type.put_block_action, new pPutBlockAction { chunk_position = new pChunkPosition(), block_index = World(8, 52, 5), block_tdl = 5 });
+                Assert.True(_game.RunUntil(() => (int)Map.GetBlockData(8, 52, 5).Id == 5), "the other player's block did not appear");
+                peer.Send(pMessage.Type.put_block_action, new pPutBlockAction { chunk_position = new pChunkPosition(), block_index = World(8, 52, 5) });
+            }
+            Assert.True(_game.RunUntil(() => enemies.EnemyPool.Count == 0), "the other player did not leave");
+        }
+
+        [Fact]
+        public void HoldShorterThanTheToolsDigTimeLeavesTheBlock()
+        {
+            Vector3i block = ToAimedBlock();
+            int id = (int)Map.GetBlockData(block.X, block.Y, block.Z).Id;
+            // The creative hand digs in the base dig time, 2.2 s, after the 0.45 s still-finger delay.
+            Hold(Aim, 70);
+            Assert.Equal(id, (int)Map.GetBlockData(block.X, block.Y, block.Z).Id);
+        }
+
+        [Theory]
+        [InlineData(true, 0)]
+        [InlineData(false, 999999)]
+        public void SpawnZoneAndOthersRentedChunkRefuseDigAndPut(bool spawn, long renter)
+        {
+            Vector3i block = ToAimedBlock();
+            int id = (int)Map.GetBlockData(block.X, block.Y, block.Z).Id;
+            PickInventoryItem(3);
+            IChunk chunk = Map.GetChunk(Chunk.ToChunkPosition(block));
+            string message = spawn ? Planet.Enums.LangResources.ActionErrors.SpawnZoneRestriction : Planet.Enums.LangResources.ActionErrors.ModifyRentChunkRestriction;
+            chunk.Update(renter, spawn);
+            try
+            {
+                Hold(Aim, 90);
+                Assert.True(_game.RunUntil(() => UnityEngine.Object.FindObjectsOfType<UILabel>().Any(l => l.gameObject.activeInHierarchy && l.text.Contains(message))), "no refusal shown");
+                Hold(Aim, 1);
+                _game.Frames(10);
+                Assert.Equal(id, (int)Map.GetBlockData(block.X, block.Y, block.Z).Id);
+            }
+            finally
+            {
+                chunk.Update(0, false);
+            }
+        }
+
+        /// <summary>
+        /// On the map at the spawn (chunk 0, 0), facing north, with the touches on: the player is
+        /// teleported home (the map window's Home) from wherever an earlier test left it.
+        /// </summary>
+        private void ToHome()
+        {
+            _game.ToWorld();
+            var player = _game.Get<IPlayerController>();
+            Func<bool> home = () => player.ChunkPosition == new Vector2i(0, 0) && Mathf.Abs(player.Position.x - 8.5f) + Mathf.Abs(player.Position.z - 8.5f) < 0.01f;
+            if (!home() || Math.Abs(Math.IEEERemainder(player.HeadRotation.y, 360)) > 0.01)
+            {
+                // The server takes one teleport in two seconds.
+                var teleports = _game.Get<ITeleportService>();
+                Assert.True(_game.RunUntil(() =>
+                {
+                    if (!teleports.IsTeleportation)
+                        teleports.TeleportToSpawn();
+                    Thread.Sleep(20);
+                    return home() && player.Enabled;
+                }, 300), "the player did not get home");
+            }
+            Thread.Sleep(100);
+            _game.Frames(2);
+        }
+
+        /// <summary>Brings the game home and looks down until the aim point falls on a block within reach.</summary>
+        private Vector3i ToAimedBlock()
+        {
+            ToHome();
+            var player = _game.Get<IPlayerController>();
+            var rays = _game.Get<IRayBoxCollisionService>();
+            for (int i = 0; i < 5 && rays.Raycast(true, player.ScreenPointToRay(Aim)) == null; i++)
+                Swipe(new Vector2(900, 400), new Vector2(900, 300));
+            Vector3i? block = rays.Raycast(true, player.ScreenPointToRay(Aim));
+            Assert.True(block.HasValue, "no block under the aim");
+            return block.Value;
+        }
+
+        /// <summary>Opens the inventory, taps the stack at the index, closes it; gives the stack now in the hand.</summary>
+        private ItemStack PickInventoryItem(int index)
+        {
+            _game.Click(InventoryButton);
+            string path = string.Format(InventoryItem, index);
+            Assert.True(_game.RunUntil(() => GameHarness.Shown(path)), "the inventory did not show");
+            _game.Click(path);
+            ItemStack picked = _game.Get<IPlayerController>().CurrentItem;
+            _game.Click(InventoryButton);
+            // Touches come back 50 ms after the window closes.
+            Thread.Sleep(100);
+            _game.Frames(5);
+            return picked;
+        }
+
+        private void Hold(Vector2 at, int frames)
+        {
+            Input.SetTouch(0, at);
+            _game.Frames(frames);
+            Input.ReleaseTouch(0);
+            _game.Frames(5);
+        }
+
+        private void Swipe(Vector2 from, Vector2 to)
+        {
+            for (int i = 0; i <= 10; i++)
+            {
+                Input.SetTouch(0, Vector3.Lerp(from, to, i / 10f));
+                _game.Frames(1);
+            }
+            Input.ReleaseTouch(0);
+            _game.Frames(5);
+        }
+
+        /// <summary>The protocol's index of a block of chunk 0, 0 (x * 4096 + z * 256 + y).</summary>
+        private static int World(int x, int y, int z)
+        {
+            return x << 12 | z << 8 | y;
+        }
+
+        private static int Index(Vector3i block)
+        {
+            return World(block.X & 15, block.Y, block.Z & 15);
+        }
+
+        private static pMapPosition Position(float x, float y, float z)
+        {
+            return new pMapPosition { chunk_position = new pChunkPosition(), x = x, y = y, z = z };
+        }
+
+        /// <summary>A second player: a guest on its own protocol link to the server stand-in, on the map at chunk 0, 0.</summary>
+        private sealed class Peer : IDisposable
+        {
+            private readonly TcpClient _tcp = new TcpClient();
+            private readonly BlockingCollection<pMessage> _received = new BlockingCollection<pMessage>();
+
+            public Peer()
+            {
+                _tcp.Connect(GameHarness.Host, 443);
+                new Thread(Read) { IsBackground = true }.Start();
+                Send(pMessage.Type.setup_protocol_action, new pSetupProtocolAction { protocol_version = 17 });
+                Send(pMessage.Type.register_action, new pRegisterAction { type = pCredentialsType.GUEST, guest_register_credentials = new pGuestRegisterCredentials { device_id = "peer" } });
+                var credentials = Await(pMessage.Type.REGISTER_SUCCEEDED).register_succeeded_event.guest_login_credentials;
+                credentials.device_id = "peer";
+                Send(pMessage.Type.login_action, new pLoginAction { type = pCredentialsType.GUEST, guest_login_credentials = credentials });
+                Id = (int)Await(pMessage.Type.LOGIN_SUCCEEDED).login_succeeded_event.user_account_info.user_id;
+                Send(pMessage.Type.join_map_action, new pJoinMapAction { chunk_position = new pChunkPosition() });
+                Await(pMessage.Type.JOIN_MAP_SUCCEEDED);
+                var subscribe = new pSubscribeChunksAction();
+                subscribe.chunk_positions.Add(new pChunkPosition());
+                Send(pMessage.Type.SUBSCRIBE_CHUNKS_ACTION, subscribe);
+                Await(pMessage.Type.CHUNK_DATA);
+            }
+
+            public int Id { get; private set; }
+
+            public void Send(pMessage.Type type, IExtensible payload)
+            {
+                var message = new pMessage { type = type };
+                typeof(pMessage).GetFields().First(f => f.FieldType == payload.GetType()).SetValue(message, payload);
+                Serializer.SerializeWithLengthPrefix(_tcp.GetStream(), message, PrefixStyle.Fixed32BigEndian);
+            }
+
+            /// <summary>The next message of the type (meeting the condition) within 10 seconds, or null.</summary>
+            public pMessage Await(pMessage.Type type, Func<pMessage, bool> condition = null)
+            {
+                for (DateTime end = DateTime.UtcNow.AddSeconds(10); _received.TryTake(out var m, end - DateTime.UtcNow > TimeSpan.Zero ? end - DateTime.UtcNow : TimeSpan.Zero);)
+                {
+                    if (m.type == type && (condition == null || condition(m)))
+                        return m;
+                }
+                return null;
+            }
+
+            private void Read()
+            {
+                try
+                {
+                    for (pMessage m; (m = Serializer.DeserializeWithLengthPrefix<pMessage>(_tcp.GetStream(), PrefixStyle.Fixed32BigEndian)) != null;)
+                        _received.Add(m);
+                }
+                catch (Exception)
+                {
+                    // The link was closed.
+                }
+            }
+
+            public void Dispose()
+            {
+                _tcp.Close();
+            }
+        }
+    }
+}

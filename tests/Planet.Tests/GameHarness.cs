@@ -51,6 +51,8 @@ namespace Planet.Tests
             Resources.Load<GameObject>("Prefabs/Player").transform.Find("Camera").localPosition = new Vector3(0, 1.6f, 0);
             // Its enemy prefab's model is drawn by a renderer on the object that watches the model's visibility.
             Resources.Load<GameObject>("Prefabs/Enemy").transform.Find("Model/player/player").gameObject.AddComponent<MeshRenderer>();
+            // Its map window's world map is 1024 pixels wide (911 high): the width at which the window's coordinate area is the teleport area.
+            Resources.Load<GameObject>("Prefabs/View/Game/Windows/MapWindow").transform.Find("Background/BackgroundInner/Map/Panel/Texture").GetComponent<UITexture>().mainTexture = new Texture2D(1024, 911);
             new GameObject("InjectionRoot").AddComponent<InjectionRoot>();
         }
 

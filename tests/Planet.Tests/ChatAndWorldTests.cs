@@ -93,13 +93,23 @@ namespace Planet.Tests
         public void TeleportRefusals()
         {
             _game.ToWorld();
+            // The map window takes no coordinates outside the map: the field goes back to the last good ones.
+            Click(Hud + "TopButtons/MenuButton", GameMenu + "2.Map");
+            Click(GameMenu + "2.Map", Map + "Buttons/TeleportButton");
+            UIInput coordinates = UIHost.Find(Map + "CoordinatesInput").GetComponent<UIInput>();
+            string before = coordinates.value;
+            UIHost.Type(Map + "CoordinatesInput", new string('\b', 12) + "999:0");
+            _game.Click(Map + "Buttons/TeleportButton");
+            Assert.Equal(before, coordinates.value);
+            Click(Map + "Buttons/BackButton", Hud + "TopButtons/MenuButton");
+
             var teleports = _game.Get<ITeleportService>();
             ActionError? failed = null;
             Action<ActionError> onFailed = e => failed = e;
             teleports.TeleportFailed += onFailed;
             try
             {
-                // Outside the map's area: refused here, before the server is asked.
+                // Outside the map's area: also refused here, before the server is asked.
                 teleports.TeleportToChunk(new Vector2i(1000, 0));
                 Assert.Equal(ActionError.undefined, failed);
                 Assert.False(teleports.IsTeleportation);

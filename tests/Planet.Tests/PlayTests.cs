@@ -46,7 +46,11 @@ namespace Planet.Tests
             ToMainMenu();
             _game.Click(GameHarness.PlayButton);
             Assert.True(GameHarness.Shown(GameHarness.ProgressBar));
-            Assert.NotEmpty(GameObject.Find("/" + Tip).GetComponent<UILabel>().text);
+            UILabel tip = GameObject.Find("/" + Tip).GetComponent<UILabel>();
+            string first = tip.text;
+            _game.Click("UI Root/Shared/ProgressBar/Progress Bar/TipsBlock/NextIcon");
+            Assert.NotEmpty(first);
+            Assert.NotEqual(first, tip.text);
             _game.ToWorld();
             Assert.False(GameHarness.Shown(GameHarness.ProgressBar));
             Assert.Equal(100, _game.Get<IProgressBarController>().ProgressBarValue);
@@ -96,6 +100,9 @@ namespace Planet.Tests
             float flying = Player.Position.y;
             _game.RunUntil(() => false, 200);
             Assert.True(Player.Position.y >= flying, "the flying player fell");
+            UIHost.Press(Sneak, true);
+            Assert.True(_game.RunUntil(() => Player.Position.y < flying - 1, 2000), "sneak did not fly down");
+            UIHost.Press(Sneak, false);
             _game.Click(Fly);
             Assert.False(_game.Get<IOptions>().IsFlying);
             Assert.True(_game.RunUntil(() => _game.Get<IPlayer>().IsGrounded, 2000), "the player did not land");

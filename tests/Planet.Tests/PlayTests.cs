@@ -19,7 +19,6 @@ namespace Planet.Tests
     {
         private const string Buttons = "UI Root/Game/Controls/BottomRightButtons/";
         private const string Forward = "UI Root/Game/Controls/Joystick/Buttons/2.ForwardButton";
-        private const string Backward = "UI Root/Game/Controls/Joystick/Buttons/3.BackwardButton";
         private const string Jump = Buttons + "3.JumpButton";
         private const string Fly = Buttons + "2.FlyButton";
         private const string Sneak = Buttons + "1.SneakButton";
@@ -117,7 +116,7 @@ namespace Planet.Tests
             Assert.NotEqual(direction, DirectionLabel);
             Swipe(new Vector2(1100, 360), new Vector2(900, 360));
             Assert.Equal(direction, DirectionLabel);
-            Walk(Backward, 1);
+            PutBack(start);
         }
 
         /// <summary>Moves are streamed, so the server knows where the player walked: a jump further than a move can go is put back there.</summary>
@@ -125,6 +124,7 @@ namespace Planet.Tests
         public void TheServerPutsBackAMoveItRefusesAndMovesThePlayerWhereItSays()
         {
             ToWorldWithInput();
+            Vector3 start = Player.Position;
             Walk(Forward, 1);
             _game.RunUntil(() => false, 300);
             Vector3 walked = Player.Position;
@@ -134,7 +134,7 @@ namespace Planet.Tests
             var said = new pMapPosition { chunk_position = new pChunkPosition { x = Player.ChunkPosition.X, z = Player.ChunkPosition.Z }, x = 4.5f, y = walked.y + 3, z = 4.5f };
             _game.Get<IProcessEventService>().ProcessPositionChangedEvent(said);
             Assert.True(_game.RunUntil(() => Vector3.Distance(Player.Position, Chunk.ToWorldPosition(said)) < 0.5f, 5), "the server's position was not applied");
-            _game.RunUntil(() => _game.Get<IPlayer>().IsGrounded, 1000);
+            PutBack(start);
         }
 
         /// <summary>Crossing a chunk border moves the window of subscribed chunks: the new row arrives, the far one is let go.</summary>
@@ -149,6 +149,8 @@ namespace Planet.Tests
             Player.SetPosition(new Vector3(at.x, at.y + 10, (before.Z + 1) * 16 + 0.5f));
             Assert.True(_game.RunUntil(() => map.MinChunk.Z == min.Z + 1 && map.GetChunk(new Vector2i(before.X, before.Z + 1 + radius)).IsReady, 1500));
             Assert.True(map.GetChunk(new Vector2i(before.X, min.Z)).IsStub);
+            PutBack(at);
+            Assert.True(_game.RunUntil(() => map.MinChunk.Z == min.Z && map.GetChunk(min).IsReady, 1500));
         }
 
         /// <summary>Out of the world (the game menu's Quit) onto the main menu.</summary>
@@ -168,6 +170,14 @@ namespace Planet.Tests
             _game.ToWorld();
             System.Threading.Thread.Sleep(100);
             _game.Frames(2);
+        }
+
+        /// <summary>The player back where the test found them, standing, and the server told (moves go out 100 ms apart).</summary>
+        private void PutBack(Vector3 at)
+        {
+            Player.SetPosition(at);
+            Assert.True(_game.RunUntil(() => _game.Get<IPlayer>().IsGrounded && Vector3.Distance(Player.Position, at) < 0.5f, 1000));
+            _game.RunUntil(() => false, 150);
         }
 
         private static string DirectionLabel

@@ -127,6 +127,19 @@ namespace Planet.Server
             SendToOthers(user, pMessage.Type.PLAYER_MOVE_EVENT, () => new pPlayerMoveEvent { player_id = user.Id, player_position = position });
         }
 
+        /// <summary>Puts a player on the map somewhere else, as the server may, and tells its client (POSITION_CHANGED).</summary>
+        public void MovePlayer(long userId, pMapPosition position)
+        {
+            lock (_lock)
+            {
+                if (_users.TryGetValue(userId, out var user) && user.OnMap && user.Connection != null)
+                {
+                    user.Position = position;
+                    user.Connection.Send(pMessage.Type.POSITION_CHANGED, new pPositionChangedEvent { player_position = position });
+                }
+            }
+        }
+
         private static double Distance(pMapPosition a, pMapPosition b)
         {
             double dx = (a.chunk_position.x - b.chunk_position.x) * 16 + a.x - b.x, dz = (a.chunk_position.z - b.chunk_position.z) * 16 + a.z - b.z;

@@ -1,3 +1,4 @@
+extern alias server;
 using Planet.Controller.Entity;
 using Planet.Controller.ProgressBar;
 using Planet.Enums;
@@ -6,7 +7,6 @@ using Planet.Model.Map;
 using Planet.Model.Options;
 using Planet.Service.Network;
 using Planet.Tools.Map;
-using protocol;
 using UnityEngine;
 using UnityEngine.Host;
 using Xunit;
@@ -131,9 +131,10 @@ namespace Planet.Tests
             Player.SetPosition(walked + new Vector3(40, 0, 0));
             Assert.True(_game.RunUntil(() => Vector3.Distance(Player.Position, walked) < 0.5f, 1000), "the refused move was not put back");
 
-            var said = new pMapPosition { chunk_position = new pChunkPosition { x = Player.ChunkPosition.X, z = Player.ChunkPosition.Z }, x = 4.5f, y = walked.y + 3, z = 4.5f };
-            _game.Get<IProcessEventService>().ProcessPositionChangedEvent(said);
-            Assert.True(_game.RunUntil(() => Vector3.Distance(Player.Position, Chunk.ToWorldPosition(said)) < 0.5f, 5), "the server's position was not applied");
+            Vector2i chunk = Player.ChunkPosition;
+            _game.Server.MovePlayer(_game.Get<IAccount>().PlayerId, new server::protocol.pMapPosition { chunk_position = new server::protocol.pChunkPosition { x = chunk.X, z = chunk.Z }, x = 4.5f, y = walked.y + 3, z = 4.5f });
+            Vector3 said = new Vector3(chunk.X * 16 + 4.5f, walked.y + 3, chunk.Z * 16 + 4.5f);
+            Assert.True(_game.RunUntil(() => Vector3.Distance(Player.Position, said) < 0.5f, 500), "the server's position was not applied");
             PutBack(start);
         }
 

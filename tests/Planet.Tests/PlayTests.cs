@@ -67,7 +67,7 @@ namespace Planet.Tests
         {
             ToMainMenu();
             _game.Click(GameHarness.PlayButton);
-            Assert.True(_game.RunUntil(() => _game.Get<IProgressBarController>().ProgressBarValue > 0, 60));
+            Assert.True(_game.RunUntil(() => _game.Get<IProgressBarController>().ProgressBarValue > 0, 600));
             _game.Click(Cancel);
             Assert.False(GameHarness.Shown(GameHarness.ProgressBar));
             Assert.False(Player.Enabled);

@@ -1,3 +1,4 @@
+extern alias server;
 using Planet.Controller.Entity;
 using Planet.Controller.ProgressBar;
 using Planet.Enums;
@@ -6,7 +7,6 @@ using Planet.Model.Map;
 using Planet.Model.Options;
 using Planet.Service.Network;
 using Planet.Tools.Map;
-using protocol;
 using UnityEngine;
 using UnityEngine.Host;
 using Xunit;
@@ -19,7 +19,6 @@ namespace Planet.Tests
     {
         private const string Buttons = "UI Root/Game/Controls/BottomRightButtons/";
         private const string Forward = "UI Root/Game/Controls/Joystick/Buttons/2.ForwardButton";
-        private const string Backward = "UI Root/Game/Controls/Joystick/Buttons/3.BackwardButton";
         private const string Jump = Buttons + "3.JumpButton";
         private const string Fly = Buttons + "2.FlyButton";
         private const string Sneak = Buttons + "1.SneakButton";
@@ -46,7 +45,11 @@ namespace Planet.Tests
             ToMainMenu();
             _game.Click(GameHarness.PlayButton);
             Assert.True(GameHarness.Shown(GameHarness.ProgressBar));
-            Assert.NotEmpty(GameObject.Find("/" + Tip).GetComponent<UILabel>().text);
+            UILabel tip = GameObject.Find("/" + Tip).GetComponent<UILabel>();
+            string first = tip.text;
+            _game.Click("UI Root/Shared/ProgressBar/Progress Bar/TipsBlock/NextIcon");
+            Assert.NotEmpty(first);
+            Assert.NotEqual(first, tip.text);
             _game.ToWorld();
             Assert.False(GameHarness.Shown(GameHarness.ProgressBar));
             Assert.Equal(100, _game.Get<IProgressBarController>().ProgressBarValue);
@@ -64,7 +67,7 @@ namespace Planet.Tests
         {
             ToMainMenu();
             _game.Click(GameHarness.PlayButton);
-            Assert.True(_game.RunUntil(() => _game.Get<IProcessActionService>().CheckState(GameState.OnMap), 60));
+            Assert.True(_game.RunUntil(() => _game.Get<IProgressBarController>().ProgressBarValue > 0, 600));
             _game.Click(Cancel);
             Assert.False(GameHarness.Shown(GameHarness.ProgressBar));
             Assert.False(Player.Enabled);
@@ -96,6 +99,9 @@ namespace Planet.Tests
             float flying = Player.Position.y;
             _game.RunUntil(() => false, 200);
             Assert.True(Player.Position.y >= flying, "the flying player fell");
+            UIHost.Press(Sneak, true);
+            Assert.True(_game.RunUntil(() => Player.Position.y < flying - 1, 2000), "sneak did not fly down");
+            UIHost.Press(Sneak, false);
             _game.Click(Fly);
             Assert.False(_game.Get<IOptions>().IsFlying);
             Assert.True(_game.RunUntil(() => _game.Get<IPlayer>().IsGrounded, 2000), "the player did not land");
@@ -110,7 +116,7 @@ namespace Planet.Tests
             Assert.NotEqual(direction, DirectionLabel);
             Swipe(new Vector2(1100, 360), new Vector2(900, 360));
             Assert.Equal(direction, DirectionLabel);
-            Walk(Backward, 1);
+            PutBack(start);
         }
 
         /// <summary>Moves are streamed, so the server knows where the player walked: a jump further than a move can go is put back there.</summary>
@@ -118,16 +124,18 @@ namespace Planet.Tests
         public void TheServerPutsBackAMoveItRefusesAndMovesThePlayerWhereItSays()
         {
             ToWorldWithInput();
+            Vector3 start = Player.Position;
             Walk(Forward, 1);
             _game.RunUntil(() => false, 300);
             Vector3 walked = Player.Position;
             Player.SetPosition(walked + new Vector3(40, 0, 0));
             Assert.True(_game.RunUntil(() => Vector3.Distance(Player.Position, walked) < 0.5f, 1000), "the refused move was not put back");
 
-            var said = new pMapPosition { chunk_position = new pChunkPosition { x = Player.ChunkPosition.X, z = Player.ChunkPosition.Z }, x = 4.5f, y = walked.y + 3, z = 4.5f };
-            _game.Get<IProcessEventService>().ProcessPositionChangedEvent(said);
-            Assert.True(_game.RunUntil(() => Vector3.Distance(Player.Position, Chunk.ToWorldPosition(said)) < 0.5f, 5), "the server's position was not applied");
-            _game.RunUntil(() => _game.Get<IPlayer>().IsGrounded, 1000);
+            Vector2i chunk = Player.ChunkPosition;
+            _game.Server.MovePlayer(_game.Get<IAccount>().PlayerId, new server::protocol.pMapPosition { chunk_position = new server::protocol.pChunkPosition { x = chunk.X, z = chunk.Z }, x = 4.5f, y = walked.y + 3, z = 4.5f });
+            Vector3 said = new Vector3(chunk.X * 16 + 4.5f, walked.y + 3, chunk.Z * 16 + 4.5f);
+            Assert.True(_game.RunUntil(() => Vector3.Distance(Player.Position, said) < 0.5f, 500), "the server's position was not applied");
+            PutBack(start);
         }
 
         /// <summary>Crossing a chunk border moves the window of subscribed chunks: the new row arrives, the far one is let go.</summary>
@@ -142,6 +150,8 @@ namespace Planet.Tests
             Player.SetPosition(new Vector3(at.x, at.y + 10, (before.Z + 1) * 16 + 0.5f));
             Assert.True(_game.RunUntil(() => map.MinChunk.Z == min.Z + 1 && map.GetChunk(new Vector2i(before.X, before.Z + 1 + radius)).IsReady, 1500));
             Assert.True(map.GetChunk(new Vector2i(before.X, min.Z)).IsStub);
+            PutBack(at);
+            Assert.True(_game.RunUntil(() => map.MinChunk.Z == min.Z && map.GetChunk(min).IsReady, 1500));
         }
 
         /// <summary>Out of the world (the game menu's Quit) onto the main menu.</summary>
@@ -161,6 +171,14 @@ namespace Planet.Tests
             _game.ToWorld();
             System.Threading.Thread.Sleep(100);
             _game.Frames(2);
+        }
+
+        /// <summary>The player back where the test found them, standing, and the server told (moves go out 100 ms apart).</summary>
+        private void PutBack(Vector3 at)
+        {
+            Player.SetPosition(at);
+            Assert.True(_game.RunUntil(() => _game.Get<IPlayer>().IsGrounded && Vector3.Distance(Player.Position, at) < 0.5f, 1000));
+            _game.RunUntil(() => false, 150);
         }
 
         private static string DirectionLabel

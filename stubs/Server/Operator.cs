@@ -76,6 +76,27 @@ namespace Planet.Server
             }
         }
 
+        /// <summary>
+        /// Carries out an operator's command line: notify TEXT | bonus USER COINS | ban USER [SECONDS]
+        /// (0 lifts it) | logout USER device|removed | update [MARKET_URL] (none: no more) | hang.
+        /// </summary>
+        public void Command(string line)
+        {
+            string[] words = line.Trim().Split(' ', 2);
+            string rest = words.Length > 1 ? words[1].Trim() : "";
+            string[] a = rest.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+            switch (words[0])
+            {
+                case "notify": Notify(rest); break;
+                case "bonus": GrantBonus(long.Parse(a[0]), pBonusType.REGULAR, long.Parse(a[1])); break;
+                case "ban": Ban(long.Parse(a[0]), a.Length > 1 ? TimeSpan.FromSeconds(int.Parse(a[1])) : (TimeSpan?)null); break;
+                case "logout": LogOut(long.Parse(a[0]), a.Length > 1 && a[1] == "removed" ? pRemoteLogoutReason.USER_REMOVED : pRemoteLogoutReason.DEVICE_BANNED); break;
+                case "update": Configure = rest.Length == 0 ? null : s => { s.is_update_needed = true; s.market_url = rest; }; break;
+                case "hang": Hang(); break;
+                default: Log("commands: notify TEXT | bonus USER COINS | ban USER [SECONDS] | logout USER device|removed | update [URL] | hang"); break;
+            }
+        }
+
         /// <summary>Why a login to the account is refused while it is banned, and the ban's milliseconds left.</summary>
         private (ActionError, long) BanOf(User user)
         {

@@ -1,10 +1,13 @@
-// Stand-in for the game server: the command line that starts it. See README.md.
+// Stand-in for the game server: the command line that starts it, and an operator's commands on its input. See README.md.
 using System;
 using System.Threading;
 
 namespace Planet.Server
 {
-    /// <summary>Runs the game-server stand-in until Ctrl+C: <c>Server [--host 127.0.0.1] [--port 443] [--time TICK]</c> (the world time, 0-23999).</summary>
+    /// <summary>
+    /// Runs the game-server stand-in until Ctrl+C: <c>Server [--host 127.0.0.1] [--port 443] [--time TICK]</c> (the
+    /// world time, 0-23999). A redirected input carries operator's commands.
+    /// </summary>
     public static class Program
     {
         public static int Main(string[] args)
@@ -26,6 +29,24 @@ namespace Planet.Server
             }
             var server = new GameServer(host, port).Start();
             server.SetTime(time);
+            // An operator's commands, one a line, when the input is a pipe or a file (GameServer.Command).
+            if (Console.IsInputRedirected)
+            {
+                new Thread(() =>
+                {
+                    for (string line; (line = Console.ReadLine()) != null;)
+                    {
+                        try
+                        {
+                            server.Command(line);
+                        }
+                        catch (Exception e)
+                        {
+                            Console.Error.WriteLine(line + ": " + e.Message);
+                        }
+                    }
+                }) { IsBackground = true }.Start();
+            }
             var stop = new ManualResetEvent(false);
             Console.CancelKeyPress += (sender, e) =>
             {

@@ -132,7 +132,10 @@ namespace Planet.Tests
             Assert.Equal(player, _game.Get<IAccount>().PlayerId);
         }
 
-        /// <summary>Unfocused, or idle longer than the server allows, the game does not retry: the dialog comes at once.</summary>
+        /// <summary>
+        /// Unfocused, or idle longer than the server allows, the game does not retry: the dialog
+        /// comes at once. Lost soon after the player's last action, it reconnects by itself.
+        /// </summary>
         [Fact]
         public void NoRetryWhenUnfocusedOrIdle()
         {
@@ -143,10 +146,15 @@ namespace Planet.Tests
             _game.Click(Dialog + "PositiveButton");
             Assert.True(Within(10, MainMenuShown));
 
-            _game.Server.Configure = settings => settings.idle_timeout_in_sec = 1;
-            Reconnect(settings => settings.MaxIdleTimeInTicks == TimeSpan.TicksPerSecond);
+            _game.Server.Configure = settings => settings.idle_timeout_in_sec = 2;
+            Reconnect(settings => settings.MaxIdleTimeInTicks == 2 * TimeSpan.TicksPerSecond);
+            using (var log = new AttemptLog())
+            {
+                _game.Get<IConnectionService>().Disconnect();
+                Assert.True(Within(10, () => log.Attempts.Count == 1 && MainMenuShown()));
+            }
             _game.Server.Configure = null;
-            Within(1.5, () => false);
+            Within(2.5, () => false);
             LoseTheLinkAndExpectTheDialogWithoutAttempts();
             _game.Click(Dialog + "PositiveButton");
             Assert.True(Within(10, MainMenuShown));

@@ -340,14 +340,14 @@ namespace Planet.Tests
 
         /// <summary>
         /// Notes, while it lives, each connection attempt the game logs ("Connecting to: host:port
-        /// using UDT") with its transport and the time since it was made. Every attempt is logged
-        /// twice, once for the report.
+        /// using UDT") with its transport and the time since it was made. A line repeated at once
+        /// (the copy for the problem report) is the same attempt.
         /// </summary>
         private sealed class AttemptLog : StringWriter
         {
             private readonly TextWriter _out = Console.Out;
             private readonly Stopwatch _clock = Stopwatch.StartNew();
-            private readonly List<(string, TimeSpan)> _lines = new List<(string, TimeSpan)>();
+            private readonly List<(string, TimeSpan)> _attempts = new List<(string, TimeSpan)>();
 
             public AttemptLog()
             {
@@ -358,8 +358,8 @@ namespace Planet.Tests
             {
                 get
                 {
-                    lock (_lines)
-                        return _lines.Where((line, i) => i % 2 == 0).ToList();
+                    lock (_attempts)
+                        return _attempts.ToList();
                 }
             }
 
@@ -367,8 +367,12 @@ namespace Planet.Tests
             {
                 if (value != null && value.Contains("Connecting to: "))
                 {
-                    lock (_lines)
-                        _lines.Add((value.Split(' ').Last(), _clock.Elapsed));
+                    var attempt = (value.Split(' ').Last(), _clock.Elapsed);
+                    lock (_attempts)
+                    {
+                        if (_attempts.Count == 0 || _attempts[^1].Item1 != attempt.Item1 || (attempt.Item2 - _attempts[^1].Item2).TotalSeconds > 0.5)
+                            _attempts.Add(attempt);
+                    }
                 }
                 _out.WriteLine(value);
             }

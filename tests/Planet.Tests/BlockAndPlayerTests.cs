@@ -12,6 +12,7 @@ using Planet.Service.EnemyPool;
 using Planet.Service.Map;
 using Planet.Service.Network;
 using Planet.Tools.Map;
+using Planet.View.Game;
 using ProtoBuf;
 using protocol;
 using UnityEngine;
@@ -139,12 +140,18 @@ namespace Planet.Tests
         }
 
         [Fact]
-        public void HoldShorterThanTheToolsDigTimeLeavesTheBlock()
+        public void ARestingFingerHighlightsTheBlockAndLessThanTheToolsDigTimeLeavesIt()
         {
             Vector3i block = ToAimedBlock();
             int id = (int)Map.GetBlockData(block.X, block.Y, block.Z).Id;
+            var cursor = _game.Get<ICubeCursor>();
             // The creative hand digs in the base dig time, 2.2 s, after the 0.45 s still-finger delay.
-            Hold(Aim, 70);
+            Input.SetTouch(0, Aim);
+            _game.Frames(70);
+            Assert.True(cursor.Enabled && Vector3.Distance(cursor.Obj.Transform.Position, Vector3i.Map2UnityPosition(block)) < 1f, "the block was not highlighted");
+            Input.ReleaseTouch(0);
+            // The lifted finger ends the dig 50 ms later.
+            Assert.True(_game.RunUntil(() => !cursor.Enabled), "the highlight stayed");
             Assert.Equal(id, (int)Map.GetBlockData(block.X, block.Y, block.Z).Id);
         }
 

@@ -24,8 +24,8 @@ namespace Planet.Tests
     [Collection(GameCollection.Name)]
     public class BlockAndPlayerTests
     {
-        private const string InventoryButton = "UI Root/Game/Toolbox/Hotbar/InnerBackground/ItemsTable/ShowInventoryButton";
         private const string HotbarSlot = "UI Root/Game/Toolbox/Hotbar/InnerBackground/ItemsTable/";
+        private const string InventoryButton = HotbarSlot + "ShowInventoryButton";
         private const string InventoryItem = "UI Root/Game/Toolbox/InventoryWindow/BackgroundInner/Palette/ScrollView/ItemsGrid/{0:0000}/BackgroundSprite";
         private static readonly Vector2 Aim = new Vector2(640, 200);
 

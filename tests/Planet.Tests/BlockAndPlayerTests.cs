@@ -6,11 +6,10 @@ using System.Threading;
 using Planet.Controller.Entity;
 using Planet.Model.Inventory;
 using Planet.Model.Map;
-using Planet.Model.Map.Block;
 using Planet.Model.Map.Item;
+using Planet.Model.Map.Item.Data;
 using Planet.Service.EnemyPool;
 using Planet.Service.Map;
-using Planet.Service.Network;
 using Planet.Tools.Map;
 using Planet.View.Game;
 using ProtoBuf;
@@ -61,44 +60,34 @@ namespace Planet.Tests
         }
 
         [Fact]
-        public void TapOpensAndClosesADoorForEveryone()
+        public void AHeldDoorIsPutAndATapOpensAndClosesItForEveryone()
         {
-            ToAimedBlock();
-            // A door three blocks ahead of the player (chunk 0, 0), put there by the other player.
-            int y = 100;
-            while (Map.GetBlockData(8, y - 1, 11).Id == 0)
-                y--;
-            int lower = World(8, y, 11);
-            var events = _game.Get<IProcessEventService>();
-            int changes = 0;
-            Action<BlockInfo, int> counted = (b, p) => Interlocked.Increment(ref changes);
-            events.ModifiedBlock += counted;
+            Vector3i ground = ToAimedBlock();
+            int lower = Index(ground) + 1;
             using (var peer = new Peer())
             {
-                peer.Send(pMessage.Type.put_block_action, new pPutBlockAction { chunk_position = new pChunkPosition(), block_index = lower, block_tdl = 64 });
-                peer.Send(pMessage.Type.put_block_action, new pPutBlockAction { chunk_position = new pChunkPosition(), block_index = lower + 1, block_tdl = 64 | 8 << 16 });
                 try
                 {
-                    // Both halves arrive (the lower one alone already shows a whole door).
-                    Assert.True(_game.RunUntil(() => changes == 2), "the door did not appear");
-                    _game.Frames(2);
+                    PickInventoryItem(Array.FindIndex(_game.Get<IInventoryCreative>().MainInventory, s => s != null && s.Item is ItemDoor));
+                    Hold(Aim, 1);
+                    Assert.Equal(64, (int)Map.GetBlockData(ground.X, ground.Y + 2, ground.Z).Id);
+                    // Only the lower half goes out; each client completes the door.
+                    Assert.NotNull(peer.Await(pMessage.Type.PUT_BLOCK, m => m.put_block_event.block_index == lower && (m.put_block_event.block_tdl & 255) == 64));
                     var player = _game.Get<IPlayerController>();
                     var rays = _game.Get<IRayBoxCollisionService>();
-                    Vector2 door = Enumerable.Range(0, 16 * 12).Select(i => new Vector2(300 + i % 16 * 40, 120 + i / 16 * 40))
-                        .First(at => rays.Raycast(true, player.ScreenPointToRay(at)) is Vector3i b && Map.GetBlockData(b.X, b.Y, b.Z).Id == 64);
                     foreach (int open in new[] { 4, 0 })
                     {
-                        Hold(door, 1);
-                        Assert.Equal(open, Map.GetBlockData(8, y, 11).Data & 4);
+                        // Where the door is seen now (it swings as it opens).
+                        Hold(Enumerable.Range(0, 16 * 12).Select(i => new Vector2(300 + i % 16 * 40, 120 + i / 16 * 40))
+                            .First(at => rays.Raycast(true, player.ScreenPointToRay(at)) is Vector3i b && Map.GetBlockData(b.X, b.Y, b.Z).Id == 64), 1);
+                        Assert.Equal(open, Map.GetBlockData(ground.X, ground.Y + 1, ground.Z).Data & 4);
                         Assert.NotNull(peer.Await(pMessage.Type.PUT_BLOCK, m => m.put_block_event.block_index == lower && (m.put_block_event.block_tdl >> 16 & 4) == open));
                     }
                 }
                 finally
                 {
-                    events.ModifiedBlock -= counted;
-                    peer.Send(pMessage.Type.put_block_action, new pPutBlockAction { chunk_position = new pChunkPosition(), block_index = lower + 1 });
                     peer.Send(pMessage.Type.put_block_action, new pPutBlockAction { chunk_position = new pChunkPosition(), block_index = lower });
-                    _game.RunUntil(() => Map.GetBlockData(8, y, 11).Id == 0);
+                    _game.RunUntil(() => Map.GetBlockData(ground.X, ground.Y + 2, ground.Z).Id == 0);
                 }
             }
         }

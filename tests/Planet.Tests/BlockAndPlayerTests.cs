@@ -150,7 +150,9 @@ namespace Planet.Tests
         public void SpawnZoneAndOthersRentedChunkRefuseDigAndPut(bool spawn, long renter)
         {
             Vector3i block = ToAimedBlock();
-            int id = (int)Map.GetBlockData(block.X, block.Y, block.Z).Id;
+            // The aimed block and its neighbours, where a dig or a put would change something.
+            Func<int[]> around = () => Enumerable.Range(0, 27).Select(i => (int)Map.GetBlockData(block.X + i % 3 - 1, block.Y + i / 3 % 3 - 1, block.Z + i / 9 - 1).Id).ToArray();
+            int[] before = around();
             PickInventoryItem(3);
             IChunk chunk = Map.GetChunk(Chunk.ToChunkPosition(block));
             string message = spawn ? Planet.Enums.LangResources.ActionErrors.SpawnZoneRestriction : Planet.Enums.LangResources.ActionErrors.ModifyRentChunkRestriction;
@@ -161,7 +163,7 @@ namespace Planet.Tests
                 Assert.True(_game.RunUntil(() => UnityEngine.Object.FindObjectsOfType<UILabel>().Any(l => l.gameObject.activeInHierarchy && l.text.Contains(message))), "no refusal shown");
                 Hold(Aim, 1);
                 _game.Frames(10);
-                Assert.Equal(id, (int)Map.GetBlockData(block.X, block.Y, block.Z).Id);
+                Assert.Equal(before, around());
             }
             finally
             {
@@ -201,7 +203,7 @@ namespace Planet.Tests
             var player = _game.Get<IPlayerController>();
             var rays = _game.Get<IRayBoxCollisionService>();
             for (int i = 0; i < 5 && rays.Raycast(true, player.ScreenPointToRay(Aim)) == null; i++)
-                Swipe(new Vector2(900, 400), new Vector2(900, 300));
+                Swipe(new Vector2(900, 400), new Vector2(900, 360));
             Vector3i? block = rays.Raycast(true, player.ScreenPointToRay(Aim));
             Assert.True(block.HasValue, "no block under the aim");
             return block.Value;
@@ -222,11 +224,13 @@ namespace Planet.Tests
             return picked;
         }
 
+        /// <summary>A finger resting at a point for the frames (one frame taps), then lifted; the lift ends a dig 50 ms later.</summary>
         private void Hold(Vector2 at, int frames)
         {
             Input.SetTouch(0, at);
             _game.Frames(frames);
             Input.ReleaseTouch(0);
+            Thread.Sleep(60);
             _game.Frames(5);
         }
 

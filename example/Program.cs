@@ -36,7 +36,7 @@ namespace Planet.Example
   click PATH                 click a UI object, e.g. click ""UI Root/MainMenu/Account/GuestButton""
   press PATH [up]            put a finger down on a UI object (or lift it)
   drag PATH DX DY            drag a UI object by DX, DY pixels
-  type PATH TEXT             type TEXT into a text field; submit PATH presses Enter in it
+  type PATH TEXT             type TEXT into a text field (\b is Backspace); submit PATH presses Enter in it
   tap X Y | hold X Y [FRAMES] | swipe X1 Y1 X2 Y2 [FRAMES]   a finger at screen pixels (0, 0 bottom left)
   key NAME [FRAMES]          press a key (a KeyCode name: Escape, Space, W...)
   screen                     print the screen
@@ -124,7 +124,7 @@ namespace Planet.Example
                     UIHost.Drag(a[1], new Vector2(Float(a[2]), Float(a[3])));
                     break;
                 case "type":
-                    UIHost.Type(a[1], a[2]);
+                    UIHost.Type(a[1], a[2].Replace("\\b", "\b"));
                     break;
                 case "submit":
                     UIHost.Submit(a[1]);
@@ -179,6 +179,8 @@ namespace Planet.Example
             Resources.Load<GameObject>("Prefabs/Player").transform.Find("Camera").localPosition = new Vector3(0, 1.6f, 0);
             // Its enemy prefab's model is drawn by a renderer on the object that watches the model's visibility.
             Resources.Load<GameObject>("Prefabs/Enemy").transform.Find("Model/player/player").gameObject.AddComponent<MeshRenderer>();
+            // Its map window's world map is 1024 pixels wide (911 high): the width at which the window's coordinate area is the teleport area.
+            Resources.Load<GameObject>("Prefabs/View/Game/Windows/MapWindow").transform.Find("Background/BackgroundInner/Map/Panel/Texture").GetComponent<UITexture>().mainTexture = new Texture2D(1024, 911);
             new GameObject("InjectionRoot").AddComponent<InjectionRoot>();
         }
 
@@ -222,6 +224,17 @@ namespace Planet.Example
             int[] built = vertices.Where(v => v > 0).ToArray();
             text.AppendLine("chunklet meshes: " + vertices.Length + ", " + built.Length + " with vertices, " + built.Sum() + " in all"
                             + (built.Length > 0 ? ": " + string.Join(" ", built) : ""));
+            GameObject sky = GameObject.Find("/Sky/SkyCamera");
+            if (sky != null)
+            {
+                ITimeController time = kernel.Get<ITimeController>();
+                text.AppendLine("sky: tick " + time.Ticks + " (" + (time.IsDay() ? "day" : time.IsNight() ? "night" : time.IsSunSet() ? "sunset" : "sunrise")
+                                + "), colour " + (Color32)sky.GetComponent<Camera>().backgroundColor + ", fog " + RenderSettings.fogStartDistance + "-" + RenderSettings.fogEndDistance
+                                + "; shown: " + string.Join(" ", new[] { "Sun/Sun", "Moon/Moon", "Stars", "Clouds" }.Where(p => GameObject.Find("/Sky/" + p) != null)));
+            }
+            text.AppendLine("sounds: " + string.Join(" ", UnityEngine.Object.FindObjectsOfType<AudioSource>().Where(a => a.isPlaying).Select(a => a.clip.name))
+                            + "; particles: " + string.Join(" ", UnityEngine.Object.FindObjectsOfType<ParticleSystem>().Where(p => p.isPlaying || p.particleCount > 0)
+                                .Select(p => p.name + (p.particleCount > 0 ? " (" + p.particleCount + ")" : ""))));
             return text.ToString();
         }
 

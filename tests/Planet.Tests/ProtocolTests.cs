@@ -188,7 +188,7 @@ namespace Planet.Tests
 
             Assert.Null(_parser.Parse(stream));
             Assert.Equal("PingEvent", _parser.Parse(stream).GetType().Name);
-            Assert.Null(_parser.Parse(stream));
+            Assert.Throws<EndOfStreamException>(() => _parser.Parse(stream));
         }
     }
 }

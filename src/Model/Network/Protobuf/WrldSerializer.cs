@@ -14,11 +14,15 @@ namespace Planet.Model.Network.Protobuf
         private static readonly RuntimeTypeModel Model = RuntimeTypeModel.Default;
 
         /// <summary>
-        /// Reads one length-prefixed message; null at the end of the stream.
+        /// Reads one length-prefixed message. The end of the stream is the peer closing the link, so
+        /// it is thrown as an IOException, which the reader treats as a lost connection.
         /// </summary>
         public object DeserializeWithLengthPrefix(Stream source, object value, Type type, PrefixStyle style, int fieldNumber)
         {
-            return Model.DeserializeWithLengthPrefix(source, value, type, style, fieldNumber);
+            object message = Model.DeserializeWithLengthPrefix(source, value, type, style, fieldNumber);
+            if (message == null)
+                throw new EndOfStreamException("The connection was closed by the peer.");
+            return message;
         }
 
         /// <summary>

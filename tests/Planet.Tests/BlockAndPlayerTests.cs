@@ -6,12 +6,12 @@ using System.Threading;
 using Planet.Controller.Entity;
 using Planet.Model.Inventory;
 using Planet.Model.Map;
-using Planet.Model.Map.Block;
 using Planet.Model.Map.Item;
+using Planet.Model.Map.Item.Data;
 using Planet.Service.EnemyPool;
 using Planet.Service.Map;
-using Planet.Service.Network;
 using Planet.Tools.Map;
+using Planet.View.Game;
 using ProtoBuf;
 using protocol;
 using UnityEngine;
@@ -23,8 +23,8 @@ namespace Planet.Tests
     [Collection(GameCollection.Name)]
     public class BlockAndPlayerTests
     {
-        private const string InventoryButton = "UI Root/Game/Toolbox/Hotbar/InnerBackground/ItemsTable/ShowInventoryButton";
         private const string HotbarSlot = "UI Root/Game/Toolbox/Hotbar/InnerBackground/ItemsTable/";
+        private const string InventoryButton = HotbarSlot + "ShowInventoryButton";
         private const string InventoryItem = "UI Root/Game/Toolbox/InventoryWindow/BackgroundInner/Palette/ScrollView/ItemsGrid/{0:0000}/BackgroundSprite";
         private static readonly Vector2 Aim = new Vector2(640, 200);
 
@@ -60,44 +60,34 @@ namespace Planet.Tests
         }
 
         [Fact]
-        public void TapOpensAndClosesADoorForEveryone()
+        public void AHeldDoorIsPutAndATapOpensAndClosesItForEveryone()
         {
-            ToAimedBlock();
-            // A door three blocks ahead of the player (chunk 0, 0), put there by the other player.
-            int y = 100;
-            while (Map.GetBlockData(8, y - 1, 11).Id == 0)
-                y--;
-            int lower = World(8, y, 11);
-            var events = _game.Get<IProcessEventService>();
-            int changes = 0;
-            Action<BlockInfo, int> counted = (b, p) => Interlocked.Increment(ref changes);
-            events.ModifiedBlock += counted;
+            Vector3i ground = ToAimedBlock();
+            int lower = Index(ground) + 1;
             using (var peer = new Peer())
             {
-                peer.Send(pMessage.Type.put_block_action, new pPutBlockAction { chunk_position = new pChunkPosition(), block_index = lower, block_tdl = 64 });
-                peer.Send(pMessage.Type.put_block_action, new pPutBlockAction { chunk_position = new pChunkPosition(), block_index = lower + 1, block_tdl = 64 | 8 << 16 });
                 try
                 {
-                    // Both halves arrive (the lower one alone already shows a whole door).
-                    Assert.True(_game.RunUntil(() => changes == 2), "the door did not appear");
-                    _game.Frames(2);
+                    PickInventoryItem(Array.FindIndex(_game.Get<IInventoryCreative>().MainInventory, s => s != null && s.Item is ItemDoor));
+                    Hold(Aim, 1);
+                    Assert.Equal(64, (int)Map.GetBlockData(ground.X, ground.Y + 2, ground.Z).Id);
+                    // Only the lower half goes out; each client completes the door.
+                    Assert.NotNull(peer.Await(pMessage.Type.PUT_BLOCK, m => m.put_block_event.block_index == lower && (m.put_block_event.block_tdl & 255) == 64));
                     var player = _game.Get<IPlayerController>();
                     var rays = _game.Get<IRayBoxCollisionService>();
-                    Vector2 door = Enumerable.Range(0, 16 * 12).Select(i => new Vector2(300 + i % 16 * 40, 120 + i / 16 * 40))
-                        .First(at => rays.Raycast(true, player.ScreenPointToRay(at)) is Vector3i b && Map.GetBlockData(b.X, b.Y, b.Z).Id == 64);
                     foreach (int open in new[] { 4, 0 })
                     {
-                        Hold(door, 1);
-                        Assert.Equal(open, Map.GetBlockData(8, y, 11).Data & 4);
+                        // Where the door is seen now (it swings as it opens).
+                        Hold(Enumerable.Range(0, 16 * 12).Select(i => new Vector2(300 + i % 16 * 40, 120 + i / 16 * 40))
+                            .First(at => rays.Raycast(true, player.ScreenPointToRay(at)) is Vector3i b && Map.GetBlockData(b.X, b.Y, b.Z).Id == 64), 1);
+                        Assert.Equal(open, Map.GetBlockData(ground.X, ground.Y + 1, ground.Z).Data & 4);
                         Assert.NotNull(peer.Await(pMessage.Type.PUT_BLOCK, m => m.put_block_event.block_index == lower && (m.put_block_event.block_tdl >> 16 & 4) == open));
                     }
                 }
                 finally
                 {
-                    events.ModifiedBlock -= counted;
-                    peer.Send(pMessage.Type.put_block_action, new pPutBlockAction { chunk_position = new pChunkPosition(), block_index = lower + 1 });
                     peer.Send(pMessage.Type.put_block_action, new pPutBlockAction { chunk_position = new pChunkPosition(), block_index = lower });
-                    _game.RunUntil(() => Map.GetBlockData(8, y, 11).Id == 0);
+                    _game.RunUntil(() => Map.GetBlockData(ground.X, ground.Y + 2, ground.Z).Id == 0);
                 }
             }
         }
@@ -139,12 +129,18 @@ namespace Planet.Tests
         }
 
         [Fact]
-        public void HoldShorterThanTheToolsDigTimeLeavesTheBlock()
+        public void ARestingFingerHighlightsTheBlockAndLessThanTheToolsDigTimeLeavesIt()
         {
             Vector3i block = ToAimedBlock();
             int id = (int)Map.GetBlockData(block.X, block.Y, block.Z).Id;
+            var cursor = _game.Get<ICubeCursor>();
             // The creative hand digs in the base dig time, 2.2 s, after the 0.45 s still-finger delay.
-            Hold(Aim, 70);
+            Input.SetTouch(0, Aim);
+            _game.Frames(70);
+            Assert.True(cursor.Enabled && Vector3.Distance(cursor.Obj.Transform.Position, Vector3i.Map2UnityPosition(block)) < 1f, "the block was not highlighted");
+            Input.ReleaseTouch(0);
+            // The lifted finger ends the dig 50 ms later.
+            Assert.True(_game.RunUntil(() => !cursor.Enabled), "the highlight stayed");
             Assert.Equal(id, (int)Map.GetBlockData(block.X, block.Y, block.Z).Id);
         }
 
@@ -154,7 +150,9 @@ namespace Planet.Tests
         public void SpawnZoneAndOthersRentedChunkRefuseDigAndPut(bool spawn, long renter)
         {
             Vector3i block = ToAimedBlock();
-            int id = (int)Map.GetBlockData(block.X, block.Y, block.Z).Id;
+            // The aimed block and its neighbours, where a dig or a put would change something.
+            Func<int[]> around = () => Enumerable.Range(0, 27).Select(i => (int)Map.GetBlockData(block.X + i % 3 - 1, block.Y + i / 3 % 3 - 1, block.Z + i / 9 - 1).Id).ToArray();
+            int[] before = around();
             PickInventoryItem(3);
             IChunk chunk = Map.GetChunk(Chunk.ToChunkPosition(block));
             string message = spawn ? Planet.Enums.LangResources.ActionErrors.SpawnZoneRestriction : Planet.Enums.LangResources.ActionErrors.ModifyRentChunkRestriction;
@@ -165,7 +163,7 @@ namespace Planet.Tests
                 Assert.True(_game.RunUntil(() => UnityEngine.Object.FindObjectsOfType<UILabel>().Any(l => l.gameObject.activeInHierarchy && l.text.Contains(message))), "no refusal shown");
                 Hold(Aim, 1);
                 _game.Frames(10);
-                Assert.Equal(id, (int)Map.GetBlockData(block.X, block.Y, block.Z).Id);
+                Assert.Equal(before, around());
             }
             finally
             {
@@ -205,7 +203,7 @@ namespace Planet.Tests
             var player = _game.Get<IPlayerController>();
             var rays = _game.Get<IRayBoxCollisionService>();
             for (int i = 0; i < 5 && rays.Raycast(true, player.ScreenPointToRay(Aim)) == null; i++)
-                Swipe(new Vector2(900, 400), new Vector2(900, 300));
+                Swipe(new Vector2(900, 400), new Vector2(900, 360));
             Vector3i? block = rays.Raycast(true, player.ScreenPointToRay(Aim));
             Assert.True(block.HasValue, "no block under the aim");
             return block.Value;
@@ -226,11 +224,13 @@ namespace Planet.Tests
             return picked;
         }
 
+        /// <summary>A finger resting at a point for the frames (one frame taps), then lifted; the lift ends a dig 50 ms later.</summary>
         private void Hold(Vector2 at, int frames)
         {
             Input.SetTouch(0, at);
             _game.Frames(frames);
             Input.ReleaseTouch(0);
+            Thread.Sleep(60);
             _game.Frames(5);
         }
 

@@ -22,8 +22,10 @@ namespace Planet.Model.Store
             try
             {
                 // If parsing fails, the error is only logged and Price stays 0, which the fallback
-                // below then catches.
-                Price = float.Parse(_priceString, NumberStyles.Currency);
+                // below then catches. Only the store's string is written in the device's format;
+                // the server's is not parsed, its numeric price is taken below.
+                if (purchasableItem.localizedPriceString != null)
+                    Price = float.Parse(_priceString, NumberStyles.Currency);
             }
             catch (Exception e)
             {

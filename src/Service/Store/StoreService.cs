@@ -189,6 +189,10 @@ namespace Planet.Service.Store
 
                         exchangeStoreItem = new ExchangeStoreItem(cExchange, skinName, skinPurchised);
                         break;
+
+                    case ExchangeType.Quantitative:
+                        exchangeStoreItem = new ExchangeStoreItem(cExchange, LangResources.Get(cExchange.key, "Store"), false);
+                        break;
                     default:
                         Logger.LogError(Logger.LogComponents.Store, string.Format("There is unknown ExchangeType: {0}", cExchange.type));
                         break;

@@ -15,13 +15,14 @@ namespace Planet.Server
         public const int FreeSkins = 24;
         private const int MinNickname = 3, MaxNickname = 16, MaxChatMessage = 100, MaxSubscribedChunks = 121;
 
-        /// <summary>What the store sells for coins: ad removal, and a pack of two skins also sold one by one (a skin's id is its skin id).</summary>
+        /// <summary>What the store sells for coins: ad removal, a pack of two skins also sold one by one (a skin's id is its skin id), and torches by the piece.</summary>
         private static readonly pExchange[] Exchanges =
         {
             new pExchange { id = 100, key = "RemoveAds", price = 50, type = ExchangeType.REMOVE_ADS },
             new pExchange { id = 101, key = "Knights", price = 150, type = ExchangeType.SkinPack },
             new pExchange { id = 24, key = "Knight", parent_id = 101, price = 80, type = ExchangeType.Skin },
-            new pExchange { id = 25, key = "Archer", parent_id = 101, price = 80, type = ExchangeType.Skin }
+            new pExchange { id = 25, key = "Archer", parent_id = 101, price = 80, type = ExchangeType.Skin },
+            new pExchange { id = 102, key = "Torches", price = 5, type = ExchangeType.Quantitative }
         };
 
         private static pProtocolSettings Settings()
@@ -245,7 +246,7 @@ namespace Planet.Server
                 SendToOthers(user, pMessage.Type.PLAYER_UPDATED, () => new pPlayerUpdatedEvent { player_id = user.Id, armor = new pArmor(), skin = skin });
         }
 
-        /// <summary>Buys an exchange for coins: refused when unknown, already owned, or dearer than the balance.</summary>
+        /// <summary>Buys an exchange for coins: refused when unknown, already owned, or dearer than the balance; quantitative items are never owned.</summary>
         private void Exchange(Connection c, User user, pExchangeAction action)
         {
             var exchange = Exchanges.FirstOrDefault(e => e.id == action.exchange_id);
@@ -258,7 +259,8 @@ namespace Planet.Server
                 return;
             }
             user.Coins -= cost;
-            user.Exchanged.Add(exchange.id);
+            if (exchange.type != ExchangeType.Quantitative)
+                user.Exchanged.Add(exchange.id);
             c.Send(pMessage.Type.EXCHANGE_SUCCEEDED, new pExchangeSucceededEvent { exchange_id = exchange.id });
             c.Send(pMessage.Type.USER_ACCOUNT_UPDATED, new pUserAccountUpdatedEvent { user_account_info = AccountInfo(user) });
         }

@@ -22,7 +22,7 @@ public static class Flurry
     }
 }
 
-/// <summary>Flurry ads: shows no ad. Each call is kept in <see cref="Requests"/>; an interstitial load is answered "failed to receive".</summary>
+/// <summary>Flurry ads: each call is kept in <see cref="Requests"/>; nothing is drawn. An interstitial load is answered "received", and showing it reports it presented and at once dismissed.</summary>
 public class FlurryAd
 {
     private static readonly FlurryAd _instance = new FlurryAd();
@@ -68,12 +68,13 @@ public class FlurryAd
     public void LoadInterstitialAd(bool cache)
     {
         Requests.Add("LoadInterstitialAd " + cache);
-        FlurryAdAgent.NoAd();
+        FlurryAdAgent.Interstitial(false);
     }
 
     public void ShowInterstitialAd()
     {
         Requests.Add("ShowInterstitialAd");
+        FlurryAdAgent.Interstitial(true);
     }
 }
 
@@ -90,11 +91,15 @@ public class FlurryAdAgent : MonoBehaviour
     public static event System.Action OnPresentScreenInterstitial;
     public static event System.Action OnDismissScreenInterstitial;
 
-    internal static void NoAd()
+    /// <summary>An interstitial received, or (<paramref name="shown"/>) presented and dismissed.</summary>
+    internal static void Interstitial(bool shown)
     {
-        if (OnFailedToReceiveAdInterstitial != null)
+        foreach (System.Action handler in shown ? new[] { OnPresentScreenInterstitial, OnDismissScreenInterstitial } : new[] { OnReceiveAdInterstitial })
         {
-            OnFailedToReceiveAdInterstitial("no ad (stand-in)");
+            if (handler != null)
+            {
+                handler();
+            }
         }
     }
 

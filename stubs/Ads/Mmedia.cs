@@ -3,7 +3,7 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 
-/// <summary>Millennial Media ads: shows no ad. Each call is kept in <see cref="Requests"/>; every load is answered "failed to receive".</summary>
+/// <summary>Millennial Media ads: each call is kept in <see cref="Requests"/>; a banner load is answered "received" and "shown" (nothing is drawn), an interstitial load "failed to receive".</summary>
 public class MmediaAd
 {
     private static readonly MmediaAd _instance = new MmediaAd();
@@ -30,14 +30,14 @@ public class MmediaAd
     public void LoadBannerAd(BannerAdType type, AdLayout layout, bool refresh)
     {
         Requests.Add("LoadBannerAd " + type + " " + layout + " " + refresh);
-        MmediaAdAgent.NoAd(false);
+        MmediaAdAgent.BannerShown();
     }
 
     /// <summary>A banner at a custom place, <paramref name="x"/> and <paramref name="y"/> in pixels.</summary>
     public void LoadBannerAd(BannerAdType type, AdLayout layout, int x, int y, bool refresh)
     {
         Requests.Add("LoadBannerAd " + type + " " + layout + " " + x + " " + y + " " + refresh);
-        MmediaAdAgent.NoAd(false);
+        MmediaAdAgent.BannerShown();
     }
 
     public void RefreshBannerAd()
@@ -84,6 +84,18 @@ public class MmediaAdAgent : MonoBehaviour
         if (handler != null)
         {
             handler("no ad (stand-in)");
+        }
+    }
+
+    internal static void BannerShown()
+    {
+        if (OnReceiveAd != null)
+        {
+            OnReceiveAd();
+        }
+        if (OnAdShown != null)
+        {
+            OnAdShown();
         }
     }
 

@@ -20,8 +20,8 @@ namespace Planet.Server
         {
             new pExchange { id = 100, key = "RemoveAds", price = 50, type = ExchangeType.REMOVE_ADS },
             new pExchange { id = 101, key = "Knights", price = 150, type = ExchangeType.SkinPack },
-            new pExchange { id = 24, key = "Knight", parent_id = 101, price = 80, type = ExchangeType.Skin },
-            new pExchange { id = 25, key = "Archer", parent_id = 101, price = 80, type = ExchangeType.Skin },
+            new pExchange { id = 24, key = "Knight", parent_id = 101, price = 30, type = ExchangeType.Skin },
+            new pExchange { id = 25, key = "Archer", parent_id = 101, price = 30, type = ExchangeType.Skin },
             new pExchange { id = 102, key = "Torches", price = 5, type = ExchangeType.Quantitative }
         };
 

@@ -41,11 +41,21 @@ namespace Planet.Tests
             UnityEngine.Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "planet-tests-" + Guid.NewGuid().ToString("N"));
             PlayerPrefs.SetString(Constants.Prefs.AkkaServerAddress, Host);
             PlayerPrefs.SetString(Constants.Prefs.ProblemReportServerUrl, "http://" + Host + ":9/");
+            PlayerPrefs.SetString(Planet.Ads.Downloader.ConfigurationUrlPref, AdsConfigurationUrl());
             Engine.ResourcesFolder = Path.Combine(AppContext.BaseDirectory, "Resources");
             Server = new GameServer(Host, 443) { Log = _ => { } }.Start();
             // The scene's UI root prefab carries the project's root component; the stand-in's placeholder is blank.
             Resources.Load<GameObject>("Prefabs/UI Root").AddComponent<UIRootInheritor>();
             new GameObject("InjectionRoot").AddComponent<InjectionRoot>();
+        }
+
+        /// <summary>The ads stand-in's configuration, stubs/Ads/ads.xml, found above the test program.</summary>
+        private static string AdsConfigurationUrl()
+        {
+            string dir = AppContext.BaseDirectory;
+            while (!File.Exists(Path.Combine(dir, "stubs", "Ads", "ads.xml")))
+                dir = Path.GetDirectoryName(dir.TrimEnd(Path.DirectorySeparatorChar));
+            return new Uri(Path.Combine(dir, "stubs", "Ads", "ads.xml")).AbsoluteUri;
         }
 
         public IKernel Kernel

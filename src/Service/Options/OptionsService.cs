@@ -567,16 +567,17 @@ namespace Planet.Service.Options
             string deferredPurchasesPackaged = PlayerPrefs.GetString("DeferredPurchases");
             try
             {
-                // Format is "key,value;key,value;". Empty segments are skipped, and any entry that
-                // does not split into exactly two parts is dropped. Add throws on a duplicate key.
+                // Format is "key,value;key,value;". Empty segments are skipped; the last comma
+                // parts a receipt (store receipts are JSON, with commas of their own) from its
+                // sku, and an entry without one is dropped. Add throws on a duplicate key.
                 // The catch then logs it and keeps the entries parsed before it.
                 var purchases = deferredPurchasesPackaged.Split(new char[1] { ';' }, StringSplitOptions.RemoveEmptyEntries).ToList();
                 foreach (var purchase in purchases)
                 {
-                    var values = purchase.Split(new char[1] { ',' });
-                    if (values.Length == 2)
+                    int comma = purchase.LastIndexOf(',');
+                    if (comma > 0)
                     {
-                        deferredPurchases.Add(values[0], values[1]);
+                        deferredPurchases.Add(purchase.Substring(0, comma), purchase.Substring(comma + 1));
                     }
                 }
             }

@@ -203,19 +203,23 @@ namespace Planet.Tests
         }
 
         /// <summary>
-        /// A paid receipt (reported by the billing stand-in's test hook) is kept before it is sent,
-        /// kept while the server says to retry, and dropped once the server refuses it for good.
+        /// A paid receipt (reported by the billing stand-in's test hook; a store's receipt is JSON)
+        /// is saved before it is sent, so it survives a restart, is kept while the server says to
+        /// retry, and is dropped once the server refuses it for good.
         /// </summary>
         [Fact]
         public void AReceiptIsKeptUntilTheServerSettlesIt()
         {
+            const string receipt = "{\"json\":\"{\\\"orderId\\\":\\\"1.2\\\",\\\"productId\\\":\\\"coins100\\\"}\",\"signature\":\"c2ln\"}";
             _game.ToWorld();
-            IOptions options = _game.Get<IOptionsService>().Options;
-            Unibiller.ReportPurchaseForTest("coins100", "receipt-1");
-            Assert.Equal("coins100", options.DeferredPurchases["receipt-1"]);
-            _game.Get<IProcessEventService>().ProcessPurchaseFailedEvent(ActionError.TooManyRequests, "receipt-1", true);
-            Assert.True(options.DeferredPurchases.ContainsKey("receipt-1"));
-            Assert.True(_game.RunUntil(() => !options.DeferredPurchases.ContainsKey("receipt-1")), "the refused receipt was kept");
+            var optionsService = _game.Get<IOptionsService>();
+            Unibiller.ReportPurchaseForTest("coins100", receipt);
+            // Deleting an unrelated key reloads every saved preference, as the next start does.
+            optionsService.DeletePref("DEBUG_INFO");
+            Assert.Equal("coins100", optionsService.Options.DeferredPurchases[receipt]);
+            _game.Get<IProcessEventService>().ProcessPurchaseFailedEvent(ActionError.TooManyRequests, receipt, true);
+            Assert.True(optionsService.Options.DeferredPurchases.ContainsKey(receipt));
+            Assert.True(_game.RunUntil(() => !optionsService.Options.DeferredPurchases.ContainsKey(receipt)), "the refused receipt was kept");
         }
     }
 }

@@ -103,11 +103,18 @@ namespace Planet.Tests
         }
 
         [Fact]
-        public void CloseAdsButtonBuysAdRemovalAndTheBannerGoes()
+        public void BannerAndFullscreenAdsShowUntilTheCloseAdsButtonBuysTheirRemoval()
         {
             _game.ToWorld();
             Assert.True(_game.RunUntil(() => GameHarness.Shown(CloseAds)), "no banner was shown");
             Assert.Contains(MmediaAd.Instance().Requests, r => r.StartsWith("LoadBannerAd"));
+            int fullscreen = FlurryAd.Instance().Requests.Count(r => r == "ShowInterstitialAd");
+            _game.Click(GameHarness.MenuButton);
+            _game.Click("UI Root/Game/Windows/GameMenu/Content/6.QuitButton");
+            Assert.True(_game.RunUntil(() => GameHarness.Shown(GameHarness.PlayButton)), "the game did not quit to the main menu");
+            Assert.Equal(fullscreen + 1, FlurryAd.Instance().Requests.Count(r => r == "ShowInterstitialAd"));
+            _game.ToWorld();
+            Assert.True(_game.RunUntil(() => GameHarness.Shown(CloseAds)), "no banner was shown again");
             _game.Click(CloseAds);
             Confirm("BuyStoreItemWindow");
             Assert.True(_game.RunUntil(() => _game.Get<IStoreService>().RemoveAdsPurchased), "ad removal was not bought");

@@ -16,7 +16,7 @@ namespace Planet.Tests
     /// store's rules: the coins check before an exchange and the retry of unconfirmed receipts.
     /// </summary>
     [Collection(GameCollection.Name)]
-    public class StoreAndMediaTests
+    public class StoreAndMediaTests : System.IDisposable
     {
         private const string Store = "UI Root/Shared/Store/";
         private const string SkinList = "UI Root/Shared/SkinList/";
@@ -28,6 +28,22 @@ namespace Planet.Tests
         public StoreAndMediaTests(GameHarness game)
         {
             _game = game;
+        }
+
+        /// <summary>Each test ends back in the main menu, where the start tests expect the game.</summary>
+        public void Dispose()
+        {
+            QuitToMainMenu();
+        }
+
+        /// <summary>Quits the map through the game menu.</summary>
+        private bool QuitToMainMenu()
+        {
+            if (!GameHarness.Shown(GameHarness.MenuButton))
+                return false;
+            _game.Click(GameHarness.MenuButton);
+            _game.Click("UI Root/Game/Windows/GameMenu/Content/6.QuitButton");
+            return _game.RunUntil(() => GameHarness.Shown(GameHarness.PlayButton));
         }
 
         private long Coins
@@ -109,9 +125,7 @@ namespace Planet.Tests
             Assert.True(_game.RunUntil(() => GameHarness.Shown(CloseAds)), "no banner was shown");
             Assert.Contains(MmediaAd.Instance().Requests, r => r.StartsWith("LoadBannerAd"));
             int fullscreen = FlurryAd.Instance().Requests.Count(r => r == "ShowInterstitialAd");
-            _game.Click(GameHarness.MenuButton);
-            _game.Click("UI Root/Game/Windows/GameMenu/Content/6.QuitButton");
-            Assert.True(_game.RunUntil(() => GameHarness.Shown(GameHarness.PlayButton)), "the game did not quit to the main menu");
+            Assert.True(QuitToMainMenu(), "the game did not quit to the main menu");
             Assert.Equal(fullscreen + 1, FlurryAd.Instance().Requests.Count(r => r == "ShowInterstitialAd"));
             _game.ToWorld();
             Assert.True(_game.RunUntil(() => GameHarness.Shown(CloseAds)), "no banner was shown again");

@@ -199,6 +199,7 @@ namespace Planet.Tests
             Escape();
             Assert.False(GameHarness.Shown(Store + "BackButton"));
             Assert.True(_game.RunUntil(() => GameHarness.Shown(GameHarness.MenuButton)));
+            Assert.False(GameHarness.Shown(GameHarness.ProgressBar));
         }
 
         /// <summary>The pack (150) costs more than a guest ever holds: no exchange is sent, the coin store is offered.</summary>

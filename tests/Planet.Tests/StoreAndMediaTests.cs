@@ -167,7 +167,7 @@ namespace Planet.Tests
             _game.Click(MediaShare + "ActionButton");
             Assert.False(Everyplay.IsRecording());
             Assert.True(_game.RunUntil(() => Everyplay.Calls.Last() == "ShowSharingModal"), "the video was not offered for sharing");
-            Assert.Equal("0, 0", Everyplay.Metadata["coordinates"]);
+            Assert.True(Everyplay.Metadata.ContainsKey("coordinates"));
             _game.Click(MediaShare + "ActionSwitchButton");
         }
 

@@ -1,3 +1,6 @@
+using System;
+using System.Diagnostics;
+using System.IO;
 using System.Linq;
 using Planet.Model.Options;
 using Planet.Service.Facebook;
@@ -16,7 +19,7 @@ namespace Planet.Tests
     /// store's rules: the coins check before an exchange and the retry of unconfirmed receipts.
     /// </summary>
     [Collection(GameCollection.Name)]
-    public class StoreAndMediaTests : System.IDisposable
+    public class StoreAndMediaTests : IDisposable
     {
         private const string Store = "UI Root/Shared/Store/";
         private const string SkinList = "UI Root/Shared/SkinList/";
@@ -187,6 +190,48 @@ namespace Planet.Tests
             }
         }
 
+        /// <summary>
+        /// The example, killed once it has started (an unclean exit), warns at its next start in the
+        /// same folder that the game closed unexpectedly.
+        /// </summary>
+        [Fact]
+        public void AnUncleanExitIsWarnedOfAtTheNextStart()
+        {
+            string folder = Directory.CreateTempSubdirectory("planet-crash-").FullName;
+            using (Process first = Example(folder, "start"))
+            {
+                string line;
+                while ((line = first.StandardOutput.ReadLine()) != null && !line.Contains("ApplicationStarted 2! True"))
+                {
+                }
+                first.Kill();
+                first.WaitForExit();
+            }
+            using (Process second = Example(folder, "wait 30\nscreen\nquit"))
+            {
+                Assert.Contains("UI Root/ModalWindowsPanel/MessageWindow/MessageLabel  \"The game closed unexpectedly last time.", second.StandardOutput.ReadToEnd());
+            }
+            Directory.Delete(folder, true);
+        }
+
+        /// <summary>Starts the example in the folder, pointed at the test server, and types the commands.</summary>
+        private static Process Example(string folder, string commands)
+        {
+            string tests = AppContext.BaseDirectory;
+            while (!File.Exists(Path.Combine(tests, "Planet.Tests.csproj")))
+                tests = Path.GetDirectoryName(tests.TrimEnd(Path.DirectorySeparatorChar));
+            string output = Path.GetRelativePath(tests, AppContext.BaseDirectory);
+            var start = new ProcessStartInfo("dotnet", Path.Combine(tests, "..", "..", "example", output, "Example.dll"))
+            {
+                WorkingDirectory = folder, RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true
+            };
+            Process example = Process.Start(start);
+            example.ErrorDataReceived += (sender, e) => { };
+            example.BeginErrorReadLine();
+            example.StandardInput.WriteLine("pref AkkaServerAdres " + GameHarness.Host + "\n" + commands);
+            return example;
+        }
+
         [Fact]
         public void EscapeClosesTheTopWindow()
         {
@@ -208,7 +253,7 @@ namespace Planet.Tests
         {
             OpenStore();
             int refusals = 0;
-            System.Action<ActionError, int> refused = (error, id) => refusals++;
+            Action<ActionError, int> refused = (error, id) => refusals++;
             var events = _game.Get<IProcessEventService>();
             events.ExchangeFailedEvent += refused;
             _game.Click(Store + "Items/Grid/101");

@@ -88,6 +88,24 @@ namespace Planet.Tests
             Assert.True(_game.RunUntil(() => GameHarness.Shown(GameHarness.MenuButton)));
         }
 
+        /// <summary>Starts the example in the folder, pointed at the test server, and types the commands.</summary>
+        private static Process Example(string folder, string commands)
+        {
+            string tests = AppContext.BaseDirectory;
+            while (!File.Exists(Path.Combine(tests, "Planet.Tests.csproj")))
+                tests = Path.GetDirectoryName(tests.TrimEnd(Path.DirectorySeparatorChar));
+            string output = Path.GetRelativePath(tests, AppContext.BaseDirectory);
+            var start = new ProcessStartInfo("dotnet", Path.Combine(tests, "..", "..", "example", output, "Example.dll"))
+            {
+                WorkingDirectory = folder, RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true
+            };
+            Process example = Process.Start(start);
+            example.ErrorDataReceived += (sender, e) => { };
+            example.BeginErrorReadLine();
+            example.StandardInput.WriteLine("pref AkkaServerAdres " + GameHarness.Host + "\n" + commands);
+            return example;
+        }
+
         [Fact]
         public void StoreSellsTorchesAndASkinForCoins()
         {
@@ -200,36 +218,23 @@ namespace Planet.Tests
             string folder = Directory.CreateTempSubdirectory("planet-crash-").FullName;
             using (Process first = Example(folder, "start"))
             {
-                string line;
-                while ((line = first.StandardOutput.ReadLine()) != null && !line.Contains("ApplicationStarted 2! True"))
+                var started = System.Threading.Tasks.Task.Run(() =>
                 {
-                }
+                    string line;
+                    while ((line = first.StandardOutput.ReadLine()) != null && !line.Contains("ApplicationStarted 2! True"))
+                    {
+                    }
+                });
+                bool seen = started.Wait(60000);
                 first.Kill();
                 first.WaitForExit();
+                Assert.True(seen, "the example did not start");
             }
             using (Process second = Example(folder, "wait 30\nscreen\nquit"))
             {
                 Assert.Contains("UI Root/ModalWindowsPanel/MessageWindow/MessageLabel  \"The game closed unexpectedly last time.", second.StandardOutput.ReadToEnd());
             }
             Directory.Delete(folder, true);
-        }
-
-        /// <summary>Starts the example in the folder, pointed at the test server, and types the commands.</summary>
-        private static Process Example(string folder, string commands)
-        {
-            string tests = AppContext.BaseDirectory;
-            while (!File.Exists(Path.Combine(tests, "Planet.Tests.csproj")))
-                tests = Path.GetDirectoryName(tests.TrimEnd(Path.DirectorySeparatorChar));
-            string output = Path.GetRelativePath(tests, AppContext.BaseDirectory);
-            var start = new ProcessStartInfo("dotnet", Path.Combine(tests, "..", "..", "example", output, "Example.dll"))
-            {
-                WorkingDirectory = folder, RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true
-            };
-            Process example = Process.Start(start);
-            example.ErrorDataReceived += (sender, e) => { };
-            example.BeginErrorReadLine();
-            example.StandardInput.WriteLine("pref AkkaServerAdres " + GameHarness.Host + "\n" + commands);
-            return example;
         }
 
         [Fact]

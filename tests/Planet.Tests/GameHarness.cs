@@ -41,6 +41,7 @@ namespace Planet.Tests
             UnityEngine.Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "planet-tests-" + Guid.NewGuid().ToString("N"));
             PlayerPrefs.SetString(Constants.Prefs.AkkaServerAddress, Host);
             PlayerPrefs.SetString(Constants.Prefs.ProblemReportServerUrl, "http://" + Host + ":9/");
+            PlayerPrefs.SetString(Planet.Ads.Downloader.ConfigurationUrlPref, AdsConfigurationUrl());
             Engine.ResourcesFolder = Path.Combine(AppContext.BaseDirectory, "Resources");
             Server = new GameServer(Host, 443) { Log = _ => { } }.Start();
             // The scene's UI root prefab carries the project's root component; the stand-in's placeholder is blank.
@@ -54,6 +55,15 @@ namespace Planet.Tests
             // Its map window's world map is 1024 pixels wide (911 high): the width at which the window's coordinate area is the teleport area.
             Resources.Load<GameObject>("Prefabs/View/Game/Windows/MapWindow").transform.Find("Background/BackgroundInner/Map/Panel/Texture").GetComponent<UITexture>().mainTexture = new Texture2D(1024, 911);
             new GameObject("InjectionRoot").AddComponent<InjectionRoot>();
+        }
+
+        /// <summary>The ads stand-in's configuration, stubs/Ads/ads.xml, found above the test program.</summary>
+        private static string AdsConfigurationUrl()
+        {
+            string dir = AppContext.BaseDirectory;
+            while (!File.Exists(Path.Combine(dir, "stubs", "Ads", "ads.xml")))
+                dir = Path.GetDirectoryName(dir.TrimEnd(Path.DirectorySeparatorChar));
+            return new Uri(Path.Combine(dir, "stubs", "Ads", "ads.xml")).AbsoluteUri;
         }
 
         public IKernel Kernel

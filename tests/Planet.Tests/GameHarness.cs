@@ -113,7 +113,7 @@ namespace Planet.Tests
             Server.Stop();
         }
 
-        /// <summary>Brings the game to the main menu: from the account screen as a guest, or back from the map.</summary>
+        /// <summary>Brings the game from the account screen to the main menu, as a guest; a test on the map leaves it first.</summary>
         public void ToMainMenu()
         {
             RunUntil(() => Shown(GuestButton) || Shown(PlayButton));

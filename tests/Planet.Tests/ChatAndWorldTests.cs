@@ -303,58 +303,5 @@ namespace Planet.Tests
         {
             return t.parent == null ? t.name : PathOf(t.parent) + "/" + t.name;
         }
-
-        /// <summary>A second player on its own protocol link: a guest on the map at the spawn.</summary>
-        private sealed class Peer : IDisposable
-        {
-            private readonly TcpClient _tcp = new TcpClient();
-            private readonly BlockingCollection<pMessage> _received = new BlockingCollection<pMessage>();
-
-            public Peer(string nickname)
-            {
-                _tcp.Connect(GameHarness.Host, 443);
-                new Thread(() =>
-                {
-                    try
-                    {
-                        for (pMessage m; (m = Serializer.DeserializeWithLengthPrefix<pMessage>(_tcp.GetStream(), PrefixStyle.Fixed32BigEndian)) != null;)
-                            _received.Add(m);
-                    }
-                    catch (Exception)
-                    {
-                        // The link was closed.
-                    }
-                }) { IsBackground = true }.Start();
-                Send(pMessage.Type.register_action, new pRegisterAction { type = pCredentialsType.GUEST, guest_register_credentials = new pGuestRegisterCredentials { device_id = nickname, nickname = nickname } });
-                var credentials = Await(pMessage.Type.REGISTER_SUCCEEDED).register_succeeded_event.guest_login_credentials;
-                credentials.device_id = nickname;
-                Send(pMessage.Type.login_action, new pLoginAction { type = pCredentialsType.GUEST, guest_login_credentials = credentials });
-                Await(pMessage.Type.LOGIN_SUCCEEDED);
-                Send(pMessage.Type.join_map_action, new pJoinMapAction { chunk_position = new pChunkPosition() });
-                Await(pMessage.Type.JOIN_MAP_SUCCEEDED);
-            }
-
-            public void Send(pMessage.Type type, IExtensible payload)
-            {
-                var message = new pMessage { type = type };
-                typeof(pMessage).GetFields().First(f => f.FieldType == payload.GetType()).SetValue(message, payload);
-                Serializer.SerializeWithLengthPrefix(_tcp.GetStream(), message, PrefixStyle.Fixed32BigEndian);
-            }
-
-            private pMessage Await(pMessage.Type type)
-            {
-                for (DateTime end = DateTime.UtcNow.AddSeconds(10); _received.TryTake(out var m, TimeSpan.FromMilliseconds(Math.Max(0, (end - DateTime.UtcNow).TotalMilliseconds)));)
-                {
-                    if (m.type == type)
-                        return m;
-                }
-                throw new TimeoutException(type.ToString());
-            }
-
-            public void Dispose()
-            {
-                _tcp.Close();
-            }
-        }
     }
 }

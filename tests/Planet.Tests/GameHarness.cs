@@ -11,6 +11,9 @@ using UnityEngine.Host;
 using Xunit;
 using GameServer = server::Planet.Server.GameServer;
 
+// The engine stand-in's scene, clock and statics are one per process: no two tests run at once.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 namespace Planet.Tests
 {
     /// <summary>The game tests share one client and one server stand-in and run one at a time.</summary>
@@ -38,6 +41,8 @@ namespace Planet.Tests
 
         public GameHarness()
         {
+            // The game's timers run on the thread pool; on a two-core machine its slow growth delayed them by seconds.
+            ThreadPool.SetMinThreads(32, 32);
             UnityEngine.Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "planet-tests-" + Guid.NewGuid().ToString("N"));
             PlayerPrefs.SetString(Constants.Prefs.AkkaServerAddress, Host);
             PlayerPrefs.SetString(Constants.Prefs.ProblemReportServerUrl, "http://" + Host + ":9/");

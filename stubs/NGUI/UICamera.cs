@@ -74,6 +74,7 @@ public class UICamera : MonoBehaviour
 /// the scene root ("UI Root/Camera/MainMenu/PlayButton") and sends it what a finger or the keyboard
 /// would, so the widgets, the onClick/onSubmit/onChange lists, UIEventListener and the object's own
 /// OnClick/OnPress/OnDrag/OnSelect/OnSubmit methods all react. A path with no active object throws.
+/// As NGUI's raycast does, an object whose collider is disabled takes no press, click or drag.
 /// </summary>
 public static class UIHost
 {
@@ -102,6 +103,10 @@ public static class UIHost
     public static void Click(string path)
     {
         GameObject go = Find(path);
+        if (!Touchable(go))
+        {
+            return;
+        }
         Press(go, true);
         Press(go, false);
         UICamera.Notify(go, "OnClick", null);
@@ -117,6 +122,10 @@ public static class UIHost
     public static void Drag(string path, Vector2 delta)
     {
         GameObject go = Find(path);
+        if (!Touchable(go))
+        {
+            return;
+        }
         Press(go, true);
         UICamera.lastTouchPosition += delta;
         UICamera.Notify(go, "OnDrag", delta);
@@ -155,8 +164,19 @@ public static class UIHost
         return input;
     }
 
+    /// <summary>False when the object has colliders and none of them is enabled.</summary>
+    private static bool Touchable(GameObject go)
+    {
+        Collider[] colliders = go.GetComponents<Collider>();
+        return colliders.Length == 0 || Array.Exists(colliders, c => c.enabled);
+    }
+
     private static void Press(GameObject go, bool pressed)
     {
+        if (!Touchable(go))
+        {
+            return;
+        }
         if (pressed)
         {
             Camera cam = UICamera.mainCamera;

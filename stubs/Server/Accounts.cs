@@ -13,7 +13,7 @@ namespace Planet.Server
         public const long StartCoins = 100;
         /// <summary>Skin ids below this are the client's own skins, free to everyone.</summary>
         public const int FreeSkins = 24;
-        private const int MinNickname = 3, MaxNickname = 16, MaxChatMessage = 100, MaxSubscribedChunks = 121;
+        private const int MinNickname = 3, MaxNickname = 16, MaxChatMessage = 100, MaxSubscribedChunks = 169;
 
         /// <summary>What the store sells for coins: ad removal, a pack of two skins also sold one by one (a skin's id is its skin id), and torches by the piece.</summary>
         private static readonly pExchange[] Exchanges =

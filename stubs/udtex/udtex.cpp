@@ -43,10 +43,16 @@ namespace
 
 extern "C"
 {
+    /// The socket lingers on close one second at most (libudt's default is 180): data already sent
+    /// still reaches a live peer, and a dead peer no longer holds the caller. Set here, as setting it
+    /// at close would wait on a thread blocked in recv; accepted sockets take it from the listener.
     int _CreateSocket()
     {
         UDTSOCKET handle = UDT::socket(AF_INET, SOCK_STREAM, 0);
-        return handle == UDT::INVALID_SOCK ? Fail("socket") : handle;
+        if (handle == UDT::INVALID_SOCK)
+            return Fail("socket");
+        linger shortLinger = {1, 1};
+        return UDT::setsockopt(handle, 0, UDT_LINGER, &shortLinger, sizeof shortLinger) == UDT::ERROR ? Fail("linger") : handle;
     }
 
     int _CloseSocket(int handle)

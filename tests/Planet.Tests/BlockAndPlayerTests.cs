@@ -59,35 +59,41 @@ namespace Planet.Tests
             }
         }
 
-        [Fact]
-        public void AHeldDoorIsPutAndATapOpensAndClosesItForEveryone()
+        /// <summary>A door (64, two cells, with its sounds) or a fence gate (107, one cell), put from the inventory by a tap.</summary>
+        [Theory]
+        [InlineData(64)]
+        [InlineData(107)]
+        public void AHeldDoorOrGateIsPutAndATapOpensAndClosesItForEveryone(int id)
         {
             Vector3i ground = ToAimedBlock();
-            int lower = Index(ground) + 1;
+            int lower = Index(ground) + 1, top = id == 64 ? 2 : 1;
             using (var peer = new Peer())
             {
                 try
                 {
-                    PickInventoryItem(Array.FindIndex(_game.Get<IInventoryCreative>().MainInventory, s => s != null && s.Item is ItemDoor));
+                    PickInventoryItem(Array.FindIndex(_game.Get<IInventoryCreative>().MainInventory, s => s != null && s.Item.BlockId == id));
                     Hold(Aim, 1);
-                    Assert.Equal(64, (int)Map.GetBlockData(ground.X, ground.Y + 2, ground.Z).Id);
-                    // Only the lower half goes out; each client completes the door.
-                    Assert.NotNull(peer.Await(pMessage.Type.PUT_BLOCK, m => m.put_block_event.block_index == lower && (m.put_block_event.block_tdl & 255) == 64));
+                    Assert.Equal(id, (int)Map.GetBlockData(ground.X, ground.Y + top, ground.Z).Id);
+                    // Only a door's lower half goes out; each client completes the door.
+                    Assert.NotNull(peer.Await(pMessage.Type.PUT_BLOCK, m => m.put_block_event.block_index == lower && (m.put_block_event.block_tdl & 255) == id));
                     var player = _game.Get<IPlayerController>();
                     var rays = _game.Get<IRayBoxCollisionService>();
                     foreach (int open in new[] { 4, 0 })
                     {
-                        // Where the door is seen now (it swings as it opens).
+                        // Where it is seen now (it swings as it opens).
                         Hold(Enumerable.Range(0, 16 * 12).Select(i => new Vector2(300 + i % 16 * 40, 120 + i / 16 * 40))
-                            .First(at => rays.Raycast(true, player.ScreenPointToRay(at)) is Vector3i b && Map.GetBlockData(b.X, b.Y, b.Z).Id == 64), 1);
+                            .First(at => rays.Raycast(true, player.ScreenPointToRay(at)) is Vector3i b && Map.GetBlockData(b.X, b.Y, b.Z).Id == id), 1);
                         Assert.Equal(open, Map.GetBlockData(ground.X, ground.Y + 1, ground.Z).Data & 4);
+                        // The sound is the state the door goes to.
+                        if (id == 64)
+                            Assert.Contains(UnityEngine.Object.FindObjectsOfType<AudioSource>(), a => a.isPlaying && a.clip.name == (open == 4 ? "door_open" : "door_close"));
                         Assert.NotNull(peer.Await(pMessage.Type.PUT_BLOCK, m => m.put_block_event.block_index == lower && (m.put_block_event.block_tdl >> 16 & 4) == open));
                     }
                 }
                 finally
                 {
                     peer.Send(pMessage.Type.put_block_action, new pPutBlockAction { chunk_position = new pChunkPosition(), block_index = lower });
-                    _game.RunUntil(() => Map.GetBlockData(ground.X, ground.Y + 2, ground.Z).Id == 0);
+                    _game.RunUntil(() => Map.GetBlockData(ground.X, ground.Y + top, ground.Z).Id == 0);
                 }
             }
         }

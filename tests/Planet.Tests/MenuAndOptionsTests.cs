@@ -4,9 +4,12 @@ using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using Planet.Enums;
+using Planet.Controller.Entity;
 using Planet.Model.Atlas;
+using Planet.Model.Map;
 using Planet.Model.Options;
 using Planet.Service.Options;
+using Planet.Tools.Map;
 using Planet.View.Game.HUD.Controls;
 using UnityEngine;
 using Xunit;
@@ -144,7 +147,7 @@ namespace Planet.Tests
             Assert.True(_game.RunUntil(() => Saved.Nickname == name));
         }
 
-        /// <summary>On the map, view distance, the move pad and the texture pack change when the window closes, not before.</summary>
+        /// <summary>On the map, view distance (up to its greatest, 6), the move pad and the texture pack change when the window closes, not before.</summary>
         [Fact]
         public void OptionsInTheGameApplyWhenTheWindowCloses()
         {
@@ -159,12 +162,12 @@ namespace Planet.Tests
 
             OpenOptions();
             _game.Click(Options + "GroupButtons/Table/GraphicsAndSoundGroupButton");
-            UIHost.Drag(Options + "GraphicsAndSoundGroup/ViewDistance/Value", new Vector2(-30, 0));
+            UIHost.Drag(Options + "GraphicsAndSoundGroup/ViewDistance/Value", new Vector2(1000, 0));
             _game.Click(Options + "GroupButtons/Table/ControlsGroupButton");
             _game.Click(Options + "ControlsGroup/HideMovePad");
             _game.Click(Options + "GroupButtons/Table/TexturePackGroupButton");
             _game.Click(Options + "TexturePackGroup/Pack1");
-            Assert.True(Saved.ChunkletLookRadius < radius && Saved.HideMovePad && Saved.TexturePack == TexturePack.Pack1);
+            Assert.True(Saved.ChunkletLookRadius == 6 && Saved.HideMovePad && Saved.TexturePack == TexturePack.Pack1);
             Assert.Equal(far, camera.farClipPlane);
             Assert.True(joystick.Visible);
             Assert.Same(pack, blocks.mainTexture);
@@ -175,6 +178,9 @@ namespace Planet.Tests
             Assert.NotSame(pack, blocks.mainTexture);
             Assert.True(_game.RunUntil(() => GameHarness.Shown(GameHarness.MenuButton)), "the game did not come back");
             Assert.False(GameHarness.Shown(GameHarness.ProgressBar), "the loading bar came back");
+            IMap map = _game.Get<IMap>();
+            Vector2i corner = _game.Get<IPlayerController>().ChunkPosition + new Vector2i(6, 6);
+            Assert.True(_game.RunUntil(() => map.GetChunk(corner).IsReady, 1800), "the chunks 6 away did not come");
 
             var options = _game.Get<IOptionsService>();
             options.SetChunkletLookRadius(radius);

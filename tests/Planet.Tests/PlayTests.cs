@@ -1,4 +1,5 @@
 extern alias server;
+using System.Linq;
 using Planet.Controller.Entity;
 using Planet.Controller.ProgressBar;
 using Planet.Enums;
@@ -90,6 +91,8 @@ namespace Planet.Tests
             Assert.True(_game.RunUntil(() => Player.Position.y > ground + 0.5f, 1000), "the player did not jump");
             UIHost.Press(Jump, false);
             Assert.True(_game.RunUntil(() => _game.Get<IPlayer>().IsGrounded && Player.Position.y < ground + 0.1f, 1000));
+            // The landing is heard on the player's next tick.
+            Assert.True(_game.RunUntil(() => Object.FindObjectsOfType<AudioSource>().Any(a => a.isPlaying && a.clip.name == "grounded"), 300), "no landing sound");
 
             _game.Click(Fly);
             Assert.True(_game.Get<IOptions>().IsFlying);

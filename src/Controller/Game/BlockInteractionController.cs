@@ -330,11 +330,11 @@ namespace Planet.Controller.Game
                         // Doors span two blocks; the bottom half's coord is used for the rent
                         // check and the network action.
                         coord = ((DoorBlock) block).BottomDoorCoord(_map, cube.Value);
-                        // Bit 0x4 of the door data picks which sound plays.
+                        // Bit 0x4 of the door data is the open state before the toggle: an open door closes.
                         if ((blockData.Data & 0x4) > 0)
-                            _audioController.PlayDoorOpen();
-                        else
                             _audioController.PlayDoorClose();
+                        else
+                            _audioController.PlayDoorOpen();
                     }
 
                     var chunk = _map.GetChunk(Chunk.ToChunkPosition(coord));

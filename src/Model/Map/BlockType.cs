@@ -31,17 +31,14 @@ namespace Planet.Model.Map
         SugarCain = 83,
         HugeBrownMushroom = 99,
         HugeRedMushroom = 100,
-        /// <summary>
-        /// The fence gate.
-        /// </summary>
-        FenceDoor = 107,
         Potatoes = 142,
         /// <summary>
-        /// No code gives these two an id; they take the first two newer doors (193 and 194), so
-        /// that BlockData.IsDoor holds for them.
+        /// No code gives these three an id; they take the three newer doors (spruce 193, birch 194
+        /// and jungle 195), so that BlockData.IsDoor holds for every DoorBlock that BlockSet registers.
         /// </summary>
         BigWoodenDoor = 193,
         BigReedDoor = 194,
+        FenceDoor = 195,
         /// <summary>
         /// Marks a cell whose chunk is not loaded.
         /// </summary>

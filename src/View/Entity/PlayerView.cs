@@ -159,6 +159,9 @@ namespace Planet.View.Entity {
 			// Landing is set on the first grounded tick after being airborne and stays set until a
 			// change is actually sent.
 			_isLanding = _player.IsGrounded && (!_isGrounded || _isLanding);
+			if (_player.IsGrounded && !_isGrounded) {
+				OnGrounded();
+			}
 			_isGrounded = _player.IsGrounded;
 			if (!_lastSentPosition.EqualTo(position) || Mathf.Abs(rotationY - _lastSentRotationY) >= 0.01f || _isLanding) {
 				// Step sound is checked before the rate limit, so sounds are not throttled by the

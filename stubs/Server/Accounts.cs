@@ -183,7 +183,8 @@ namespace Planet.Server
             if (user.Connection != null && user.Connection != c)
             {
                 user.Connection.User = null;
-                user.Connection.Close();
+                // Closed outside the server's lock: a close lingers up to a second on a peer that is gone.
+                System.Threading.Tasks.Task.Run(user.Connection.Close);
             }
             user.Connection = c;
             c.User = user;

@@ -147,7 +147,7 @@ namespace Planet.Tests
             Assert.True(_game.RunUntil(() => Saved.Nickname == name));
         }
 
-        /// <summary>On the map, view distance (up to its greatest, 6), the move pad and the texture pack change when the window closes, not before.</summary>
+        /// <summary>On the map the nickname is fixed; view distance (up to its greatest, 6), the move pad and the texture pack change when the window closes, not before.</summary>
         [Fact]
         public void OptionsInTheGameApplyWhenTheWindowCloses()
         {
@@ -161,6 +161,9 @@ namespace Planet.Tests
             Assert.True(joystick.Visible && Saved.TexturePack == TexturePack.Default);
 
             OpenOptions();
+            // On the map the nickname is greyed out, and its item takes no click.
+            _game.Click(Options + "ProfileGroup/Username");
+            Assert.False(GameHarness.Shown(Input + "TextInput"), "the greyed-out nickname took a click");
             _game.Click(Options + "GroupButtons/Table/GraphicsAndSoundGroupButton");
             UIHost.Drag(Options + "GraphicsAndSoundGroup/ViewDistance/Value", new Vector2(1000, 0));
             _game.Click(Options + "GroupButtons/Table/ControlsGroupButton");

@@ -96,7 +96,11 @@ public static class UIHost
     /// <summary>Puts a finger down (true) or lifts it (false); a press selects the object.</summary>
     public static void Press(string path, bool pressed)
     {
-        Press(Find(path), pressed);
+        GameObject go = Find(path);
+        if (Touchable(go))
+        {
+            Press(go, pressed);
+        }
     }
 
     /// <summary>Press, release and click; a second click within a quarter second is also a double click.</summary>
@@ -173,10 +177,6 @@ public static class UIHost
 
     private static void Press(GameObject go, bool pressed)
     {
-        if (!Touchable(go))
-        {
-            return;
-        }
         if (pressed)
         {
             Camera cam = UICamera.mainCamera;

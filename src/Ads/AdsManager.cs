@@ -263,16 +263,13 @@ namespace Planet.Ads
 
                     AdsTypes adsType = type == "banner" ? AdsTypes.Banner : AdsTypes.Fullscreen;
 
-                    if (!AdConfigs.ContainsKey(adsType))
-                        AdConfigs[adsType] = new List<AdConfig>();
-
-                    AdConfigs[adsType].Add(new AdConfig { AdNetworkName = adName, Weight = weight, Init = init, Locations = locs });
-
                     // Banner and fullscreen entries for the same network share one provider, and
                     // its handlers are wired only once.
                     if (!AdsProviders.ContainsKey(adName))
                     {
-                        AdsProviders[adName] = GetAdsProdiver(adName);
+                        AbstractAdsProvider adsProvider = GetAdsProdiver(adName);
+                        if (adsProvider == null) continue;
+                        AdsProviders[adName] = adsProvider;
                         AdsProviders[adName].FullscreenAdDismissed += OnFullscreenAdDismissed;
                         AdsProviders[adName].FullscreenAdDisplayed += OnFullscreenAdDisplayed;
                         AdsProviders[adName].BannerAdDisplayed += OnBannerAdDisplayed;
@@ -287,6 +284,10 @@ namespace Planet.Ads
                     else
                         AdsProviders[adName].FullscreenAdId = init;
 
+                    if (!AdConfigs.ContainsKey(adsType))
+                        AdConfigs[adsType] = new List<AdConfig>();
+
+                    AdConfigs[adsType].Add(new AdConfig { AdNetworkName = adName, Weight = weight, Init = init, Locations = locs });
                 }
 
                 IsConfigAvailable = true;

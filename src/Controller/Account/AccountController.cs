@@ -762,6 +762,7 @@ namespace Planet.Controller.Account
 
         private void InputWindowControllerOnClosed(WindowButtonType windowButtonType, string name)
         {
+            _windowsService.InputWindowController.Closed -= InputWindowControllerOnClosed;
             switch (windowButtonType)
             {
                 case WindowButtonType.Positive:

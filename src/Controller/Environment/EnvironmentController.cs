@@ -135,6 +135,9 @@ namespace Planet.Controller.Environment
 				_moonController.SetActive(false);
 
 			_sunLightService.Disable();
+
+			if (_timeController != null)
+				_timeController.Tick -= TimeControllerOnTick;
 		}
 
 		/// <summary>
@@ -189,8 +192,6 @@ namespace Planet.Controller.Environment
 				// The sky light and offset sum is clamped at 0; the result is the brighter of sky
 				// and block light.
 				light = (byte)MathU.Max(new int[] { 0, blockData.SkyLight + _sunLightService.CurrentLightLevelOffset, blockData.BlockLight });
-				if (_timeController != null)
-					_timeController.Tick -= TimeControllerOnTick;
 			}
 			return light;
 		}

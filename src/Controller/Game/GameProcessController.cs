@@ -315,6 +315,7 @@ namespace Planet.Controller.Game
                 _mapController.Destroy();
             }
 
+            _progressBarController.Closed -= ProgressBarControllerOnClosed;
             QuitGame();
 
             // If the connection is already gone after quitting, the game state is dropped to Init
@@ -648,6 +649,7 @@ namespace Planet.Controller.Game
         }
 
         private void NotificationMessageClosed() {
+            _windowsService.MessageWindowController.Closed -= NotificationMessageClosed;
             _playerController.Enabled = true;
             EnableInputAndHud();
         }
@@ -1047,8 +1049,7 @@ namespace Planet.Controller.Game
             _processEventService.MapRejoined += ProcessEventServiceOnMapRejoined;
             _processEventService.MapLeft += ProcessEventServiceOnMapLeft;
             _processEventService.LeaveMapFailed += ProcessEventServiceOnLeaveMapFailed;
-            // NotificationMessage is not removed in Unsubscribe, so each session adds another
-            // handler.
+            // NotificationMessage is removed in Unsubscribe like the other per-session handlers.
             _processEventService.NotificationMessage += ProcessEventServiceOnNotificationMessage;
 
             _userInputService.Move += _playerController.Move;
@@ -1212,6 +1213,7 @@ namespace Planet.Controller.Game
             _processEventService.MapRejoined -= ProcessEventServiceOnMapRejoined;
             _processEventService.MapLeft -= ProcessEventServiceOnMapLeft;
             _processEventService.LeaveMapFailed -= ProcessEventServiceOnLeaveMapFailed;
+            _processEventService.NotificationMessage -= ProcessEventServiceOnNotificationMessage;
 
             _playerController.TransformChanged -= PlayerControllerOnTransformChanged;
 

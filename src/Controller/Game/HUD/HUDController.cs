@@ -550,6 +550,7 @@ namespace Planet.Controller.Game.HUD
 
         private void ChatInputWindowControllerOnClosed(WindowButtonType windowButtonType, string message, Color color)
         {
+            ChatInputWindowController.Closed -= ChatInputWindowControllerOnClosed;
             // The HUD is always shown again, even when the chat input is cancelled.
             Show();
             if (windowButtonType != WindowButtonType.Positive) return;

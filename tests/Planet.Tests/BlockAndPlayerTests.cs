@@ -111,6 +111,24 @@ namespace Planet.Tests
             Assert.Same(first, player.CurrentItem);
         }
 
+        /// <summary>A server notice closes the open inventory with the HUD; once it is read, the inventory button opens it again.</summary>
+        [Fact]
+        public void InventoryClosedByANoticeOpensAgainFromItsButton()
+        {
+            const string Message = "UI Root/ModalWindowsPanel/MessageWindow/";
+            string item = string.Format(InventoryItem, 0);
+            _game.ToWorld();
+            _game.Click(InventoryButton);
+            Assert.True(_game.RunUntil(() => GameHarness.Shown(item)), "the inventory did not show");
+            _game.Server.Notify("The server restarts at noon.");
+            Assert.True(_game.RunUntil(() => GameHarness.Shown(Message + "NegativeButton")), "the notice did not show");
+            _game.Click(Message + "NegativeButton");
+            Assert.True(_game.RunUntil(() => GameHarness.Shown(InventoryButton)), "the hotbar did not come back");
+            _game.Click(InventoryButton);
+            Assert.True(_game.RunUntil(() => GameHarness.Shown(item)), "the inventory did not open again");
+            _game.Click(InventoryButton);
+        }
+
         [Fact]
         public void OtherPlayerAppearsMovesIntoViewGesturesChangesBlocksAndLeaves()
         {

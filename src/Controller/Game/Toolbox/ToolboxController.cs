@@ -17,8 +17,8 @@ namespace Planet.Controller.Game.Toolbox
         private readonly IHotbarController _hotbarController;
         private readonly IInventoryWindowController _inventoryWindowController;
         /// <summary>
-        /// Tracks whether the window is open; set only through OnWindowShowed so the flag and
-        /// WindowStateChanged stay in step.
+        /// Tracks whether the window is open; set through OnWindowShowed so the flag and
+        /// WindowStateChanged stay in step, and cleared by Close, which the HUD calls as it closes.
         /// </summary>
         private bool _windowIsShowing;
 
@@ -54,9 +54,10 @@ namespace Planet.Controller.Game.Toolbox
 
         public void Close()
         {
-            // Hide closes the window's view without raising Closed, so _windowIsShowing is not
-            // cleared here.
+            // Hide closes the window's view without raising Closed, so _windowIsShowing is
+            // cleared here, without WindowStateChanged, which would show the main views again.
             _inventoryWindowController.Hide();
+            _windowIsShowing = false;
             _hotbarController.Close();
         }
 

@@ -31,7 +31,7 @@ namespace Planet.Controller.Input
         private Vector2 _rotationAngle = Vector2.zero;
         /// <summary>
         /// Elapsed runs on a thread-pool thread, so ProcessFingerUp and the DigStop it may raise
-        /// run off Unity's main thread.
+        /// are posted back to the context the controller was created on.
         /// </summary>
         private readonly System.Timers.Timer _timer = new System.Timers.Timer();
         private bool _isCurrentBlockEqualOldBlock;
@@ -42,7 +42,12 @@ namespace Planet.Controller.Input
             // One-shot timer: each finger-up restarts it, and ProcessFingerUp runs once, 50 ms
             // after the last finger-up.
             _timer.AutoReset = false;
-            _timer.Elapsed += (a, b) => ProcessFingerUp();
+            var context = System.Threading.SynchronizationContext.Current;
+            _timer.Elapsed += (a, b) =>
+            {
+                if (context != null) context.Post(_ => ProcessFingerUp(), null);
+                else ProcessFingerUp();
+            };
             _controlsView = controlsView;
             _delayedStartLauncher = delayedStartLauncher;
             _controlsView.FlyButtonClick += ControlsViewOnFlyButtonClick;
@@ -490,7 +495,10 @@ namespace Planet.Controller.Input
 
         private void FingerGesturesWrapperFingerStationaryEnd(int fingerIndex, Vector2 fingerPos)
         {
-            _digFinger = -1;
+            if (_digFinger == fingerIndex)
+            {
+                _digFinger = -1;
+            }
         }
 
         private void FingerGesturesWrapperFingerUp(int i, Vector2 vector2)

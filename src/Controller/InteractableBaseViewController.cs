@@ -117,6 +117,10 @@ namespace Planet.Controller
 
         private void ProcessEscape(bool process)
         {
+            if (_processingEscape == process)
+            {
+                return;
+            }
             _processingEscape = process;
 
             if (process)

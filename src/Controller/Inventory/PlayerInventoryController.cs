@@ -179,6 +179,12 @@ namespace Planet.Controller.Inventory
 				{
 					restItemCount -= mainStack.StackSize;
 					Inventory.MainInventory[stackIndex] = null;
+					for (var i = 0; i < Inventory.HotBar.Length; i++)
+					{
+						if (!ReferenceEquals(Inventory.HotBar[i], mainStack)) continue;
+						mainStack.ItemChanged -= CheckInventoryItems;
+						Inventory.HotBar[i] = null;
+					}
 					itemStack.SetStackSize(restItemCount);
 				}
 				else

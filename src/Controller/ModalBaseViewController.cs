@@ -42,11 +42,14 @@ namespace Planet.Controller
 				ViewStack.Peek().OnModalWindowShown();
 			}
 			// Only one modal is visible at a time; the previous one is hidden, not closed.
-			if (ModalViewStack.Any())
+			if (!ModalViewStack.Any() || ModalViewStack.Peek() != this)
 			{
-				ModalViewStack.Peek().Hide();
+				if (ModalViewStack.Any())
+				{
+					ModalViewStack.Peek().Hide();
+				}
+				ModalViewStack.Push(this);
 			}
-			ModalViewStack.Push(this);
 			View.Show(ViewStack.Count());
 		}
 	}

@@ -370,6 +370,8 @@ namespace Planet.Controller.Store.SkinList
         void UpdateSkin(int skinId)
         {
             _spinnerController.Show(WaitingType.None, 3);
+            _optionsService.ChangeSkinSucceeded -= OptionsServiceOnChangeSkinSucceeded;
+            _optionsService.ChangeSkinFailed -= OptionsServiceOnChangeSkinFailed;
             _optionsService.ChangeSkinSucceeded += OptionsServiceOnChangeSkinSucceeded;
             _optionsService.ChangeSkinFailed += OptionsServiceOnChangeSkinFailed;
             _optionsService.ChangeSkin(skinId);

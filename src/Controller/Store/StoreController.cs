@@ -219,6 +219,11 @@ namespace Planet.Controller.Store
             _lastExchangeStoreItem = null;
         }
 
+        private void BuyStoreItemWindowControllerOnSingleItemClosed(WindowButtonType windowButtonType)
+        {
+            BuyStoreItemWindowControllerOnClosed(windowButtonType);
+        }
+
         private void DialogWindowControllerOnClosed(WindowButtonType windowButtonType)
         {
             // Unsubscribes first so each dialog showing fires this handler only once, because
@@ -433,6 +438,7 @@ namespace Planet.Controller.Store
                 case ExchangeType.Quantitative:
                     _buyQuantitativeStoreItemWindowController.Show(storeItem);
 
+                    _buyQuantitativeStoreItemWindowController.Closed -= BuyStoreItemWindowControllerOnClosed;
                     _buyQuantitativeStoreItemWindowController.Closed += BuyStoreItemWindowControllerOnClosed;
                     break;
 
@@ -445,9 +451,10 @@ namespace Planet.Controller.Store
                     {
                         _buyStoreItemWindowController.Show(storeItem);
 
-                        // Each showing adds a new lambda and none is removed, so earlier
-                        // subscriptions stay attached to Closed.
-                        _buyStoreItemWindowController.Closed += (wbt) => BuyStoreItemWindowControllerOnClosed(wbt);
+                        // The handler is removed before it is added, so only one subscription
+                        // stays attached to Closed.
+                        _buyStoreItemWindowController.Closed -= BuyStoreItemWindowControllerOnSingleItemClosed;
+                        _buyStoreItemWindowController.Closed += BuyStoreItemWindowControllerOnSingleItemClosed;
                     }
 
                     break;

@@ -234,6 +234,7 @@ namespace Planet.Controller
                 var thread = _threads[i];
                 lock (thread.Input)
                 {
+                    list.Clear();
                     for (var j = 0; j < thread.Input.Count; j++)
                     {
                         var task = thread.Input[j];

@@ -136,9 +136,10 @@ namespace Planet.Game.Toolbox.InventoryWindowView
             int maxItemsPerLine;
             // Side of a square cell that would fit every item into the free area. A larger size is
             // used only if it is bigger than the prefab's cell. For example, a 900x600 area with
-            // 54 items gives a side of 100. With no items this divides by zero, which gives
-            // infinity and sets the cell size to infinity.
-            float cellSide = MathU.Sqrt(clearBackgroundRect.x * clearBackgroundRect.y / _palette.ItemsCount);
+            // 54 items gives a side of 100. With no items the prefab's cell is kept.
+            float cellSide = _palette.ItemsCount > 0
+                ? MathU.Sqrt(clearBackgroundRect.x * clearBackgroundRect.y / _palette.ItemsCount)
+                : 0f;
             if (cellSide > _palette.CellSize)
             {
                 maxItemsPerLine = MathU.FloorToInt(clearBackgroundRect.x / cellSide);

@@ -57,7 +57,7 @@ namespace Planet.Model.Inventory
             {
                 ArmorInventory[i] = null;
             }
-            for (int i = 0; i < MaxHotBarSize; ++i)
+            for (int i = 0; i < HotBar.Length; ++i)
             {
                 HotBar[i] = null;
             }
@@ -74,7 +74,7 @@ namespace Planet.Model.Inventory
 
         /// <summary>
         /// Resizing keeps the first min(old, new) slots; shrinking 9 to 5 drops slots 5 to 8.
-        /// ClearAll still walks MaxHotBarSize slots, so a hot bar smaller than 9 breaks it.
+        /// ClearAll walks the current hot bar length, so any size is cleared.
         /// </summary>
         public void SetHotBarSize(int size)
         {

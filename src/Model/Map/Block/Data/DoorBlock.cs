@@ -129,9 +129,9 @@ namespace Planet.Model.Map.Block.Data
                     }
                     else
                     {
-                        // 1 + 3/4 is the only non-whole offset in the table; it holds just for
-                        // facing 0x00 closed while joined.
-                        if (isDoorOpen) offset.Set(1 + (3.0f / 4), 0f, 1f);
+                        // Facing 0x00 closed while joined takes the mirrored corner of the
+                        // unjoined offset.
+                        if (isDoorOpen) offset.Set(0f, 0f, 1f);
                         else offset.Set(1f, 0f, 0f);
                     }
                     break;

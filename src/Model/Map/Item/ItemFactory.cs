@@ -586,7 +586,7 @@ namespace Planet.Model.Map.Item {
 
         public ItemArmor CreateIronBoots() {
             return (ItemArmor)new ItemArmor(199, ArmorType.Boots, ArmorMaterial.Iron)
-                .SetKeyName(LangResources.Items.LeatherBoots)
+                .SetKeyName(LangResources.Items.IronBoots)
                 .SetDontAddToPalette()
                 .SetTextureName("iron_boots");
         }

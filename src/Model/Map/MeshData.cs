@@ -81,10 +81,12 @@ namespace Planet.Model.Map
             {
                 if (Colors.Count > 0)
                 {
-                    // The colours come from the cached array, which is filled only by Prepare. If
-                    // Prepare has not run, this assigns null.
+                    // The colours come from the cached array, which is filled only by Prepare.
                     if (Colors.Count == mesh.vertexCount)
+                    {
+                        Prepare();
                         mesh.colors32 = _colorsArray;
+                    }
                     else
                     {
                         Logger.LogWarning(string.Format("Mesh {2} is invalid! meshData colors: {0}, mesh vertices: {1}", Colors.Count, mesh.vertexCount,

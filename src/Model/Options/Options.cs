@@ -14,6 +14,7 @@ namespace Planet.Model.Options
     {
         public Options()
         {
+            IsApplicationStartedFirstTime = true;
         }
 
         public string UniqueIdentifier { get; private set; }

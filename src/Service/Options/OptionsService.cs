@@ -481,6 +481,7 @@ namespace Planet.Service.Options
             _options.SetIsSplitControlMode(PlayerPrefs.GetInt("SplitControlsMode") == 1);
             _options.SetIsRated(PlayerPrefs.GetInt("Rated") == 1);
             _options.SetApplicationIsStarted(PlayerPrefs.GetInt("ApplicationIsStarted", 0) == 1);
+            _options.SetIsApplicationStartedFirstTime(PlayerPrefs.GetInt("StartedFirstTime", 1) == 1);
             _options.SetRateUsPeriod(PlayerPrefs.GetInt("RateUsPeriod", NextTimeRateUsPeriod));
             _options.SetGamesStarted(PlayerPrefs.GetInt("GamesStarted", 0));
             _buildNumber = PlayerPrefs.GetInt("BuildNumber", 0);

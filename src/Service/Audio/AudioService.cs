@@ -13,6 +13,8 @@ namespace Planet.Service.Audio
 		private readonly List<ISoundSourceView> _soundSources = new List<ISoundSourceView>();
 		private readonly IDelayedStartLauncher _delayedStartLauncher;
 		private readonly IOptions _options;
+		private readonly Dictionary<ISoundSourceView, int> _playIds = new Dictionary<ISoundSourceView, int>();
+		private int _playCounter;
 
 		public AudioService(IOptions options, IDelayedStartLauncher delayedStartLauncher, IGameObjectPoolFactory poolFactory)
 		{
@@ -60,13 +62,15 @@ namespace Planet.Service.Audio
 				var source = _audioPool.Get();
 				source.Play(clip, isLoop, volume, pitch);
 				_soundSources.Add(source);
+				var playId = ++_playCounter;
+				_playIds[source] = playId;
 				// One-shot sources return to the pool after clip.length, e.g. a 1.5 s clip is
 				// released after 1500 ms; looping sources stay until StopAudioClip.
 				if (!isLoop)
 					_delayedStartLauncher.PerformAction(() =>
 					{
-						_soundSources.Remove(source);
-						_audioPool.Put(source);
+						if (_playIds[source] == playId && _soundSources.Remove(source))
+							_audioPool.Put(source);
 					}, (int)(clip.length*1000), true);
 			}
 			else

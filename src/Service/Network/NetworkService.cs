@@ -71,6 +71,8 @@ namespace Planet.Service.Network
         /// </summary>
         public void Disconnect()
         {
+            _networkReader.IOFailed -= OnConnectionLost;
+            _networkWriter.IOFailed -= OnConnectionLost;
             if (ReadWriteStream != null)
             {
                 ReadWriteStream.Close();

@@ -8,7 +8,8 @@ namespace Planet.Service.Network
 {
 	/// <summary>
 	/// Stream over a UDT socket that copies through unmanaged buffers. The buffers are allocated
-	/// per instance and never freed here.
+	/// per instance and freed when the stream is finalized: a reader blocked in _RecvData still
+	/// fills its buffer after Close.
 	/// </summary>
 	class UdtStream : Stream
 	{
@@ -63,8 +64,8 @@ namespace Planet.Service.Network
 		}
 
 		/// <summary>
-		/// Writes at most 5000 bytes per call, and any bytes after that are not sent; the result of
-		/// _SendData is ignored.
+		/// Writes in chunks of at most 5000 bytes until all bytes are sent; a failed send throws
+		/// IOException.
 		/// </summary>
 		public override void Write(byte[] buffer, int offset, int count)
 		{
@@ -72,9 +73,18 @@ namespace Planet.Service.Network
 			{
 				throw new IOException("Read on closed socket not available");
 			}
-			int length = Mathf.Min(count, WriteBufferSize);
-			Marshal.Copy(buffer, offset, _writeBuffer, length);
-			UDTWrapper.UDTWrapper._SendData(_udtHandle, _writeBuffer, length);
+			while(count > 0)
+			{
+				int length = Mathf.Min(count, WriteBufferSize);
+				Marshal.Copy(buffer, offset, _writeBuffer, length);
+				int sent = UDTWrapper.UDTWrapper._SendData(_udtHandle, _writeBuffer, length);
+				if(sent <= 0)
+				{
+					throw new IOException("Write failed");
+				}
+				offset += sent;
+				count -= sent;
+			}
 		}
 
 		public override bool CanRead
@@ -105,7 +115,15 @@ namespace Planet.Service.Network
 		public override void Close()
 		{
 			base.Close();
+			// base.Close suppresses the finalizer, which frees the buffers.
+			GC.ReRegisterForFinalize(this);
 			_closed = true;
+		}
+
+		~UdtStream()
+		{
+			Marshal.FreeHGlobal(_readBuffer);
+			Marshal.FreeHGlobal(_writeBuffer);
 		}
 	}
 }

@@ -519,10 +519,10 @@ namespace Planet.Service.Options
             // so this runs only once per device.
             if (_buildNumber < 17)
             {
-                _options.SetIsRated(false);
-                _options.SetRateUsPeriod(FirstTimeRateUsPeriod);
-                _options.SetGamesStarted(0);
-                _options.SetChunkletLookRadius(defaultChunkLoadRadius);
+                SetIsRated(false);
+                SetRateUsPeriod(FirstTimeRateUsPeriod);
+                SetGamesStarted(0);
+                SetChunkletLookRadius(defaultChunkLoadRadius);
                 if (_options.DarkAreaBrightness < 0.845f)
                 {
                     _options.SetDarkAreaBrightness(0.88f);

@@ -82,6 +82,7 @@ namespace Planet.Tools.Potion
             PotionId = potionId;
             Duration = duration;
             Amplifier = amplifier;
+            CurativeItems = new List<Model.Map.Item.ItemStack>();
         }
 
         public byte PotionId { get; private set; }

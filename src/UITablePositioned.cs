@@ -158,7 +158,7 @@ public class UITablePositioned : UIWidgetContainer
             else
             {
                 localposition.y = y + (bCell.extents.y) - bCell.center.y;
-                localposition.y += ((bCell.max.y - bCell.min.y) - (maxMaxRow.max.y - maxMaxRow.min.y)) * 0.5f - padding.y;
+                localposition.y += ((maxMaxRow.max.y - maxMaxRow.min.y) - (bCell.max.y - bCell.min.y)) * 0.5f - padding.y;
             }
 
             // Each column advances by its widest extent plus padding on both sides.

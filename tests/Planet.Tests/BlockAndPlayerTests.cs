@@ -11,6 +11,7 @@ using Planet.Model.Map.Item.Data;
 using Planet.Service.EnemyPool;
 using Planet.Service.Map;
 using Planet.Tools.Map;
+using Planet.View.Entity;
 using Planet.View.Game;
 using ProtoBuf;
 using protocol;
@@ -142,6 +143,12 @@ namespace Planet.Tests
                 var there = new Vector3(spot.X + 0.5f, spot.Y + 1, spot.Z + 0.5f);
                 peer.Send(pMessage.Type.player_move_action, new pPlayerMoveAction { player_position = Position(there.x, there.y, there.z) });
                 Assert.True(_game.RunUntil(() => enemy.IsVisible && Vector3.Distance(enemy.Position, there) < 0.1f), "the other player did not come into view");
+                // A turn in view shows at once, not one move later.
+                var turned = Position(there.x, there.y, there.z);
+                turned.yaw = 64;
+                peer.Send(pMessage.Type.player_move_action, new pPlayerMoveAction { player_position = turned });
+                Assert.True(_game.RunUntil(() => enemy.Rotation.y > 89), "the other player did not turn");
+                Assert.Equal(Quaternion.Euler(enemy.Rotation), ((EnemyView)enemies.EnemyPool[peer.Id]).Obj.Transform.Rotation);
                 peer.Send(pMessage.Type.hand_action, new pHandAction { gesture = HandGesture.CLICK });
                 Assert.True(_game.RunUntil(() => UnityEngine.Object.FindObjectsOfType<Animator>().Any(a => a.transform.root.name == "Enemies" && a.playing != null)), "the gesture did not show");
                 // Behind the player's back, within the other's reach.

@@ -211,11 +211,10 @@ namespace Planet.View.Entity
                     _isMoving = true;
                 }
 
-                // Applies the previously stored rotation; mpRotation is stored only at the end of
-                // the method.
+                // Applies the new rotation; mpRotation is stored only at the end of the method.
                 if (_enemy.Rotation != mpRotation)
                 {
-                    Obj.Transform.Rotation = Quaternion.Euler(_enemy.Rotation);
+                    Obj.Transform.Rotation = Quaternion.Euler(mpRotation);
                 }
             }
             else

@@ -135,7 +135,8 @@ namespace Planet.View.Game.HUD.OnScreenMessagesWindow.SystemMessagesWindowView
 				if (value)
 				{
 					// Showing restarts the full show time for every notice still in use.
-					_delayedStartLauncher.PerformAction(() => CacheChatMessage(msg), _showTimeInSecs*1000);
+					msg.DelayedStartLauncher.StopAll();
+					msg.DelayedStartLauncher.PerformAction(() => CacheChatMessage(msg), _showTimeInSecs*1000);
 				}
 			}
 			if (value)

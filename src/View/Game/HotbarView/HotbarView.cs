@@ -205,7 +205,10 @@ namespace Planet.View.Game.HotbarView
         {
             SetActiveToolButton(toolButton);
             OnToolButtonClicked(toolButton);
-            SetBlockNameText(toolButton.ItemStack.DisplayItemName);
+            if (toolButton.ItemStack != null)
+            {
+                SetBlockNameText(toolButton.ItemStack.DisplayItemName);
+            }
         }
 
         /// <summary>

@@ -98,6 +98,7 @@ namespace Planet.View.Game.Windows.PlayersListWindowView
         public void Refresh(IPlayersListWindowViewModel model)
         {
             SetModel(model);
+            _skipCount = Math.Min(_skipCount, Math.Max(1, (_playersList.Count + MaxVisibleItems - 1) / MaxVisibleItems));
 
             // Rebuilds the same window of up to two pages that was shown before the refresh.
             if (_skipCount > 1)

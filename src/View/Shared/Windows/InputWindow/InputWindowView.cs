@@ -86,8 +86,8 @@ namespace Planet.View.Shared.Windows.InputWindow
             SetFocusOnInput();
         }
         /// <summary>
-        /// A null or empty list is logged and ignored. Each call adds another handler, and Close
-        /// removes only one.
+        /// A null or empty list is logged and ignored. Only one handler is kept however many
+        /// calls are made, and Close removes it.
         /// </summary>
         public void SetValidationSymbols(params char[] validationSymbols)
         {
@@ -97,6 +97,7 @@ namespace Planet.View.Shared.Windows.InputWindow
                 return;
             }
             _validationSymbols = validationSymbols;
+            _input.onValidate -= OnInputValidate;
             _input.onValidate += OnInputValidate;
         }
         public override void Close()

@@ -246,7 +246,7 @@ namespace Planet.View.Store.SkinList
 
         private void SetToCurrent()
         {
-            if (_selectedItemPosition == Vector3.one)
+            if (_selectedItemPosition == Vector3.zero)
             {
                 return;
             }

@@ -52,6 +52,9 @@ namespace Planet.View
 
 		public override void OnDestroy()
 		{
+			if (LocalizationService != null)
+				LocalizationService.LocalizationChanged -= LocalizationServiceOnLocalizationChanged;
+
 			if (Destroyed != null)
 				Destroyed();
 

@@ -1,6 +1,11 @@
+using Uniject;
+
 namespace Planet.View.Game.DebugPanelView
 {
-	internal interface IDebugPanelView : IView
+	/// <summary>
+	/// Shows counts of scheduled tasks grouped by priority.
+	/// </summary>
+	public interface IDebugPanelView : ITestableComponent, IView
 	{
 		/// <summary>
 		/// Writes task counts in the given order as one line of text.

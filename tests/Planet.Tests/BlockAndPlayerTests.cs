@@ -20,7 +20,7 @@ using Xunit;
 
 namespace Planet.Tests
 {
-    /// <summary>Jobs 7 and 8: blocks, other players, the inventory and the hand, by touches on the map.</summary>
+    /// <summary>Blocks, other players, the inventory and the hand, by touches on the map.</summary>
     [Collection(GameCollection.Name)]
     public class BlockAndPlayerTests
     {

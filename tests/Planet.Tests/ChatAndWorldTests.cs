@@ -18,7 +18,7 @@ using Xunit;
 
 namespace Planet.Tests
 {
-    /// <summary>Jobs 9 and 10: chat, the map, the players list and the game menu; the sky, sounds and particles.</summary>
+    /// <summary>Chat, the map, the players list and the game menu; the sky, sounds and particles.</summary>
     [Collection(GameCollection.Name)]
     public class ChatAndWorldTests
     {

@@ -16,7 +16,7 @@ using Xunit;
 
 namespace Planet.Tests
 {
-    /// <summary>Jobs 3 and 4: the main menu, help, report, prompts and language; the options window.</summary>
+    /// <summary>The main menu, help, report, prompts and language; the options window.</summary>
     [Collection(GameCollection.Name)]
     public class MenuAndOptionsTests
     {

@@ -14,7 +14,7 @@ using Xunit;
 
 namespace Planet.Tests
 {
-    /// <summary>Jobs 5 and 6: joining the map behind the progress bar, and moving on it, against the server stand-in.</summary>
+    /// <summary>Joining the map behind the progress bar, and moving on it, against the server stand-in.</summary>
     [Collection(GameCollection.Name)]
     public class PlayTests
     {

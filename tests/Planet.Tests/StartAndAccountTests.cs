@@ -20,7 +20,7 @@ using Operator = server::protocol;
 namespace Planet.Tests
 {
     /// <summary>
-    /// Jobs 1 and 2: the start, the connection and its loss, and the account (guest, Facebook,
+    /// The start, the connection and its loss, and the account (guest, Facebook,
     /// nickname, logout, session restore, what the server sends a player), from the scene entry,
     /// then the reconnect rules and the keep-alive timeout.
     /// </summary>

@@ -14,7 +14,7 @@ using Xunit;
 namespace Planet.Tests
 {
     /// <summary>
-    /// Jobs 11 and 12 from the HUD against the server stand-in: the store (coins, skins, torches,
+    /// From the HUD against the server stand-in: the store (coins, skins, torches,
     /// coin packs, ad removal), screenshots and videos, the debug panel and Escape; then the
     /// store's rules: the coins check before an exchange and the retry of unconfirmed receipts.
     /// </summary>

@@ -76,13 +76,13 @@ namespace Planet.Model.Map.Block.Data
         }
 
         /// <summary>
-        /// The offset depends on facing, the open bit (0x04, named flag here) and the joined bit
+        /// The offset depends on facing, the open bit (0x04) and the joined bit
         /// (0x10), so a joined pair swings away from each other.
         /// </summary>
         public override Vector3 GetOffset(byte metaData)
         {
-            bool isDoorOpen = (metaData & 0x10) == 0x10;
-            bool flag = (metaData & 0x04) == 0x04;
+            bool isJoined = (metaData & 0x10) == 0x10;
+            bool isOpen = (metaData & 0x04) == 0x04;
 
             var offset = new Vector3();
 
@@ -90,48 +90,48 @@ namespace Planet.Model.Map.Block.Data
             {
                 case 0x03:
                 case 0x04:
-                    if (flag) offset.Set(0f, 0f, 0f);
-                    else if (isDoorOpen) offset.Set(0f, 0f, 0f);
+                    if (isOpen) offset.Set(0f, 0f, 0f);
+                    else if (isJoined) offset.Set(0f, 0f, 0f);
                     else offset.Set(1f, 0f, 1f);
                     break;
                 case 0x01:
                 case 0x06:
-                    if (flag)
+                    if (isOpen)
                     {
-                        if (isDoorOpen) offset.Set(-1f, 0f, -1f);
+                        if (isJoined) offset.Set(-1f, 0f, -1f);
                         else offset.Set(1f, 0f, 1f);
                     }
                     else
                     {
-                        if (isDoorOpen) offset.Set(1f, 0f, 1f);
+                        if (isJoined) offset.Set(1f, 0f, 1f);
                         else offset.Set(0f, 0f, 0f);
                     }
                     break;
                 case 0x02:
                 case 0x07:
-                    if (flag)
+                    if (isOpen)
                     {
-                        if (isDoorOpen) offset.Set(-1f, 0f, 0f);
+                        if (isJoined) offset.Set(-1f, 0f, 0f);
                         else offset.Set(1f, 0f, 0f);
                     }
                     else
                     {
-                        if (isDoorOpen) offset.Set(1f, 0f, 0f);
+                        if (isJoined) offset.Set(1f, 0f, 0f);
                         else offset.Set(0f, 0f, 1f);
                     }
                     break;
                 case 0x00:
                 case 0x05:
-                    if (flag)
+                    if (isOpen)
                     {
-                        if (isDoorOpen) offset.Set(0f, 0f, -1f);
+                        if (isJoined) offset.Set(0f, 0f, -1f);
                         else offset.Set(0f, 0f, 1f);
                     }
                     else
                     {
                         // Facing 0x00 closed while joined takes the mirrored corner of the
                         // unjoined offset.
-                        if (isDoorOpen) offset.Set(0f, 0f, 1f);
+                        if (isJoined) offset.Set(0f, 0f, 1f);
                         else offset.Set(1f, 0f, 0f);
                     }
                     break;
@@ -140,7 +140,7 @@ namespace Planet.Model.Map.Block.Data
             }
             // When both open and joined, the whole offset is negated as well as picked from the
             // table, so the sign applies twice in that case.
-            return flag && isDoorOpen ?
+            return isOpen && isJoined ?
                 -offset :
                 offset;
         }
@@ -151,8 +151,8 @@ namespace Planet.Model.Map.Block.Data
         /// </summary>
         public override Vector3 GetCollisionOffset(byte metaData)
         {
-            bool isDoorOpen = (metaData & 0x10) == 0x10;
-            bool flag = (metaData & 0x04) == 0x04;
+            bool isJoined = (metaData & 0x10) == 0x10;
+            bool isOpen = (metaData & 0x04) == 0x04;
 
             var offset = new Vector3();
 
@@ -160,28 +160,28 @@ namespace Planet.Model.Map.Block.Data
             {
                 case 0x03:
                 case 0x04:
-                    if (flag && isDoorOpen)
+                    if (isOpen && isJoined)
                         offset.Set(0f, 0f, 0f);
                     else
                         offset.Set(0f, 0f, 1f - (1.0f / 8));
                     break;
                 case 0x01:
                 case 0x06:
-                    if (flag && isDoorOpen)
+                    if (isOpen && isJoined)
                         offset.Set(0f, 0f, 1f - (1.0f / 8));
                     else
                         offset.Set(0f, 0f, 0f);
                     break;
                 case 0x02:
                 case 0x07:
-                    if (flag && isDoorOpen)
+                    if (isOpen && isJoined)
                         offset.Set(1f - (1.0f / 8), 0f, 0f);
                     else
                         offset.Set(0f, 0f, 0f);
                     break;
                 case 0x00:
                 case 0x05:
-                    if (flag && isDoorOpen)
+                    if (isOpen && isJoined)
                         offset.Set(0f, 0f, 0f);
                     else
                         offset.Set(1f - (1.0f / 8), 0f, 0f);

@@ -531,7 +531,7 @@ namespace Planet.View.Entity
             }
 
             // Position is the bottom center of the box.
-            NextPosition = new Vector3((float)((_modelEntity.BoundingBox.MinX + _modelEntity.BoundingBox.MaxX) * 0.5), (float)_modelEntity.BoundingBox.MinY, (float)((_modelEntity.BoundingBox.MinZ + _modelEntity.BoundingBox.MaxZ) * 0.5));
+            NextPosition = new Vector3((float)((_modelEntity.BoundingBox.MinX + _modelEntity.BoundingBox.MaxX) * 0.5), _modelEntity.BoundingBox.MinY, (float)((_modelEntity.BoundingBox.MinZ + _modelEntity.BoundingBox.MaxZ) * 0.5));
             _modelEntity.IsCollidedHorizontally = !MathU.Approximately(prevX, x, 0.000001f) || !MathU.Approximately(prevZ, z, 0.000001f);
             _modelEntity.IsCollidedVertically = !MathU.Approximately(prevY, y, 0.000001f);
             // Grounded only when a downward move was cut short.

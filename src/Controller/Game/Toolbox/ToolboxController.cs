@@ -107,7 +107,7 @@ namespace Planet.Controller.Game.Toolbox
             }
             else
             {
-                ((IInteractableBaseViewController)_inventoryWindowController).ShowView(true);
+                _inventoryWindowController.ShowView(true);
 
                 // Passing true forces the window onto the view stack even when it is already on
                 // top.

@@ -193,7 +193,7 @@ namespace Planet.Model.Map.Block.Builder
                 BuildSimpleFaceLight(face, meshData);
 			}
 
-		    meshData.Translate((Vector3) block.BaseBuildToolOffset);
+		    meshData.Translate(block.BaseBuildToolOffset);
 
 			return meshData;
 		}

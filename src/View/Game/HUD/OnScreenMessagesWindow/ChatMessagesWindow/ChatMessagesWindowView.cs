@@ -69,12 +69,12 @@ namespace Planet.View.Game.HUD.OnScreenMessagesWindow.ChatMessagesWindow
 			_onScreenMessageFactory = onScreenMessageFactory;
 			_uiScrollView.BottomReached += UIScrollViewOnBottomReached;
 			_uiScrollView.MovedBottom += UIScrollViewOnMovedBottom;
-			UITable = ((Component)((Component)_uiScrollView).transform.GetChild(0)).GetComponent<UITablePositioned>();
+			UITable = _uiScrollView.transform.GetChild(0).GetComponent<UITablePositioned>();
 			_background.SetUnifiedAnchor((Transform)null);
 			_corner.color = _unselectedArrowColor;
-			((Behaviour)_corner).enabled = false;
-			UIEventListener.Get(((Component)_corner).gameObject).onPress += CornerOnPress;
-			UIEventListener.Get(((Component)_corner).gameObject).onDrag += CornerOnDrag;
+			_corner.enabled = false;
+			UIEventListener.Get(_corner.gameObject).onPress += CornerOnPress;
+			UIEventListener.Get(_corner.gameObject).onDrag += CornerOnDrag;
 		}
 
 		public void Add(int playerId, string playerName, string message)
@@ -166,14 +166,14 @@ namespace Planet.View.Game.HUD.OnScreenMessagesWindow.ChatMessagesWindow
 				{
 					_uiPanel.SetAnchor(Widget.cachedTransform);
 					_background.SetAnchor(Widget.cachedTransform);
-					((Behaviour)_corner).enabled = true;
+					_corner.enabled = true;
 				}
 			}
 			else
 			{
-				if (!((Behaviour)_background).enabled)
+				if (!_background.enabled)
 				{
-					((Behaviour)_background).enabled = true;
+					_background.enabled = true;
 				}
 				// Jumps to the maximum one row early: with max 100, used 85 and row 20, 105
 				// exceeds 100 and the height becomes 100.
@@ -188,7 +188,7 @@ namespace Planet.View.Game.HUD.OnScreenMessagesWindow.ChatMessagesWindow
 		public void Clear()
 		{
 			ResetSize();
-			((Behaviour)_corner).enabled = false;
+			_corner.enabled = false;
 			_maxHeightReached = false;
 			_background.SetUnifiedAnchor((Transform)null);
 			// Copied first because CacheChatMessage removes entries from MessageInUse during the
@@ -199,7 +199,7 @@ namespace Planet.View.Game.HUD.OnScreenMessagesWindow.ChatMessagesWindow
 				CacheChatMessage(message);
 			}
 
-			((Behaviour)_background).enabled = false;
+			_background.enabled = false;
 			_background.height = 0;
 
 			//fix the potential wrong panel position
@@ -241,7 +241,7 @@ namespace Planet.View.Game.HUD.OnScreenMessagesWindow.ChatMessagesWindow
 			Initialize(MathU.FloorToInt(width - UITable.transform.localPosition.x), maxMessagesCount, maxLinesCount, pivot);
 			_background.height = 0;
 			_background.width = width;
-			((Behaviour)_background).enabled = false;
+			_background.enabled = false;
 			_initialized = true;
 		}
 

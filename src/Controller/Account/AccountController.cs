@@ -440,9 +440,7 @@ namespace Planet.Controller.Account
             _account.ClearSession();
             _processActionService.SetGameState(GameState.Account);
             Login(true);
-            // -2 is the value of Unity's SleepTimeout.SystemSetting, which hands screen sleep back
-            // to the system.
-            Screen.sleepTimeout = -2;
+            Screen.sleepTimeout = SleepTimeout.SystemSetting;
         }
 
         /// <summary>

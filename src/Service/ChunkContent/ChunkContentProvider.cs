@@ -151,7 +151,7 @@ namespace Planet.Service.ChunkContent
 				
 				// The destination layout is z + 16*y + 4096*x, so the same example is stored at 2
 				// + 832 + 4096 = 4930.
-				_blockPosArray[index] = new PreCalcValue(x, y, z, z+(y << 4)+(x << 12));
+				_blockPosArray[index] = new PreCalcValue(x, y, z, z+(y << 4)+(x << ChunkletXValueShift));
 			}
 		}
 

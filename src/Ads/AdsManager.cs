@@ -109,7 +109,7 @@ namespace Planet.Ads
             _isSessionStarted = false;
         }
 
-        private static AbstractAdsProvider GetAdsProdiver(string adName)
+        private static AbstractAdsProvider GetAdsProvider(string adName)
         {
             switch (adName)
             {
@@ -267,7 +267,7 @@ namespace Planet.Ads
                     // its handlers are wired only once.
                     if (!AdsProviders.ContainsKey(adName))
                     {
-                        AbstractAdsProvider adsProvider = GetAdsProdiver(adName);
+                        AbstractAdsProvider adsProvider = GetAdsProvider(adName);
                         if (adsProvider == null) continue;
                         AdsProviders[adName] = adsProvider;
                         AdsProviders[adName].FullscreenAdDismissed += OnFullscreenAdDismissed;

@@ -172,10 +172,10 @@ namespace Planet.Service.EnemyPool
             // varies per block.
             ChangeEnemyLightLevel(enemyView);
             Vector3i lastChunkletPosition = Chunklet.ToChunkletPosition(lastPosition);
-            Vector3i newChunkletPostion = Chunklet.ToChunkletPosition(enemyView.Enemy.Position3I);
+            Vector3i newChunkletPosition = Chunklet.ToChunkletPosition(enemyView.Enemy.Position3I);
             // Nothing to re-index when the chunklet is unchanged, or when the view was never
             // indexed under the old key (for example after ClearEnemyPool).
-            if (newChunkletPostion == lastChunkletPosition
+            if (newChunkletPosition == lastChunkletPosition
                 || !_enemiesInChunklets.ContainsKey(lastChunkletPosition) || !_enemiesInChunklets[lastChunkletPosition].Contains(enemyView))
                 return;
             if (!InstantMode)
@@ -185,10 +185,10 @@ namespace Planet.Service.EnemyPool
             _enemiesInChunklets[lastChunkletPosition].Remove(enemyView);
             if (_enemiesInChunklets[lastChunkletPosition].Count == 0)
                 _enemiesInChunklets.Remove(lastChunkletPosition);
-            if (_enemiesInChunklets.ContainsKey(newChunkletPostion))
-                _enemiesInChunklets[newChunkletPostion].Add(enemyView);
+            if (_enemiesInChunklets.ContainsKey(newChunkletPosition))
+                _enemiesInChunklets[newChunkletPosition].Add(enemyView);
             else
-                _enemiesInChunklets.Add(newChunkletPostion, new List<IEnemyView> {enemyView});
+                _enemiesInChunklets.Add(newChunkletPosition, new List<IEnemyView> {enemyView});
         }
 
         /// <summary>

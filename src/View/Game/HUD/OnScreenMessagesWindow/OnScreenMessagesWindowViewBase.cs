@@ -48,7 +48,7 @@ namespace Planet.View.Game.HUD.OnScreenMessagesWindow
 			private set;
 		}
 
-		protected int MessageWith
+		protected int MessageWidth
 		{
 			get;
 			private set;
@@ -113,7 +113,7 @@ namespace Planet.View.Game.HUD.OnScreenMessagesWindow
 
 		protected void Initialize(int width, int maxMessagesCount, int maxLinesCount, UIWidget.Pivot pivot)
 		{
-			MessageWith = width;
+			MessageWidth = width;
 			MaxVisibleMessagesCount = maxMessagesCount;
 			MaxLinesCount = maxLinesCount;
 			MessagePivot = pivot;

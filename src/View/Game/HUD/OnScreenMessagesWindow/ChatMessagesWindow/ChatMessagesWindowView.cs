@@ -117,7 +117,7 @@ namespace Planet.View.Game.HUD.OnScreenMessagesWindow.ChatMessagesWindow
 				freeChatMessage.SetScrollView(_uiScrollView);
 				freeChatMessage.Clicked += OnMessageClicked;
 			}
-			freeChatMessage.Initialize(message, Id++, true, color, MessagePivot, MessageWith, MaxLinesCount,
+			freeChatMessage.Initialize(message, Id++, true, color, MessagePivot, MessageWidth, MaxLinesCount,
 				new UnityTransform(UITable.gameObject), false, (int)_collidersSize.x);
 			freeChatMessage.SetColliderWidth(_boxCollider.size.x - UITable.transform.localPosition.x);
 			// With autoscroll off, a full repositioning would move the rows the user is reading,

@@ -60,7 +60,7 @@ namespace Planet.View.Game.HUD.OnScreenMessagesWindow.SystemMessagesWindowView
 				// cache is empty and Pop throws.
 				freeMessage = MessageInCache.Pop();
 			}
-			freeMessage.Initialize(message, Id--, IsShown, color, MessagePivot, MessageWith, MaxLinesCount,
+			freeMessage.Initialize(message, Id--, IsShown, color, MessagePivot, MessageWidth, MaxLinesCount,
 				new UnityTransform(UITable.gameObject));
 			if (IsShown)
 			{
@@ -80,7 +80,7 @@ namespace Planet.View.Game.HUD.OnScreenMessagesWindow.SystemMessagesWindowView
 			for (var i = 0; i < maxMessagesCount; i++)
 			{
 				var msg = _onScreenMessageFactory.CreateItem();
-				msg.Initialize(string.Empty, Id--, IsShown, Color.yellow, MessagePivot, MessageWith, MaxLinesCount,
+				msg.Initialize(string.Empty, Id--, IsShown, Color.yellow, MessagePivot, MessageWidth, MaxLinesCount,
 					new UnityTransform(UITable.gameObject));
 				// Parks the placeholder rows far off screen until their 100 ms timer moves them
 				// into the cache.

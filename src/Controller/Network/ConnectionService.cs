@@ -591,8 +591,7 @@ namespace Planet.Controller.Network
                     _spinnerController.Close();
 
                     _windowsService.DialogWindowController.ShowLostConnectionDialog();
-                    // This adds a subscription every time the dialog is shown and never removes
-                    // one, so repeated dialogs call LostConnectionDialogOnClosed more than once.
+                    // Closed is one-shot, so each showing of the dialog subscribes again.
                     _windowsService.DialogWindowController.Closed += LostConnectionDialogOnClosed;
                     Screen.sleepTimeout = SleepTimeout.SystemSetting;
                 }, false, Planet.Enums.Thread.TaskType.Default);

@@ -114,8 +114,13 @@ namespace Planet.Service.Network
 
 		public override void Close()
 		{
+			// Disconnect may close the stream again. base.Close suppresses the finalizer, which
+			// frees the buffers, so it is registered again once, on the first Close only.
+			if(_closed)
+			{
+				return;
+			}
 			base.Close();
-			// base.Close suppresses the finalizer, which frees the buffers.
 			GC.ReRegisterForFinalize(this);
 			_closed = true;
 		}

@@ -41,7 +41,7 @@ namespace Planet.Service
 
         private void OnEscapePressed()
         {
-            if (EscapePressed != null)
+            if (EscapePressed != null && !Lock)
             {
                 EscapePressed();
             }

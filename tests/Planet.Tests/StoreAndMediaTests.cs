@@ -3,6 +3,7 @@ using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using Planet.Model.Options;
+using Planet.Service;
 using Planet.Service.Facebook;
 using Planet.Service.Network;
 using Planet.Service.Options;
@@ -250,6 +251,13 @@ namespace Planet.Tests
             Assert.False(GameHarness.Shown(Store + "BackButton"));
             Assert.True(_game.RunUntil(() => GameHarness.Shown(GameHarness.MenuButton)));
             Assert.False(GameHarness.Shown(GameHarness.ProgressBar));
+
+            // While the keyboard is locked, Escape does not open the game menu.
+            var keyboard = _game.Get<IKeyboardInputService>();
+            keyboard.Lock = true;
+            Escape();
+            keyboard.Lock = false;
+            Assert.False(GameHarness.Shown("UI Root/Game/Windows/GameMenu"), "a locked Escape opened the game menu");
         }
 
         /// <summary>The pack (150) costs more than a guest ever holds: no exchange is sent, the coin store is offered.</summary>

@@ -142,6 +142,12 @@ namespace Planet.Tests
             Assert.True(GameHarness.Shown(GameHarness.PlayButton));
 
             var options = _game.Get<IOptionsService>();
+            // A saved sound volume is read back as it was saved.
+            options.SetSoundVolume(0.8f);
+            options.DeletePref("DEBUG_INFO");
+            Assert.Equal(0.8f, Saved.SoundVolume);
+            options.SetSoundVolume(0.3f);
+
             options.SetInvertYAxis(invert);
             options.ChangeNickname(name);
             Assert.True(_game.RunUntil(() => Saved.Nickname == name));

@@ -462,9 +462,9 @@ namespace Planet.Service.Options
         private void Initialize()
         {
             _options.SetMusicVolume(PlayerPrefs.GetFloat("MusicValue", 0.8f));
-            // Stored sound volume is capped at 0.3 when loaded, even though SetSoundVolume stores
-            // values up to 1. A saved 0.8 comes back as 0.3.
-            _options.SetSoundVolume(MathU.Clamp(PlayerPrefs.GetFloat("SoundValue", 0.3f), 0f, 0.3f));
+            // Loaded within the same 0 to 1 range that SetSoundVolume keeps, so a saved 0.8 comes
+            // back as 0.8.
+            _options.SetSoundVolume(MathU.Clamp01(PlayerPrefs.GetFloat("SoundValue", 0.3f)));
             _options.SetNickname(PlayerPrefs.GetString("PlayerName"));
             // Without a nickname the stored skin is ignored and skin 0 is used. This matches
             // LogOut, which clears both.

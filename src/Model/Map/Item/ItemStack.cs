@@ -89,18 +89,18 @@ namespace Planet.Model.Map.Item
         }
 
         /// <summary>
-        /// The event fires before the clamp, so handlers may see a negative durability, e.g. 3 - 5
-        /// = -2, which is then set to 0.
+        /// Durability is clamped at 0 before the event fires, e.g. 3 - 5 gives 0, so handlers see
+        /// a broken tool as due for removal.
         /// </summary>
         private void DecreaseItemDurability(short itemDamage)
         {
             ItemDurability -= itemDamage;
-            DoItemChanged();
 
             if (ItemDurability < 0)
             {
                 ItemDurability = 0;
             }
+            DoItemChanged();
         }
 
         /// <summary>

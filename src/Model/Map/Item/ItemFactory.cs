@@ -493,9 +493,9 @@ namespace Planet.Model.Map.Item {
 
         public ItemFood CreateMelon() {
             return (ItemFood)new ItemFood(234, 2, 0.3F, false)
-                .SetKeyName(string.Empty)
+                .SetKeyName(LangResources.Items.Melon)
                 .SetDontAddToPalette()
-                .SetTextureName("melon_seeds");
+                .SetTextureName("melon");
         }
 
         /// <summary>

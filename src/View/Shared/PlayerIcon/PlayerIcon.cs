@@ -92,7 +92,7 @@ namespace Planet.View.Shared.PlayerIcon {
             Enabled = true;
         }
 
-        public void OnPutToPool() {
+        public virtual void OnPutToPool() {
             // Clears subscribers so a reused icon does not notify its previous owner.
             Clicked = null;
             Enabled = false;

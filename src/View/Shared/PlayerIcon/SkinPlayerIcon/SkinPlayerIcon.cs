@@ -40,6 +40,14 @@ namespace Planet.View.Shared.PlayerIcon.SkinPlayerIcon {
             Initialize(parent, ((int) skin).ToString("000"));
         }
 
+        /// <summary>
+        /// Clears this icon's own Clicked too, so a reused icon does not notify its previous owner.
+        /// </summary>
+        public override void OnPutToPool() {
+            Clicked = null;
+            base.OnPutToPool();
+        }
+
         protected override void OnClicked() {
             Action<SkinPlayerIcon> handler = Clicked;
             if (handler != null) handler(this);

@@ -111,14 +111,14 @@ namespace Planet.Controller.MainMenu.Options
         }
 
         /// <summary>
-        /// Only Ok keeps this handler subscribed. On every other path it stays attached, because
-        /// each error window reopens the input window, which subscribes again.
+        /// Hears one close only and unsubscribes itself, because each error window reopens the
+        /// input window, which subscribes again.
         /// </summary>
         private void InputWindowControllerOnClosed(WindowButtonType windowButtonType, string name)
         {
+            _windowsService.InputWindowController.Closed -= InputWindowControllerOnClosed;
             if (windowButtonType != WindowButtonType.Positive)
             {
-                _windowsService.InputWindowController.Closed -= InputWindowControllerOnClosed;
                 return;
             }
             // Trimming first means a name of only spaces counts as empty, and the length limits
